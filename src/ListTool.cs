@@ -635,7 +635,7 @@ namespace Infragistics.Win.UltraWinToolbars
 					{
 						if (0 != (requestedProps & AppearancePropFlags.BackColor))
 						{
-							if ( manager.Style == UltraToolbarsManagerStyle.WinXP )
+							if ( manager.Style == ToolbarStyle.XP )
 								appearance.BackColor = XPItemColor.HighlightMouseOver;
 							else
 								appearance.BackColor = Office2003Colors.HighlightPopupMenuItem;

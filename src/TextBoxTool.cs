@@ -1312,7 +1312,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.ExtraSharedProps.verticalDisplayStyle = this.serializedProps.verticalDisplayStyle;
 
 				if ( null != this.ExtraSharedProps.editAppearanceHolder )
-					this.ExtraSharedProps.editAppearanceHolder.SubObjectPropChanged += new PropChangeEventHandler( this.SubObjectPropChangeHandler );
+					this.ExtraSharedProps.editAppearanceHolder.SubObjectPropChanged += new SubObjectPropChangeEventHandler( this.SubObjectPropChangeHandler );
 
 				this.serializedProps = null;
 			}
@@ -1439,7 +1439,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		/// <param name="largeImages">True if tool should be drawn as a vertical toolbar tool and it is supposed to use large images.</param>
 		protected override void ResolveAppearancePhase( ToolBase.AppearanceResolutionPhase phase, UltraToolbarsManager manager, MenuSettings menuSettings, ToolbarSettings toolbarSettings, ref AppearanceData appearance, ref AppearancePropFlags requestedProps, bool editArea, bool drawAsActive, bool drawAsPressed, bool largeImages )
 		{
-			if ( AppearanceResolutionPhase.ToolbarTool == phase && !this.IsVertical )
+			if ( AppearanceResolutionPhase.Initial == phase && !this.IsVertical )
 			{
 				// handle the editarea
 				//

@@ -492,7 +492,7 @@ namespace Infragistics.Win.UltraWinToolbars
 					ToolBase pTool = parentList[jParent] as ToolBase;
 					// Resolve the merge strategy
 					//
-					MenuMergeType type = this.ResolveMergeType( pTool, cTool );
+					MenuMergeType type = ResolveMergeType( pTool, cTool );
 
 					if ( pTool is PopupMenuTool )
 					{
@@ -913,7 +913,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 						if ( null != pmt_underlying && pmt_underlying != pmt )
 						{
-							MenuMergeType mt = this.ResolveMergeType( pmt, pmt_underlying );
+							MenuMergeType mt = ResolveMergeType( pmt, pmt_underlying );
 
 							if ( MenuMergeType.MergeItems == mt || MenuMergeType.Replace == mt )
 							{

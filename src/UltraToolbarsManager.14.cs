@@ -287,7 +287,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				{
 					// Lighten the default back color so we have contast with the dock
 					// area background which is in this style the same as the control background
-					appearance.BackColor = this.LightenColor( this.DefaultBackColor );
+					appearance.BackColor = LightenColor( this.DefaultBackColor );
 				}
 				else
 					appearance.BackColor = this.DefaultBackColor;

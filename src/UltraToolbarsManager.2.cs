@@ -27,7 +27,7 @@ namespace Infragistics.Win.UltraWinToolbars
 	/// <seealso cref="Infragistics.Win.UltraWinToolbars.ToolbarBase"/>
 	/// <seealso cref="Infragistics.Win.UltraWinToolbars.ToolbarBase.Tools"/>
 	/// <seealso cref="ToolBase"/>
-	public partial class UltraToolbarsManager : Infragistics.Win.UltraWinToolbars.UltraComponentControlManagerBase, 
+	public partial class UltraToolbarsManager : Infragistics.Win.UltraComponentControlManagerBase, 
 		Infragistics.Shared.IUltraLicensedComponent,
 		System.ComponentModel.ISupportInitialize,
 		Infragistics.Win.UltraWinToolbars.IToolsCollectionOwner,
@@ -560,7 +560,7 @@ namespace Infragistics.Win.UltraWinToolbars
 							// the hwnd for another menu. We also probably want to remove
 							// the popup handler.
 							//
-							ContextMenuUltra tempMenu = ((ContextMenuUltraData)entry.Value).Menu;
+							ContextMenu tempMenu = ((ContextMenuUltraData)entry.Value).Menu;
 
 							if (tempMenu != null)
 							{
@@ -1232,7 +1232,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				{
 					// unhook the old collection's sub object change notifications
 					if ( this.appearances != null )
-						this.appearances.SubObjectPropChanged -= new PropChangeEventHandler(this.SubObjectPropChangeHandler);
+						this.appearances.SubObjectPropChanged -= new SubObjectPropChangeEventHandler(this.SubObjectPropChangeHandler);
 
 					this.appearances = value;
 
@@ -1266,7 +1266,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			//
 			if ( null != this.appearances )
 			{
-				this.appearances.SubObjectPropChanged -= new PropChangeEventHandler( this.SubObjectPropChangeHandler );
+				this.appearances.SubObjectPropChanged -= new SubObjectPropChangeEventHandler( this.SubObjectPropChangeHandler );
 				this.appearances = null;
 			}
 		}

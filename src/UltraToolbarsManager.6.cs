@@ -349,8 +349,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		internal Cursor GetAppropriateResizeCursor(UIElement element, Point point)
 		{
-			if (	this.ElementEdgeContainingPoint(element, point) == ToolResizeEdges.Left 
-				||	this.ElementEdgeContainingPoint(element, point) == ToolResizeEdges.Right)
+			if (	ElementEdgeContainingPoint(element, point) == ToolResizeEdges.Left 
+				||	ElementEdgeContainingPoint(element, point) == ToolResizeEdges.Right)
 			{
 				return this.CustomizeToolResizeCursorEW;
 			}

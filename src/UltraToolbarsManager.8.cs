@@ -59,7 +59,7 @@ namespace Infragistics.Win.UltraWinToolbars
 						//
 						this.floatingWindowBeingDragged.Close( );
 
-						((System.ComponentModel.IDisposable)this.floatingWindowBeingDragged).Dispose();
+						((System.IDisposable)this.floatingWindowBeingDragged).Dispose();
 						floatingWindow = null;
 					}					
 
@@ -703,7 +703,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 					// Close all open submenus when the tool is on a toolbar.
 					//
-					if ( UltraToolbarType.Toolbar == popupTool.OwningToolbar.ToolbarType )
+					if ( ToolbarType.Standard == popupTool.OwningToolbar.ToolbarType )
 						CloseAllOpenToolbarSubmenus();
 
 					Point ptScreen = c.PointToScreen ( new Point ( e.X, e.Y ) );
@@ -726,12 +726,12 @@ namespace Infragistics.Win.UltraWinToolbars
 					else
 					{
 						if ( null != popupTool.OwningToolbar 
-							&& UltraToolbarType.Toolbar == popupTool.OwningToolbar.ToolbarType )
+							&& ToolbarType.Standard == popupTool.OwningToolbar.ToolbarType )
 							CloseAllOpenToolbarSubmenus();
 						
 						Control controlToDisplayOn = null;
 
-						if ( UltraToolbarType.Toolbar == popupTool.OwningToolbar.ToolbarType )
+						if ( ToolbarType.Standard == popupTool.OwningToolbar.ToolbarType )
 							controlToDisplayOn = this.DockWithinContainer;
 						else
 							controlToDisplayOn = c;
@@ -763,7 +763,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				return true;
 			}
 			
-			if ( UltraToolbarType.Toolbar == tool.OwningToolbar.ToolbarType )
+			if ( ToolbarType.Standard == tool.OwningToolbar.ToolbarType )
 				CloseAllOpenToolbarSubmenus();
 
 			if ( MouseButtons.Right == e.Button )
@@ -881,7 +881,7 @@ namespace Infragistics.Win.UltraWinToolbars
 					// Close and destroy the floating window
 					//
 					floatingWindow.Close( );
-					((System.ComponentModel.IDisposable)floatingWindow).Dispose( );
+					((System.IDisposable)floatingWindow).Dispose( );
 				}
 			}
 			else

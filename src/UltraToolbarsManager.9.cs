@@ -758,7 +758,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			// considered. A floating window counts only when it, or one of its descendants, is
 			// that window, so a floating window covered by another window does not claim the
 			// point.
-			IntPtr windowUnderPoint = Infragistics.Win.UltraWinToolbars.UltraToolbarsManager.WindowFromPoint(screenPoint);
+			IntPtr windowUnderPoint = WindowFromPoint(screenPoint);
 
 			// if we're showing the customize dialog, don't take any of the
 			// docking area into account

@@ -25,7 +25,7 @@ namespace Infragistics.Win.UltraWinToolbars
 	/// <summary>
 	/// A MDI container control that provides unique toolbar, menu, customization and behavioral characteristics.
 	/// </summary>
-	public partial class UltraToolbarsManager : Infragistics.Win.UltraWinToolbars.UltraComponentControlManagerBase, 
+	public partial class UltraToolbarsManager : Infragistics.Win.UltraComponentControlManagerBase, 
 		Infragistics.Shared.IUltraLicensedComponent, System.ComponentModel.ISupportInitialize,
 		IToolsCollectionOwner,System.ComponentModel.IExtenderProvider, IMessageFilter, IImageListProvider
 	{		
