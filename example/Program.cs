@@ -10,8 +10,8 @@ namespace Example
 	public class MainForm : Form
 	{
 		private IContainer components = new Container();
-		internal UltraToolbarsManager toolbarsManager;
-		internal Label lastToolLabel;
+		public UltraToolbarsManager toolbarsManager;
+		public Label lastToolLabel;
 
 		public MainForm()
 		{
@@ -27,6 +27,14 @@ namespace Example
 			this.toolbarsManager = new UltraToolbarsManager(this.components);
 			((ISupportInitialize)this.toolbarsManager).BeginInit();
 			this.toolbarsManager.DockWithinContainer = this;
+			foreach (DockedPosition position in new DockedPosition[] { DockedPosition.Left, DockedPosition.Right, DockedPosition.Top, DockedPosition.Bottom })
+			{
+				UltraToolbarsDockArea dockArea = new UltraToolbarsDockArea();
+				dockArea.Name = "_MainForm_Toolbars_Dock_Area_" + position;
+				dockArea.DockedPosition = position;
+				dockArea.ToolbarsManager = this.toolbarsManager;
+				this.Controls.Add(dockArea);
+			}
 
 			PopupMenuTool fileMenu = new PopupMenuTool("File");
 			fileMenu.SharedProps.Caption = "&File";

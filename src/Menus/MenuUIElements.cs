@@ -481,15 +481,23 @@ namespace Infragistics.Win.UltraWinToolbars
 			using ( Pen pen = new Pen( border ) )
 				g.DrawRectangle( pen, rect.X, rect.Y, rect.Width - 1, rect.Height - 1 );
 
-			if ( image == null )
-				image = this.ToolbarsManager.CheckMarkBitmap;
+			Rectangle inner = rect;
+			inner.Inflate( -2, -2 );
 
 			if ( image != null )
 			{
-				Rectangle inner = rect;
-				inner.Inflate( -2, -2 );
 				drawParams.DrawImage( image, inner, image.Width > inner.Width || image.Height > inner.Height, null );
+				return;
 			}
+
+			// the check glyph
+			int size = Math.Min( 7, Math.Min( inner.Width, inner.Height ) );
+			int x = inner.X + ( inner.Width - size ) / 2;
+			int y = inner.Y + ( inner.Height - size ) / 2 + size / 2;
+			Point[] check = new Point[] { new Point( x, y - 1 ), new Point( x + size / 3, y + size / 3 - 1 ), new Point( x + size, y - size / 2 - 1 ) };
+
+			using ( Pen pen = new Pen( this.GetForeColor( drawParams.AppearanceData ), 2 ) )
+				g.DrawLines( pen, check );
 		}
 
 		/// <summary>Draws the text, the shortcut and the submenu arrow.</summary>
