@@ -1,0 +1,58 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Infragistics.Win;
+using Infragistics.Win.UltraWinToolbars;
+
+namespace Toolbars.Tests
+{
+	/// <summary>Drives forms the way a user does: shows them, pumps messages and sends mouse input to controls.</summary>
+	internal static class UiHelper
+	{
+		/// <summary>Shows the example form and lets it load.</summary>
+		internal static Example.MainForm ShowExample()
+		{
+			Example.MainForm form = new Example.MainForm();
+			form.Show();
+			Pump();
+			return form;
+		}
+
+		/// <summary>Processes pending window messages for a short while.</summary>
+		internal static void Pump(int milliseconds = 200)
+		{
+			DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+			do
+			{
+				Application.DoEvents();
+				Thread.Sleep(10);
+			}
+			while (DateTime.Now < end);
+		}
+
+		/// <summary>Moves the mouse over a point of the control, presses and releases a button there.</summary>
+		internal static void Click(Control control, Point point, MouseButtons button = MouseButtons.Left)
+		{
+			Raise(control, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, point.X, point.Y, 0));
+			Raise(control, "OnMouseDown", new MouseEventArgs(button, 1, point.X, point.Y, 0));
+			Raise(control, "OnMouseUp", new MouseEventArgs(button, 1, point.X, point.Y, 0));
+			Pump();
+		}
+
+		/// <summary>Clicks the middle of the element that shows the tool instance.</summary>
+		internal static void ClickTool(ToolBase tool, MouseButtons button = MouseButtons.Left)
+		{
+			UIElement element = tool.UIElement;
+			Rectangle rect = element.Rect;
+			Click(element.Control, new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2), button);
+		}
+
+		/// <summary>Calls one of the control's protected On* methods.</summary>
+		internal static void Raise(Control control, string method, EventArgs e)
+		{
+			control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { e.GetType() }, null).Invoke(control, new object[] { e });
+		}
+	}
+}
