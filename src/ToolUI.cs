@@ -279,6 +279,13 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.ToolbarsManager.InternalSetActiveTool( this.Tool, true, false );
 		}
 
+		/// <summary>Called when the mouse rests over the element: shows the tool's tooltip.</summary>
+		protected override void OnMouseHover()
+		{
+			if ( this.Tool.ShouldDisplayToolTip )
+				this.ToolbarsManager.ImmediateToolTipDisplayMode = true;
+		}
+
 		/// <summary>
 		/// Called when the mouse leaves the element
 		/// </summary>
@@ -288,6 +295,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
             if (this.ToolbarsManager == null)
                 return;
+
+			this.Tool.HideToolTip();
+			this.ToolbarsManager.ImmediateToolTipDisplayMode = false;
 
 			// don't do this if we're customizing
 			if ( !this.ToolbarsManager.Customizing && this.ToolbarsManager.ToolBeingEdited == null )

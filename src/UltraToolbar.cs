@@ -125,6 +125,11 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.dockedPosition = DockedPosition.Floating;
             this.bumpedToolsOnly = true;
 			this.toolbarType = ToolbarType.Popup;            
+
+			foreach ( UltraToolbar rootToolbar in rootToolbars )
+				foreach ( ToolBase tool in rootToolbar.Tools )
+					if ( tool.BumpedFromToolbar && tool.IsVisible( false ) )
+						this.Tools.AddHelper( tool.CloneForMenuInstance(), false, -1 );
 		}
         #endregion Constructors
 

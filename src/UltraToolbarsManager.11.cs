@@ -162,10 +162,10 @@ namespace Infragistics.Win.UltraWinToolbars
 				if ( calledFromMdiChildActivate && ! this.activeMdiChildManager.MdiMergeable )
 					this.SetNonManagedActiveMdiChildForm( childWnd );
 
-				// At this point, if the newActiveMdiChildManager is the same as the old manager,
-				// we don't need to do anything.
+				// At this point, if the newActiveMdiChildManager is the same as the old manager
+				// and was not unmerged above, we don't need to do anything.
 				//
-				if ( this.activeMdiChildManager == prevMgr )
+				if ( this.activeMdiChildManager == prevMgr && ! success )
 				{
 					this.CheckMdiChildWindowState( );
 					return;

@@ -87,7 +87,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				}
 				catch( Exception e )
 				{
-					throw new System.ApplicationException( Shared.SR.GetString( Shared.SR.GetString("LE_V2_Exception_109") ), e );
+					throw new System.ApplicationException( Shared.SR.GetString("LE_V2_Exception_109"), e );
 				}
 			}
 			else
@@ -104,7 +104,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				}
 				catch( Exception e )
 				{
-					throw new System.ApplicationException( Shared.SR.GetString( Shared.SR.GetString("LE_V2_Exception_109") ), e );
+					throw new System.ApplicationException( Shared.SR.GetString("LE_V2_Exception_109"), e );
 				}
 			}
 		}

@@ -1127,7 +1127,10 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.cachedMdiChildWindowState = FormWindowState.Normal;
 
 			if ( null != this.systemMenu )
+			{
 				this.systemMenu = null;
+				this.DirtyChildElements( );
+			}
 			
 			if ( null != this.systemMenuImage )
 			{

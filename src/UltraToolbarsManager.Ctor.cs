@@ -71,6 +71,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.randomNumber				= new Random();
 
 			this.floatingToolbarFadeDelay	= 0;
+			this.allowToolbarCaptureRelease	= true;
+			this.hideNonRecentlyUsedItems	= true;
 			this.imageSizeSmall				= new Size(16, 16);
 			this.imageSizeLarge				= new Size(32, 32);
 			this.imageTransparentColor		= Color.Transparent;

@@ -6,6 +6,8 @@ using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
 
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Toolbars.Tests
 {
 	/// <summary>Drives forms the way a user does: shows them, pumps messages and sends mouse input to controls.</summary>

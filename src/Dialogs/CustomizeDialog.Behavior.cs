@@ -97,7 +97,7 @@ namespace Infragistics.Win.UltraWinToolbars
 					if ( null != x && null != y )
 					{
 						Rectangle bounds = new Rectangle( new Point( Convert.ToInt32( x ), Convert.ToInt32( y ) ), this.Size );
-						if ( SystemInformation.VirtualScreen.IntersectsWith( bounds ) )
+						if ( SystemInformation.VirtualScreen.Contains( bounds.Location ) )
 						{
 							this.StartPosition = FormStartPosition.Manual;
 							this.Location = bounds.Location;
@@ -820,6 +820,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
 				UltraToolbar toolbar = new UltraToolbar( key, this.designMode );
 				toolbar.Text = name;
+				toolbar.DockedPosition = DockedPosition.Floating;
+				toolbar.FloatingLocation = new Point( this.Left, Math.Max( 0, this.Top - 80 ) );
 				this.toolbarsManager.Toolbars.Add( toolbar );
 				this.LoadToolbarsList( toolbar );
 			}
@@ -900,6 +902,133 @@ namespace Infragistics.Win.UltraWinToolbars
 		}
 
 		#endregion Options Tab
+
+		#region New Command
+
+		// creates a tool of a registered type and shows it in the unassigned category
+		private void cmdNewCommand_Click( object sender, System.EventArgs e )
+		{
+			ToolBase tool = NewCommandDialog.CreateTool( this );
+			if ( null == tool )
+				return;
+
+			this.coCategories.Items.Clear();
+			LoadCategoriesIntoControl( this.toolbarsManager, this.coCategories, false, true );
+			this.coCategories.SelectedIndex = this.FindCategoryInListControl( CategoryType.UnassignedCommands, string.Empty, this.coCategories );
+			this.SelectToolInToolsList( tool, false );
+		}
+
+		// asks for the type and key of a new tool and adds it to the manager's tools
+		private class NewCommandDialog : Form
+		{
+			private CustomizeDialog owner;
+			private ComboBox coType = new ComboBox();
+			private TextBox txtKey = new TextBox();
+			private ToolBase createdTool = null;
+
+			private NewCommandDialog( CustomizeDialog owner )
+			{
+				this.owner = owner;
+
+				Label lblType = new Label();
+				Label lblKey = new Label();
+				Button cmdOK = new Button();
+				Button cmdCancel = new Button();
+
+				lblType.Location = new Point( 8, 11 );
+				lblType.Size = new Size( 60, 16 );
+				lblType.Text = "&Type:";
+				this.coType.DropDownStyle = ComboBoxStyle.DropDownList;
+				this.coType.Location = new Point( 72, 8 );
+				this.coType.Size = new Size( 196, 21 );
+				this.coType.Sorted = true;
+				this.coType.SelectedIndexChanged += new EventHandler( this.coType_SelectedIndexChanged );
+				lblKey.Location = new Point( 8, 39 );
+				lblKey.Size = new Size( 60, 16 );
+				lblKey.Text = "&Key:";
+				this.txtKey.Location = new Point( 72, 36 );
+				this.txtKey.Size = new Size( 196, 20 );
+				cmdOK.Location = new Point( 112, 66 );
+				cmdOK.Size = new Size( 75, 24 );
+				cmdOK.Text = "OK";
+				cmdOK.Click += new EventHandler( this.cmdOK_Click );
+				cmdCancel.DialogResult = DialogResult.Cancel;
+				cmdCancel.Location = new Point( 193, 66 );
+				cmdCancel.Size = new Size( 75, 24 );
+				cmdCancel.Text = "Cancel";
+
+				foreach ( ToolDefinition definition in UltraToolbarsManager.ToolTypes.Values )
+				{
+					if ( definition.IsCustom || owner.toolbarsManager.ShowBuiltInToolTypesInCustomizer )
+						this.coType.Items.Add( definition );
+				}
+
+				this.AcceptButton = cmdOK;
+				this.CancelButton = cmdCancel;
+				this.ClientSize = new Size( 276, 98 );
+				this.Controls.AddRange( new Control[] { lblType, this.coType, lblKey, this.txtKey, cmdOK, cmdCancel } );
+				this.FormBorderStyle = FormBorderStyle.FixedDialog;
+				this.MaximizeBox = false;
+				this.MinimizeBox = false;
+				this.ShowInTaskbar = false;
+				this.StartPosition = FormStartPosition.CenterParent;
+				this.Text = "New Command";
+
+				if ( this.coType.Items.Count > 0 )
+					this.coType.SelectedIndex = 0;
+			}
+
+			// proposes the type's instance name with the first number that gives a free key
+			private void coType_SelectedIndexChanged( object sender, EventArgs e )
+			{
+				ToolDefinition definition = (ToolDefinition)this.coType.SelectedItem;
+				int i = 1;
+				while ( this.owner.toolbarsManager.Tools.Exists( definition.InstanceNameBase + i.ToString() ) )
+					i++;
+
+				this.txtKey.Text = definition.InstanceNameBase + i.ToString();
+			}
+
+			private void cmdOK_Click( object sender, EventArgs e )
+			{
+				ToolDefinition definition = this.coType.SelectedItem as ToolDefinition;
+				if ( null == definition )
+					return;
+
+				try
+				{
+					ToolBase tool = definition.ToolProvider.CreateToolInstance( definition.ToolID, this.txtKey.Text );
+					tool.SharedProps.Caption = this.txtKey.Text;
+					this.owner.toolbarsManager.Tools.Add( tool );
+					this.createdTool = tool;
+				}
+				catch ( Exception ex )
+				{
+					MessageBox.Show( this, ex.Message, SR.GetString( "CustomizeToolKeyExistsErrorTitle" ), MessageBoxButtons.OK, MessageBoxIcon.Exclamation );
+					return;
+				}
+
+				this.DialogResult = DialogResult.OK;
+			}
+
+			internal static ToolBase CreateTool( CustomizeDialog owner )
+			{
+				using ( NewCommandDialog dialog = new NewCommandDialog( owner ) )
+				{
+					owner.currentOpenSubForm = dialog;
+					try
+					{
+						return dialog.ShowDialog( owner ) == DialogResult.OK ? dialog.createdTool : null;
+					}
+					finally
+					{
+						owner.currentOpenSubForm = null;
+					}
+				}
+			}
+		}
+
+		#endregion New Command
 
 		#region ToolbarNameDialog
 

@@ -57,6 +57,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		private System.Windows.Forms.Panel pnlCommandButtons;
 		private System.Windows.Forms.Button cmdModifySelection;
 		private System.Windows.Forms.Button cmdRearrangeCommands;
+		private System.Windows.Forms.Button cmdNewCommand;
 
 		private System.Windows.Forms.TabControl tabProps;
 		private System.Windows.Forms.TabPage tabPageBasicProps;
@@ -162,6 +163,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.pnlCommandButtons = new System.Windows.Forms.Panel();
 			this.cmdModifySelection = new System.Windows.Forms.Button();
 			this.cmdRearrangeCommands = new System.Windows.Forms.Button();
+			this.cmdNewCommand = new System.Windows.Forms.Button();
 			this.tabProps = new System.Windows.Forms.TabControl();
 			this.tabPageBasicProps = new System.Windows.Forms.TabPage();
 			this.tabPageAllProps = new System.Windows.Forms.TabPage();
@@ -396,7 +398,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			// 
 			this.pnlCommandButtons.Controls.AddRange( new System.Windows.Forms.Control[] {
 																							 this.cmdModifySelection,
-																							 this.cmdRearrangeCommands} );
+																							 this.cmdRearrangeCommands,
+																							 this.cmdNewCommand} );
 			this.pnlCommandButtons.Dock = System.Windows.Forms.DockStyle.Bottom;
 			this.pnlCommandButtons.Name = "pnlCommandButtons";
 			this.pnlCommandButtons.Size = new System.Drawing.Size( 400, 34 );
@@ -420,6 +423,15 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.cmdRearrangeCommands.TabIndex = 1;
 			this.cmdRearrangeCommands.Text = "&Rearrange Commands...";
 			this.cmdRearrangeCommands.Click += new System.EventHandler( this.cmdRearrangeCommands_Click );
+			// 
+			// cmdNewCommand
+			// 
+			this.cmdNewCommand.Location = new System.Drawing.Point( 296, 8 );
+			this.cmdNewCommand.Name = "cmdNewCommand";
+			this.cmdNewCommand.Size = new System.Drawing.Size( 120, 24 );
+			this.cmdNewCommand.TabIndex = 2;
+			this.cmdNewCommand.Text = "&New Command...";
+			this.cmdNewCommand.Click += new System.EventHandler( this.cmdNewCommand_Click );
 			// 
 			// tabProps
 			// 

@@ -487,10 +487,26 @@ namespace Infragistics.Win.UltraWinToolbars
 	#region TextBoxToolUIElement
 
 	/// <summary>The element of a text box tool on a horizontal toolbar: hosts the embeddable editor element that shows and edits the text.</summary>
-	public class TextBoxToolUIElement : ToolUIElement
+	public class TextBoxToolUIElement : ToolUIElement, IProvideToolElementResizeInfo
 	{
 		internal TextBoxToolUIElement( UIElement parent, ToolBase tool ) : base( parent, tool )
 		{
+		}
+
+		/// <summary>True in customize mode over the left or right edge of a tool whose width can be set.</summary>
+		public override bool PointInAdjustableArea( Point point )
+		{
+			return this.ToolbarsManager.Customizing && this.Tool.CanSetToolWidth && UltraToolbarsManager.PointInToolResizeArea( ToolResizeEdges.Left | ToolResizeEdges.Right, this.Rect, point );
+		}
+
+		bool IProvideToolElementResizeInfo.CanResizeWidth
+		{
+			get { return this.Tool.CanSetToolWidth; }
+		}
+
+		bool IProvideToolElementResizeInfo.CanResizeHeight
+		{
+			get { return false; }
 		}
 
 		/// <summary>False when the tool is disabled.</summary>

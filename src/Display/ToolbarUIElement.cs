@@ -322,6 +322,13 @@ namespace Infragistics.Win.UltraWinToolbars
 
 				y += rowHeight;
 			}
+
+			if ( 0 == this.ChildElements.Count && toolbar.ToolbarsManager.Customizing )
+			{
+				EmptyToolbarUIElement empty = new EmptyToolbarUIElement( this, toolbar );
+				empty.Rect = inner;
+				this.ChildElements.Add( empty );
+			}
 		}
 
 		private static int GetToolExtent( UltraToolbar toolbar, ToolBase tool )

@@ -20,6 +20,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		private bool isClosing;
 		private bool isDropDownHidden;
 		private bool isMenuAnimationActive = true;
+		private Timer showFullMenusTimer;
 
 		#endregion Members
 
@@ -88,6 +89,26 @@ namespace Infragistics.Win.UltraWinToolbars
 		internal bool ShowImages
 		{
 			get { return true; }
+		}
+
+		// True when the menu is short and hides items that are not recently used (it then shows the expand button).
+		internal bool ShowsExpandButton
+		{
+			get
+			{
+				if ( !this.HideNonRecentlyUsedItems )
+					return false;
+
+				for ( int i = 0; i < this.MenuItems.Count; i++ )
+				{
+					MenuItemBase item = this.MenuItems[ i ];
+
+					if ( !item.RecentlyUsed && this.IsMenuItemVisible( item, false ) )
+						return true;
+				}
+
+				return false;
+			}
 		}
 
 		internal int SideStripWidth
@@ -253,6 +274,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				size.Height += itemSize.Height;
 			}
 
+			if ( this.ShowsExpandButton )
+				size.Height += this.Metrics.MoreItemsChevronHeight;
+
 			size.Width = Math.Max( size.Width, 40 ) + 2 * border;
 			size.Height = Math.Max( size.Height, 4 ) + 2 * border;
 
@@ -402,6 +426,18 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			DropDownManager.OnPopupOpened( popup );
 
+			if ( this.ShowsExpandButton )
+			{
+				if ( this.showFullMenusTimer == null )
+				{
+					this.showFullMenusTimer = new Timer();
+					this.showFullMenusTimer.Tick += new EventHandler( this.OnShowFullMenusTimerTick );
+				}
+
+				this.showFullMenusTimer.Interval = Math.Max( 1, this.ToolbarsManager.ShowFullMenusDelay );
+				this.showFullMenusTimer.Start();
+			}
+
 			if ( popupTool != null )
 				this.ToolbarsManager.FireEvent( ToolbarEventIds.AfterToolDropdown, new ToolDropdownEventArgs( popupTool, null ) );
 		}
@@ -422,6 +458,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 
 			this.CancelPendingDropDown();
+
+			if ( this.showFullMenusTimer != null )
+				this.showFullMenusTimer.Stop();
 
 			if ( !this.IsOpen || this.isClosing )
 				return;
@@ -459,6 +498,31 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				this.isClosing = false;
 			}
+		}
+
+		// Expands the short menus: every open menu then shows all its items.
+		internal void ShowFullMenus()
+		{
+			if ( this.showFullMenusTimer != null )
+				this.showFullMenusTimer.Stop();
+
+			if ( !this.ShowsExpandButton )
+				return;
+
+			this.ToolbarsManager.HideNonRecentlyUsedItems = false;
+
+			foreach ( PopupControlBase popup in this.ToolbarsManager.PopupControls.ToArray() )
+				popup.MenuAgent.RecalculateDropdownSize();
+
+			this.RecalculateDropdownSize();
+		}
+
+		private void OnShowFullMenusTimerTick( object sender, EventArgs e )
+		{
+			if ( this.IsOpen )
+				this.ShowFullMenus();
+			else
+				this.showFullMenusTimer.Stop();
 		}
 
 		internal void CloseOpenSubmenuTools( MenuItemBase excludeItem, bool delay )
@@ -516,6 +580,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.CloseDropDown( false );
 			this.CancelPendingDropDown();
 			this.MenuItems.Clear();
+
+			if ( this.showFullMenusTimer != null )
+			{
+				this.showFullMenusTimer.Dispose();
+				this.showFullMenusTimer = null;
+			}
 		}
 
 		#endregion Drop down and close up

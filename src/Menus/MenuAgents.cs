@@ -28,6 +28,11 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.IsToolbarStyle || this.MenuItems.Count > 0; }
 		}
 
+		protected internal override bool HideNonRecentlyUsedItems
+		{
+			get { return this.ToolbarsManager.HideNonRecentlyUsedItems; }
+		}
+
 		protected internal override PopupControlBase GetPopupControl()
 		{
 			if ( !this.IsToolbarStyle )

@@ -153,7 +153,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		protected internal override bool IsCheckedAsVisible
 		{
-			get { return this.DrawStateUsingCheckmark && this.tool.IsPressed; }
+			get { return this.DrawStateUsingCheckmark && this.DrawAsPressed; }
 		}
 
 		protected internal override bool IsFirstInGroup

@@ -177,6 +177,7 @@ namespace Infragistics.Win.UltraWinToolbars
 	public class PopupMenuItemAreaUIElement : UIElement
 	{
 		private MenuAgentBase menuAgent;
+		private MenuExpandButtonUIElement expandButtonElement;
 
 		internal PopupMenuItemAreaUIElement( UIElement parent, MenuAgentBase menuAgent ) : base( parent )
 		{
@@ -227,6 +228,15 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.ChildElements.Add( element );
 				y += height;
 			}
+
+			if ( this.menuAgent.ShowsExpandButton )
+			{
+				if ( this.expandButtonElement == null )
+					this.expandButtonElement = new MenuExpandButtonUIElement( this );
+
+				this.expandButtonElement.Rect = new Rectangle( rect.X, y, rect.Width, this.menuAgent.Metrics.MoreItemsChevronHeight );
+				this.ChildElements.Add( this.expandButtonElement );
+			}
 		}
 
 		/// <summary>Fills the background and, in the XP and Office 2003 styles, the image column.</summary>
@@ -262,6 +272,78 @@ namespace Infragistics.Win.UltraWinToolbars
 	}
 
 	#endregion PopupMenuItemAreaUIElement
+
+	#region MenuExpandButtonUIElement
+
+	/// <summary>The expand button at the bottom of a short menu: a click shows the full menus.</summary>
+	internal class MenuExpandButtonUIElement : UIElement
+	{
+		internal MenuExpandButtonUIElement( PopupMenuItemAreaUIElement parent ) : base( parent )
+		{
+		}
+
+		private MenuAgentBase MenuAgent
+		{
+			get { return ( (PopupMenuItemAreaUIElement)this.Parent ).MenuAgent; }
+		}
+
+		/// <summary>Draws the double chevron (the Office 2003 button image in that style), highlighted under the mouse.</summary>
+		protected override void DrawForeground( ref UIElementDrawParams drawParams )
+		{
+			UltraToolbarsManager manager = this.MenuAgent.ToolbarsManager;
+			Graphics g = drawParams.Graphics;
+			Rectangle rect = this.Rect;
+
+			if ( manager.Style == ToolbarStyle.Office2003 )
+			{
+				Image image = manager.MenuExpandButton2003;
+				g.DrawImage( image, rect.X + ( rect.Width - image.Width ) / 2, rect.Y + ( rect.Height - image.Height ) / 2, image.Width, image.Height );
+				return;
+			}
+
+			if ( this.IsMouseOver )
+			{
+				Rectangle highlight = new Rectangle( rect.X + rect.Width / 2 - 9, rect.Y, 18, rect.Height );
+
+				using ( SolidBrush brush = new SolidBrush( XPItemColor.HighlightMouseOver ) )
+					g.FillRectangle( brush, highlight );
+
+				using ( Pen pen = new Pen( XPItemColor.HighlightBorder ) )
+					g.DrawRectangle( pen, highlight.X, highlight.Y, highlight.Width - 1, highlight.Height - 1 );
+			}
+
+			int x = rect.X + rect.Width / 2 - 2;
+			int y = rect.Y + rect.Height / 2 - 3;
+
+			for ( int i = 0; i < 2; i++, y += 4 )
+			{
+				g.DrawLine( SystemPens.MenuText, x, y, x + 2, y + 2 );
+				g.DrawLine( SystemPens.MenuText, x + 2, y + 2, x + 4, y );
+				g.DrawLine( SystemPens.MenuText, x, y + 1, x + 2, y + 3 );
+				g.DrawLine( SystemPens.MenuText, x + 2, y + 3, x + 4, y + 1 );
+			}
+		}
+
+		/// <summary>Redraws the highlight.</summary>
+		protected override void OnMouseEnter()
+		{
+			this.Invalidate();
+		}
+
+		/// <summary>Redraws without the highlight.</summary>
+		protected override void OnMouseLeave()
+		{
+			this.Invalidate();
+		}
+
+		/// <summary>Shows the full menus.</summary>
+		protected override void OnClick()
+		{
+			this.MenuAgent.ShowFullMenus();
+		}
+	}
+
+	#endregion MenuExpandButtonUIElement
 
 	#region PopupMenuItemUIElement
 

@@ -189,7 +189,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		internal static IntPtr GetSystemMenuApi( IntPtr hWnd, bool bRevert )
 		{
-			return IntPtr.Zero;
+			return hWnd;
 		}
 
 		internal static IntPtr GetMenuApi( IntPtr hWnd )

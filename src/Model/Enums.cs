@@ -6,15 +6,15 @@ namespace Infragistics.Win.UltraWinToolbars
 	public enum ToolbarStyle
 	{
 		/// <summary>The default look (OfficeXP).</summary>
-		Default,
+		Default = 0,
 		/// <summary>Office 2000 look.</summary>
-		Office2000,
-		/// <summary>Office XP look.</summary>
-		OfficeXP,
+		Office2000 = 1,
+		/// <summary>Office XP look (the same value as Default).</summary>
+		OfficeXP = Default,
 		/// <summary>Office 2003 look.</summary>
-		Office2003,
-		/// <summary>Windows XP look.</summary>
-		XP
+		Office2003 = 3,
+		/// <summary>The XP look (the same value as OfficeXP).</summary>
+		XP = OfficeXP
 	}
 
 	/// <summary>The kind of a toolbar.</summary>

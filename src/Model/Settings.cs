@@ -102,6 +102,9 @@ namespace Infragistics.Win.UltraWinToolbars
 		internal object GetValue( string name, object defaultValue )
 		{
 			object value = this.values[ name ];
+			if ( value is string && defaultValue is Enum )
+				return Enum.Parse( defaultValue.GetType(), (string)value );
+
 			return value == null ? defaultValue : value;
 		}
 

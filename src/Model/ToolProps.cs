@@ -569,7 +569,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		private ToolBase tool;
 		private DefaultableBoolean visible = DefaultableBoolean.Default;
 		private bool isFirstInGroup;
-		private bool recentlyUsed;
+		private bool recentlyUsed = true;
 		private bool spring;
 
 		/// <summary>Creates the instance properties of the tool.</summary>
@@ -692,10 +692,10 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns true if RecentlyUsed is set.</summary>
+		/// <summary>Returns true if RecentlyUsed is cleared.</summary>
 		public bool ShouldSerializeRecentlyUsed()
 		{
-			return this.recentlyUsed;
+			return !this.recentlyUsed;
 		}
 
 		/// <summary>Whether this instance fills the unused space of its toolbar.</summary>
@@ -733,7 +733,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			base.Reset();
 			this.Visible = DefaultableBoolean.Default;
 			this.IsFirstInGroup = false;
-			this.RecentlyUsed = false;
+			this.RecentlyUsed = true;
 			this.Spring = false;
 		}
 

@@ -83,10 +83,20 @@ namespace Infragistics.Win.UltraWinToolbars
 			Size imageSize = Size.Empty;
 			Size textSize = Size.Empty;
 
+			bool hasImage = false;
 			if ( tool.InstanceDisplaysImage )
+			{
+				AppearanceData appearance = new AppearanceData();
+				AppearancePropFlags flags = AppearancePropFlags.Image;
+				tool.ResolveAppearance( ref appearance, ref flags, false, false );
+				hasImage = null != appearance.Image && null != appearance.GetImage( tool.ImageList );
+			}
+
+			if ( hasImage )
 				imageSize = tool.ToolbarsManager.ImageSizeToolbarResolved;
 
-			if ( tool.InstanceDisplaysText )
+			// The element shows the caption of a tool without an image whatever its display style.
+			if ( tool.InstanceDisplaysText || !hasImage )
 				textSize = tool.GetTextSize();
 
 			int length = imageSize.Width + textSize.Width;
@@ -95,9 +105,6 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			int width = Math.Max( tool.DefaultSize.Width, length ) + 2 * ToolBase.DEFAULT_IMAGE_PADDING + 2 * ToolBase.DEFAULT_BORDER_WIDTH;
 			int height = Math.Max( tool.DefaultSize.Height, Math.Max( imageSize.Height, textSize.Height ) ) + 2 * ToolBase.DEFAULT_IMAGE_PADDING + 2 * ToolBase.DEFAULT_BORDER_WIDTH;
-
-			if ( toolbar.IsVertical )
-				return new Size( height, width );
 
 			return new Size( width, height );
 		}
@@ -390,6 +397,11 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return false; }
 		}
 
+		/// <summary>Labels take no click.</summary>
+		protected internal override void OnToolClick()
+		{
+		}
+
 		/// <summary>Returns the size of the label.</summary>
 		protected internal override Size CalculateLogicalSizeOfToolInstance()
 		{
@@ -435,6 +447,9 @@ namespace Infragistics.Win.UltraWinToolbars
 		/// <summary>Creates the tool from serialized data.</summary>
 		protected ComboBoxTool( SerializationInfo info, StreamingContext context ) : base( info, context )
 		{
+			object[] values = null;
+			string[] texts = null;
+
 			foreach ( SerializationEntry entry in info )
 			{
 				switch ( entry.Name )
@@ -448,7 +463,20 @@ namespace Infragistics.Win.UltraWinToolbars
 					case "Value":
 						this.SerializedProps.value = Utils.DeserializeObjectProperty( entry );
 						break;
+					case "ValueListValues":
+						values = (object[])Utils.DeserializeProperty( entry, typeof( object[] ), null );
+						break;
+					case "ValueListTexts":
+						texts = (string[])Utils.DeserializeProperty( entry, typeof( string[] ), null );
+						break;
 				}
+			}
+
+			if ( values != null && texts != null )
+			{
+				this.SerializedProps.valueList = new ValueList();
+				for ( int i = 0; i < values.Length && i < texts.Length; i++ )
+					this.SerializedProps.valueList.ValueListItems.Add( values[ i ], texts[ i ] );
 			}
 		}
 
@@ -466,6 +494,21 @@ namespace Infragistics.Win.UltraWinToolbars
 				Utils.SerializeProperty( info, "AutoComplete", true );
 			if ( this.Value != null )
 				Utils.SerializeObjectProperty( info, "Value", this.Value );
+
+			IValueList list = this.ValueList;
+			if ( list.ItemCount > 0 )
+			{
+				object[] values = new object[ list.ItemCount ];
+				string[] texts = new string[ list.ItemCount ];
+				for ( int i = 0; i < values.Length; i++ )
+				{
+					values[ i ] = list.GetValue( i );
+					texts[ i ] = list.GetText( i );
+				}
+
+				Utils.SerializeProperty( info, "ValueListValues", values );
+				Utils.SerializeProperty( info, "ValueListTexts", texts );
+			}
 		}
 
 		private ComboBoxToolExtraSharedProps SerializedProps
@@ -558,6 +601,32 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
+		/// <summary>The index of the list item holding Value (-1 for none); setting it picks that item.</summary>
+		[Browsable( false )]
+		[DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
+		public int SelectedIndex
+		{
+			get
+			{
+				IValueList list = this.ValueList;
+				for ( int i = 0; i < list.ItemCount; i++ )
+				{
+					if ( object.Equals( list.GetValue( i ), this.Value ) )
+						return i;
+				}
+
+				return -1;
+			}
+			set { this.Value = value < 0 ? null : ( (IValueList)this.ValueList ).GetValue( value ); }
+		}
+
+		/// <summary>The edited value of a combo is its Value.</summary>
+		protected internal override object EditValue
+		{
+			get { return this.Value; }
+			set { this.Value = value; }
+		}
+
 		/// <summary>The combo editor of the manager.</summary>
 		protected internal override EmbeddableEditorBase Editor
 		{
@@ -584,6 +653,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.ComboProps.dropDownStyle = this.serializedProps.dropDownStyle;
 				this.ComboProps.autoComplete = this.serializedProps.autoComplete;
 				this.ComboProps.value = this.serializedProps.value;
+				this.ComboProps.valueList = this.serializedProps.valueList;
 				this.serializedProps = null;
 			}
 		}

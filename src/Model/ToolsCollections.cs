@@ -676,6 +676,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				{
 					if ( !this.unmergedTools.Contains( tool ) )
 					{
+						tool.InternalSetUnderlyingTool( null );
 						tool.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
 						this.InternalRemove( tool );
 						tool.SharedProps.ToolInstances.RemoveHelper( tool, true );
@@ -703,7 +704,7 @@ namespace Infragistics.Win.UltraWinToolbars
 					for ( int p = 0; p < this.unmergedTools.Count; p++ )
 					{
 						ToolBase candidate = (ToolBase)this.unmergedTools[p];
-						if ( string.Compare( candidate.Key, childTool.Key, true ) == 0 && candidate.GetType() == childTool.GetType() && !candidate.IsHiddenByMdiMerge )
+						if ( string.Compare( candidate.Key, childTool.Key, true ) == 0 && candidate.GetType() == childTool.GetType() )
 						{
 							parentTool = candidate;
 							break;
@@ -725,8 +726,8 @@ namespace Infragistics.Win.UltraWinToolbars
 							break;
 
 						case MenuMergeType.Replace:
-							parentTool.IsHiddenByMdiMerge = true;
-							this.InsertMergedTool( this.List.IndexOf( parentTool ) + 1, parentTool, childTool );
+							if ( this.InsertMergedTool( this.List.IndexOf( parentTool ) + 1, childTool ) )
+								parentTool.IsHiddenByMdiMerge = true;
 							break;
 
 						default:
@@ -743,7 +744,7 @@ namespace Infragistics.Win.UltraWinToolbars
 								}
 							}
 
-							this.InsertMergedTool( index, null, childTool );
+							this.InsertMergedTool( index, childTool );
 							break;
 					}
 				}
@@ -753,15 +754,24 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.NotifyPropChange( PropertyIds.Tools );
 		}
 
-		private void InsertMergedTool( int index, ToolBase parentTool, ToolBase childTool )
+		// Inserts an instance of the manager's merged stand-in for the child tool, bound to the child tool; false if there is no stand-in.
+		private bool InsertMergedTool( int index, ToolBase childTool )
 		{
-			ToolBase proxy = childTool.Clone( true );
-			proxy.Tag = new MergeToolData( parentTool, childTool );
+			ToolBase root = this.ToolbarsManager.MergedTools[ ( (IKeyedSubObjectEx)childTool ).KeyLowercaseInterned, ToolTypeID.GetToolTypeIDFromType( childTool.GetType() ) ];
+			if ( root == null )
+				return false;
 
+			ToolBase proxy = root.Clone( true );
 			this.List.Insert( index, proxy );
 			( (IKeyedSubObject)proxy ).OnAddedToCollection( this );
 			proxy.Initialize( this );
 			proxy.SubObjectPropChanged += this.SubObjectPropChangeHandler;
+			proxy.InternalSetUnderlyingTool( childTool );
+
+			if ( proxy is PopupMenuTool )
+				( (PopupMenuTool)proxy ).InternalSetTools( ( (PopupMenuTool)root ).Tools );
+
+			return true;
 		}
 	}
 

@@ -9,10 +9,14 @@ namespace Infragistics.Shared.Serialization
 	/// <summary>Writes properties to a SerializationInfo and reads them back, converting to the requested type.</summary>
 	public static class Utils
 	{
-		/// <summary>Adds the value under the name, recorded with its own type.</summary>
+		/// <summary>Adds the value under the name, recorded with its own type (enum values by name).</summary>
 		public static void SerializeProperty( SerializationInfo info, string name, object value )
 		{
-			info.AddValue( name, value, value == null ? typeof( object ) : value.GetType() );
+			// Mono's SOAP reader returns enum members of ISerializable objects as 0, so enums go as their names.
+			if ( value is Enum )
+				info.AddValue( name, value.ToString() );
+			else
+				info.AddValue( name, value, value == null ? typeof( object ) : value.GetType() );
 		}
 
 		/// <summary>Adds a value of any type under the name; values that cannot be serialized are left out.</summary>
@@ -21,13 +25,15 @@ namespace Infragistics.Shared.Serialization
 			if ( value != null && !value.GetType().IsSerializable )
 				return;
 
-			Utils.SerializeProperty( info, name, value );
+			// Inside an array the SOAP reader keeps the value's type (alone it reads it back as text).
+			info.AddValue( name, new object[] { value } );
 		}
 
 		/// <summary>Returns the entry's value as it was stored.</summary>
 		public static object DeserializeObjectProperty( SerializationEntry entry )
 		{
-			return entry.Value;
+			object[] wrapper = entry.Value as object[];
+			return wrapper != null && wrapper.Length == 1 ? wrapper[ 0 ] : entry.Value;
 		}
 
 		/// <summary>Returns the entry's value converted to the type, or the default value if it cannot be.</summary>

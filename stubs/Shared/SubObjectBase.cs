@@ -98,7 +98,7 @@ namespace Infragistics.Shared
 		protected void SerializeTag( SerializationInfo info )
 		{
 			if ( this.tag != null && this.tag.GetType().IsSerializable )
-				Infragistics.Shared.Serialization.Utils.SerializeProperty( info, "Tag", this.tag );
+				Infragistics.Shared.Serialization.Utils.SerializeObjectProperty( info, "Tag", this.tag );
 		}
 
 		/// <summary>Reads the Tag from a serialization entry.</summary>

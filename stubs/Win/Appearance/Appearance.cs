@@ -24,6 +24,12 @@ namespace Infragistics.Win
 		/// <summary>The image: an Image, or an index or key into the owner's image list.</summary>
 		public abstract object Image { get; set; }
 
+		/// <summary>The back colour (Color.Empty when not set).</summary>
+		public abstract Color BackColor { get; set; }
+
+		/// <summary>The text colour (Color.Empty when not set).</summary>
+		public abstract Color ForeColor { get; set; }
+
 		/// <summary>Copies the set properties that are still requested into the data and clears their flags.</summary>
 		public abstract void MergeData( ref AppearanceData appearance, ref AppearancePropFlags requestedProps );
 
@@ -171,7 +177,7 @@ namespace Infragistics.Win
 		}
 
 		/// <summary>The back colour.</summary>
-		public Color BackColor
+		public override Color BackColor
 		{
 			get { return this.backColor; }
 			set { this.backColor = value; this.OnPropSet( AppearancePropFlags.BackColor, !value.IsEmpty ); }
@@ -220,7 +226,7 @@ namespace Infragistics.Win
 		}
 
 		/// <summary>The text colour.</summary>
-		public Color ForeColor
+		public override Color ForeColor
 		{
 			get { return this.foreColor; }
 			set { this.foreColor = value; this.OnPropSet( AppearancePropFlags.ForeColor, !value.IsEmpty ); }

@@ -16,6 +16,7 @@ namespace Infragistics.Win
 		private object originalValue;
 		private bool initializing;
 		private bool leaving;
+		private bool escapeDown;
 		private Font editFont;
 		private string lastText;
 
@@ -272,7 +273,7 @@ namespace Infragistics.Win
 				this.AfterEnterEditMode(this, EventArgs.Empty);
 		}
 
-		/// <summary>Ends editing; when applying without forceExit, a text that does not convert to the owner's data type keeps the editor in edit mode.</summary>
+		/// <summary>Ends editing; when applying without forceExit, a text that does not convert to the owner's data type keeps the editor in edit mode. A cancel (not applying, unforced or on Escape) first puts back the value edit mode started with or Enter last accepted.</summary>
 		public void ExitEditMode(bool forceExit, bool applyChanges)
 		{
 			if (!this.isInEditMode)
@@ -286,6 +287,9 @@ namespace Infragistics.Win
 
 			if (alive)
 			{
+				if (!applyChanges && (!forceExit || this.escapeDown))
+					this.SetEditText(this.originalValue);
+
 				if (this.IsDroppedDown)
 					this.CloseUp();
 
@@ -594,7 +598,18 @@ namespace Infragistics.Win
 
 		private void OnEditControlKeyDown(object sender, KeyEventArgs e)
 		{
-			this.OnKeyDown(e);
+			this.escapeDown = e.KeyCode == Keys.Escape;
+			try
+			{
+				this.OnKeyDown(e);
+			}
+			finally
+			{
+				this.escapeDown = false;
+			}
+
+			if (e.KeyCode == Keys.Enter && this.isInEditMode)
+				this.originalValue = this.Value;
 
 			if (!e.Handled && this.isInEditMode && this.ProcessKey(e.KeyData))
 				e.Handled = true;

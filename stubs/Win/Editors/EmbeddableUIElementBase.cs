@@ -194,13 +194,16 @@ namespace Infragistics.Win
 				g.FillPolygon(brush, arrow);
 		}
 
-		/// <summary>A left press enters edit mode (and drops the list down when on the button); other presses go to the parent.</summary>
+		/// <summary>A left press enters edit mode (and drops the list down when on the button); a press on a read-only text does nothing; other presses go to the parent.</summary>
 		protected override bool OnMouseDown(MouseEventArgs e, bool adjustableArea, ref UIElement captureMouseForElement)
 		{
 			if (e.Button != MouseButtons.Left || this.owner.DesignMode || !this.owner.IsEnabled(this.ownerContext))
 				return base.OnMouseDown(e, adjustableArea, ref captureMouseForElement);
 
 			bool onButton = this.ButtonRect.Contains(e.X, e.Y);
+
+			if (!onButton && this.owner.IsReadOnly(this.ownerContext))
+				return true;
 
 			this.editor.EnterEditMode(this);
 

@@ -215,12 +215,14 @@ namespace Infragistics.Win
 			return null;
 		}
 
-		/// <summary>Returns the deepest element at the point (client coordinates), or null when the point is outside this element.</summary>
+		/// <summary>Returns the deepest element at the point (client coordinates), an element whose adjustable area holds it, or null when the point is outside this element.</summary>
 		public UIElement ElementFromPoint( Point point )
 		{
 			this.VerifyChildElements( false );
 			if ( !this.Rect.Contains( point ) )
 				return null;
+			if ( this.PointInAdjustableArea( point ) )
+				return this;
 			if ( this.childElements != null )
 			{
 				for ( int i = this.childElements.Count - 1; i >= 0; i-- )

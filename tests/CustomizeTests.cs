@@ -1,0 +1,197 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win;
+using Infragistics.Win.UltraWinToolbars;
+using Xunit;
+
+namespace Toolbars.Tests
+{
+	public class CustomizeTests
+	{
+		private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+		[Fact]
+		public void CustomizeListsTheToolbarsAndUntickingOneHidesIt()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				List<string> listed = null;
+				bool customizingWhileOpen = false;
+				manager.BeforeDisplayCustomizeDialog += delegate(object sender, BeforeDisplayCustomizeDialogEventArgs e)
+				{
+					CustomizeDialog dialog = e.Dialog;
+					form.BeginInvoke(new MethodInvoker(delegate
+					{
+						CheckedListBox list = (CheckedListBox)Get(dialog, "lstToolbars");
+						listed = list.Items.Cast<object>().Select(item => item.ToString()).ToList();
+						customizingWhileOpen = (bool)Get(manager, "Customizing");
+						list.SetItemChecked(listed.IndexOf("Standard"), false);
+						dialog.Close();
+					}));
+				};
+
+				manager.Customize();
+
+				Assert.Equal(new[] { "Main Menu", "Standard" }, listed);
+				Assert.True(customizingWhileOpen);
+				Assert.False(manager.Toolbars["Standard"].Visible);
+				Assert.False((bool)Get(manager, "Customizing"));
+			}
+		}
+
+		[Fact]
+		public void NewCommandRefusesAnExistingKey()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				List<string> messages = new List<string>();
+				int toolCount = manager.Tools.Count;
+				manager.BeforeDisplayCustomizeDialog += delegate(object sender, BeforeDisplayCustomizeDialogEventArgs e)
+				{
+					CustomizeDialog dialog = e.Dialog;
+					WhenOpen(f => f == dialog, delegate
+					{
+						WhenOpen(f => f.GetType().Name == "NewCommandDialog", delegate(Form newCommand)
+						{
+							TextBox key = newCommand.Controls.OfType<TextBox>().Single();
+							Button ok = newCommand.Controls.OfType<Button>().Single(b => b.Text == "OK");
+							key.Text = "New";
+							WhenOpen(f => f.Owner == newCommand, delegate(Form box)
+							{
+								messages.Add(box.Text);
+								box.Close();
+							});
+							ok.PerformClick();
+							key.Text = "Save";
+							ok.PerformClick();
+						});
+						((TabControl)Get(dialog, "tabMain")).SelectedIndex = 1;
+						((Button)Get(dialog, "cmdNewCommand")).PerformClick();
+						dialog.Close();
+					});
+				};
+
+				manager.Customize();
+
+				Assert.Equal(new[] { "Invalid Key" }, messages);
+				Assert.Equal(toolCount + 1, manager.Tools.Count);
+				Assert.IsType<ButtonTool>(manager.Tools["Save"]);
+			}
+		}
+
+		[Fact]
+		public void AddOrRemoveButtonsHidesAToolAndResetToolbarBringsItBack()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				UltraToolbar standard = manager.Toolbars["Standard"];
+				UIElement toolbarElement = standard.Tools["New"].UIElement.Parent;
+				ClickElement(toolbarElement.ChildElements.Cast<UIElement>().Single(e => e.GetType().Name == "QuickCustomizeToolUIElement"));
+				ClickElement(MenuItem(manager, "AddRemoveButtonsUIElement", null));
+				ClickElement(MenuItem(manager, null, "Standard"));
+
+				ClickElement(MenuItem(manager, null, "Open"));
+				Assert.False(standard.Tools["Open"].VisibleResolved);
+				Assert.NotNull(MenuItem(manager, null, "Open"));
+
+				ClickElement(MenuItem(manager, "ResetToolbarMenuItem", null));
+				Assert.True(standard.Tools["Open"].VisibleResolved);
+			}
+		}
+
+		[Fact]
+		public void CancelledBeforeToolbarListDropdownShowsNoList()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				Control dockArea = manager.Toolbars["MainMenu"].Tools["File"].UIElement.Control;
+				int raised = 0;
+				manager.BeforeToolbarListDropdown += delegate(object sender, BeforeToolbarListDropdownEventArgs e)
+				{
+					raised++;
+					e.Cancel = raised == 1;
+				};
+
+				UiHelper.Click(dockArea, new Point(dockArea.Width - 20, 5), MouseButtons.Right);
+				Assert.Equal(1, raised);
+				Assert.Null(MenuItem(manager, "ToolbarListMenuItem", null));
+
+				UiHelper.Click(dockArea, new Point(dockArea.Width - 20, 5), MouseButtons.Right);
+				Assert.Equal(2, raised);
+				Assert.NotNull(MenuItem(manager, "ToolbarListMenuItem", null));
+			}
+		}
+
+		// runs the action from the message loop once a visible form matches
+		private static void WhenOpen(System.Func<Form, bool> match, System.Action<Form> action)
+		{
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				Form found = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && match(f));
+				if (found == null)
+					return;
+				timer.Dispose();
+				action(found);
+			};
+			timer.Start();
+		}
+
+		// the element of the first item in an open popup whose menu item has the type and whose text or tool key matches
+		private static UIElement MenuItem(UltraToolbarsManager manager, string itemType, string text)
+		{
+			List<UIElement> items = new List<UIElement>();
+			foreach (Control popup in (IEnumerable)Get(manager, "PopupControls"))
+			{
+				if (popup.Visible)
+					Collect((UIElement)Get(popup, "ControlElement"), items);
+			}
+			return items.FirstOrDefault(e =>
+			{
+				object item = e.GetContext();
+				ToolBase tool = item as ToolBase ?? Get(item, "Tool") as ToolBase;
+				return (itemType == null || item.GetType().Name == itemType || e.GetType().Name == itemType) &&
+					(text == null || (tool != null && tool.Key == text) || item.ToString() == text || (string)Get(item, "Text") == text);
+			});
+		}
+
+		private static void Collect(UIElement element, List<UIElement> items)
+		{
+			if (element is PopupMenuItemUIElement)
+				items.Add(element);
+			foreach (UIElement child in element.ChildElements)
+				Collect(child, items);
+		}
+
+		private static void ClickElement(UIElement element)
+		{
+			Rectangle rect = element.Rect;
+			UiHelper.Click(element.Control, new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2));
+		}
+
+		private static object Get(object target, string member)
+		{
+			for (System.Type type = target.GetType(); type != null; type = type.BaseType)
+			{
+				PropertyInfo property = type.GetProperty(member, AnyInstance | BindingFlags.DeclaredOnly);
+				if (property != null)
+					return property.GetValue(target, null);
+
+				FieldInfo field = type.GetField(member, AnyInstance | BindingFlags.DeclaredOnly);
+				if (field != null)
+					return field.GetValue(target);
+			}
+
+			return null;
+		}
+	}
+}

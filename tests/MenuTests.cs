@@ -1,0 +1,64 @@
+using System.Windows.Forms;
+using Infragistics.Win;
+using Infragistics.Win.UltraWinToolbars;
+using Xunit;
+
+namespace Toolbars.Tests
+{
+	public class MenuTests
+	{
+		[Fact]
+		public void ClickOnAMenuItemFiresToolClickAndClosesTheMenu()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				PopupMenuTool file = (PopupMenuTool)form.toolbarsManager.Toolbars["MainMenu"].Tools["File"];
+				UiHelper.ClickTool(file);
+				Assert.True(file.IsOpen);
+
+				UiHelper.ClickTool(file.Tools["Open"]);
+				Assert.Equal("Open", form.lastToolLabel.Text);
+				Assert.False(file.IsOpen);
+			}
+		}
+
+		[Fact]
+		public void CancelledDropdownOpensNothing()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				int dropdowns = 0;
+				manager.BeforeToolDropdown += delegate(object sender, BeforeToolDropdownEventArgs e) { e.Cancel = true; };
+				manager.AfterToolDropdown += delegate(object sender, ToolDropdownEventArgs e) { dropdowns++; };
+
+				PopupMenuTool file = (PopupMenuTool)manager.Toolbars["MainMenu"].Tools["File"];
+				UiHelper.ClickTool(file);
+				Assert.False(file.IsOpen);
+				Assert.Equal(0, dropdowns);
+			}
+		}
+
+		[Fact]
+		public void ShortMenuHidesItemsNotRecentlyUsedUntilExpandedAndAgainAfterTheMenusClose()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				PopupMenuTool file = (PopupMenuTool)form.toolbarsManager.Toolbars["MainMenu"].Tools["File"];
+				file.Tools["Exit"].InstanceProps.RecentlyUsed = false;
+
+				UiHelper.ClickTool(file);
+				Assert.Null(file.Tools["Exit"].UIElement);
+				UIElementsCollection items = file.Tools["Open"].UIElement.Parent.ChildElements;
+				UIElement expandButton = items[items.Count - 1];
+				UiHelper.Click(expandButton.Control, expandButton.Rect.Location + new System.Drawing.Size(2, 2));
+				Assert.NotNull(file.Tools["Exit"].UIElement);
+
+				UiHelper.ClickTool(file.Tools["Open"]);
+				UiHelper.ClickTool(file);
+				Assert.True(file.IsOpen);
+				Assert.Null(file.Tools["Exit"].UIElement);
+			}
+		}
+	}
+}
