@@ -924,6 +924,13 @@ namespace Infragistics.Win.UltraWinToolbars
 		}
 		#endregion RefreshDropDownContents
 
+		/// <summary>Fills the new tearaway toolbar with instances of the menu's tools.</summary>
+		protected override void OnTearawayToolbarCreated( )
+		{
+			foreach ( ToolBase tool in this.Tools )
+				this.TearawayToolbar.Tools.AddHelper( tool.CloneForMenuInstance( ), false, -1 );
+		}
+
 		#region ShouldDisplayToolTip
 
 		/// <summary>

@@ -46,13 +46,7 @@ namespace Toolbars.Tests
 			manager = new UltraToolbarsManager( components );
 			((ISupportInitialize)manager).BeginInit();
 			manager.DockWithinContainer = form;
-			foreach ( DockedPosition position in new DockedPosition[] { DockedPosition.Left, DockedPosition.Right, DockedPosition.Top, DockedPosition.Bottom } )
-			{
-				UltraToolbarsDockArea dockArea = new UltraToolbarsDockArea();
-				dockArea.DockedPosition = position;
-				dockArea.ToolbarsManager = manager;
-				form.Controls.Add( dockArea );
-			}
+			UiHelper.AddDockAreas( form, manager );
 
 			((ISupportInitialize)manager).EndInit();
 			return form;

@@ -22,6 +22,18 @@ namespace Toolbars.Tests
 			return form;
 		}
 
+		/// <summary>Adds the four dock areas to the form as designer code does inside BeginInit and EndInit.</summary>
+		internal static void AddDockAreas(Control form, UltraToolbarsManager manager)
+		{
+			foreach (DockedPosition position in new DockedPosition[] { DockedPosition.Left, DockedPosition.Right, DockedPosition.Top, DockedPosition.Bottom })
+			{
+				UltraToolbarsDockArea dockArea = new UltraToolbarsDockArea();
+				dockArea.DockedPosition = position;
+				dockArea.ToolbarsManager = manager;
+				form.Controls.Add(dockArea);
+			}
+		}
+
 		/// <summary>Processes pending window messages for a short while.</summary>
 		internal static void Pump(int milliseconds = 200)
 		{

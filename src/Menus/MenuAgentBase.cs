@@ -116,6 +116,16 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.IsSideStripVisible ? this.Metrics.DefaultSideStripWidth : 0; }
 		}
 
+		// True when the menu's tool allows tearing it away: the menu then shows the tear bar at its top.
+		internal bool ShowsTearawayStrip
+		{
+			get
+			{
+				TearawayToolBase tool = this.PopupTool as TearawayToolBase;
+				return tool != null && tool.AllowTearaway;
+			}
+		}
+
 		internal UltraToolbarsManager ToolbarsManager
 		{
 			get { return this.toolbarsManager; }
@@ -276,6 +286,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			if ( this.ShowsExpandButton )
 				size.Height += this.Metrics.MoreItemsChevronHeight;
+
+			if ( this.ShowsTearawayStrip )
+				size.Height += this.Metrics.TearawayStripHeight;
 
 			size.Width = Math.Max( size.Width, 40 ) + 2 * border;
 			size.Height = Math.Max( size.Height, 4 ) + 2 * border;

@@ -76,25 +76,45 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.MenuAgent.ResolveMenuAppearance( ref appearance, ref requestedProps );
 		}
 
-		/// <summary>Positions the menu items area.</summary>
+		/// <summary>Positions the tear bar (for a menu that can be torn away) and the menu items area below it.</summary>
 		protected override void PositionChildElements()
 		{
 			PopupMenuItemAreaUIElement area = null;
+			TearawayStripUIElement strip = null;
 
-			if ( this.ChildElements.Count > 0 )
-				area = this.ChildElements[ 0 ] as PopupMenuItemAreaUIElement;
+			foreach ( UIElement child in this.ChildElements )
+			{
+				if ( child is PopupMenuItemAreaUIElement )
+					area = (PopupMenuItemAreaUIElement)child;
+				else if ( child is TearawayStripUIElement )
+					strip = (TearawayStripUIElement)child;
+			}
 
 			this.ChildElements.Clear();
 
 			if ( !this.ShowsMenuItems )
 				return;
 
+			Rectangle rect = this.MenuItemsRect;
+
+			if ( this.MenuAgent.ShowsTearawayStrip )
+			{
+				if ( strip == null )
+					strip = new TearawayStripUIElement( this );
+
+				int height = Math.Min( rect.Height, this.MenuAgent.Metrics.TearawayStripHeight );
+				strip.Rect = new Rectangle( rect.X, rect.Y, rect.Width, height );
+				this.ChildElements.Add( strip );
+				rect.Y += height;
+				rect.Height -= height;
+			}
+
 			if ( area == null )
 				area = new PopupMenuItemAreaUIElement( this, this.MenuAgent );
 			else
 				area.InitializeElement( this.MenuAgent );
 
-			area.Rect = this.MenuItemsRect;
+			area.Rect = rect;
 			this.ChildElements.Add( area );
 		}
 
@@ -148,6 +168,157 @@ namespace Infragistics.Win.UltraWinToolbars
 	}
 
 	#endregion PopupMenuControlUIElement
+
+	#region TearawayStripUIElement
+
+	/// <summary>The hatched tear bar at the top of a menu that can be torn away: dragging it floats the menu's tools as a toolbar.</summary>
+	public class TearawayStripUIElement : UIElement
+	{
+		internal TearawayStripUIElement( PopupMenuControlUIElement parent ) : base( parent )
+		{
+		}
+
+		private MenuAgentBase MenuAgent
+		{
+			get { return ( (PopupMenuControlUIElement)this.Parent ).MenuAgent; }
+		}
+
+		private TearawayToolBase Tool
+		{
+			get { return this.MenuAgent.PopupTool as TearawayToolBase; }
+		}
+
+		/// <summary>The four-way move cursor.</summary>
+		public override Cursor Cursor
+		{
+			get { return Cursors.SizeAll; }
+		}
+
+		/// <summary>Draws the hatched strip, highlighted under the mouse.</summary>
+		protected override void DrawForeground( ref UIElementDrawParams drawParams )
+		{
+			Rectangle rect = this.Rect;
+			rect.Inflate( -2, -1 );
+
+			if ( rect.Width <= 0 || rect.Height <= 0 )
+				return;
+
+			Graphics g = drawParams.Graphics;
+			Color back = this.IsMouseOver ? XPItemColor.HighlightMouseOver : SystemColors.Control;
+
+			using ( HatchBrush brush = new HatchBrush( HatchStyle.Percent50, SystemColors.ControlDark, back ) )
+				g.FillRectangle( brush, rect );
+
+			if ( this.IsMouseOver )
+			{
+				using ( Pen pen = new Pen( XPItemColor.HighlightBorder ) )
+					g.DrawRectangle( pen, rect.X, rect.Y, rect.Width - 1, rect.Height - 1 );
+			}
+		}
+
+		/// <summary>Redraws the highlight.</summary>
+		protected override void OnMouseEnter()
+		{
+			this.Invalidate();
+		}
+
+		/// <summary>Redraws without the highlight.</summary>
+		protected override void OnMouseLeave()
+		{
+			this.Invalidate();
+		}
+
+		/// <summary>Begins the manager's tearaway drag; leaving the menu's bounds tears it away.</summary>
+		protected override bool OnMouseDown( MouseEventArgs e, bool adjustableArea, ref UIElement captureMouseForElement )
+		{
+			UltraToolbarsManager manager = this.MenuAgent.ToolbarsManager;
+			TearawayToolBase tool = this.Tool;
+
+			if ( manager == null || tool == null || manager.Customizing || e.Button != MouseButtons.Left )
+				return base.OnMouseDown( e, adjustableArea, ref captureMouseForElement );
+
+			manager.OnDragTearawayBegin( tool, e.Location, this.MenuAgent.DropDownRect );
+			captureMouseForElement = this;
+			TearawayDragTracker.Start( manager, tool );
+			return true;
+		}
+
+		/// <summary>Moves the torn away toolbar.</summary>
+		protected override void OnMouseMove( MouseEventArgs e )
+		{
+			UltraToolbarsManager manager = this.MenuAgent.ToolbarsManager;
+
+			if ( manager != null && manager.IsTearawayBeingDragged( this.Tool ) )
+				manager.OnDragTearawayMove();
+		}
+
+		/// <summary>Ends the tearaway drag.</summary>
+		protected override bool OnMouseUp( MouseEventArgs e )
+		{
+			UltraToolbarsManager manager = this.MenuAgent.ToolbarsManager;
+
+			if ( manager == null || !manager.IsTearawayBeingDragged( this.Tool ) )
+				return false;
+
+			TearawayDragTracker.Stop();
+			manager.OnDragTearawayEnd();
+			return true;
+		}
+	}
+
+	// Follows the mouse while a tear bar is dragged, because the menu that took the press is hidden once the toolbar is torn away.
+	internal static class TearawayDragTracker
+	{
+		private static Timer timer;
+		private static UltraToolbarsManager manager;
+		private static TearawayToolBase tool;
+
+		internal static void Start( UltraToolbarsManager dragManager, TearawayToolBase draggedTool )
+		{
+			manager = dragManager;
+			tool = draggedTool;
+
+			if ( timer == null )
+			{
+				timer = new Timer();
+				timer.Interval = 15;
+				timer.Tick += new EventHandler( OnTick );
+			}
+
+			timer.Start();
+		}
+
+		internal static void Stop()
+		{
+			if ( timer != null )
+				timer.Stop();
+
+			manager = null;
+			tool = null;
+		}
+
+		private static void OnTick( object sender, EventArgs e )
+		{
+			UltraToolbarsManager dragManager = manager;
+
+			if ( dragManager == null || !dragManager.IsTearawayBeingDragged( tool ) )
+			{
+				Stop();
+				return;
+			}
+
+			if ( ( Control.MouseButtons & MouseButtons.Left ) == 0 )
+			{
+				Stop();
+				dragManager.OnDragTearawayEnd();
+				return;
+			}
+
+			dragManager.OnDragTearawayMove();
+		}
+	}
+
+	#endregion TearawayStripUIElement
 
 	#region QuickCustomizePopupControlUIElement
 
