@@ -60,5 +60,30 @@ namespace Toolbars.Tests
 				Assert.Null(file.Tools["Exit"].UIElement);
 			}
 		}
+
+		[Fact]
+		public void HotTrackedToolShowsItsTextInTheStatusBarUntilTheMouseLeaves()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				AppStatusBar statusBar = new AppStatusBar();
+				form.Controls.Add(statusBar);
+				UIElement element = form.toolbarsManager.Toolbars["Standard"].Tools["New"].UIElement;
+				Control dockArea = element.Control;
+
+				UiHelper.Raise(dockArea, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, element.Rect.X + 2, element.Rect.Y + 2, 0));
+				Assert.False(statusBar.AutoSense);
+				Assert.Equal("Create a new document", statusBar.StatusText);
+
+				UiHelper.Raise(dockArea, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, dockArea.Width - 3, element.Rect.Y + 2, 0));
+				Assert.True(statusBar.AutoSense);
+			}
+		}
+
+		private class AppStatusBar : StatusBar, IStatusBar
+		{
+			public bool AutoSense { get; set; }
+			public string StatusText { get; set; }
+		}
 	}
 }

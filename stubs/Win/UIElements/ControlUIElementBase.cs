@@ -21,6 +21,7 @@ namespace Infragistics.Win
 		public ControlUIElementBase( Control control ) : base( null )
 		{
 			this.control = control;
+			this.PrimaryContext = control;
 			this.Rect = control.ClientRectangle;
 			control.MouseDown += new MouseEventHandler( this.OnControlMouseDown );
 			control.MouseUp += new MouseEventHandler( this.OnControlMouseUp );
