@@ -425,7 +425,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 
 			manager.OnDragToolbarBegin( toolbar, ToolbarUIElement.GetToolbarDragOffset( toolbar, toolbarElement, e.Location ) );
-			ToolbarDragTracker.Start( manager, toolbar );
+			MouseDragTracker.Start( delegate { return manager.IsToolbarBeingDragged( toolbar ); }, manager.OnDragToolbarMove, manager.OnDragToolbarEnd );
 			return true;
 		}
 
@@ -609,19 +609,21 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#endregion // EmptyToolbarUIElement
 
-	#region ToolbarDragTracker
+	#region MouseDragTracker
 
-	// Follows the mouse while a toolbar is dragged (whatever control has the capture) and ends the drag on release.
-	internal static class ToolbarDragTracker
+	// Follows the mouse while a toolbar or a torn away menu is dragged (whatever control has the capture) and ends the drag on release.
+	internal static class MouseDragTracker
 	{
 		private static Timer timer;
-		private static UltraToolbarsManager manager;
-		private static UltraToolbar toolbar;
+		private static Func<bool> isDragging;
+		private static Action move;
+		private static Action end;
 
-		internal static void Start( UltraToolbarsManager dragManager, UltraToolbar draggedToolbar )
+		internal static void Start( Func<bool> dragInProgress, Action onMove, Action onEnd )
 		{
-			manager = dragManager;
-			toolbar = draggedToolbar;
+			isDragging = dragInProgress;
+			move = onMove;
+			end = onEnd;
 
 			if ( null == timer )
 			{
@@ -633,9 +635,19 @@ namespace Infragistics.Win.UltraWinToolbars
 			timer.Start();
 		}
 
+		internal static void Stop()
+		{
+			if ( null != timer )
+				timer.Stop();
+
+			isDragging = null;
+			move = null;
+			end = null;
+		}
+
 		private static void OnTick( object sender, EventArgs e )
 		{
-			if ( null == manager || null == toolbar || !manager.IsToolbarBeingDragged( toolbar ) )
+			if ( null == isDragging || !isDragging() )
 			{
 				Stop();
 				return;
@@ -643,22 +655,15 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			if ( MouseButtons.Left != ( Control.MouseButtons & MouseButtons.Left ) )
 			{
-				UltraToolbarsManager dragManager = manager;
+				Action onEnd = end;
 				Stop();
-				dragManager.OnDragToolbarEnd();
+				onEnd();
 				return;
 			}
 
-			manager.OnDragToolbarMove();
-		}
-
-		private static void Stop()
-		{
-			timer.Stop();
-			manager = null;
-			toolbar = null;
+			move();
 		}
 	}
 
-	#endregion // ToolbarDragTracker
+	#endregion // MouseDragTracker
 }

@@ -239,7 +239,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			manager.OnDragTearawayBegin( tool, e.Location, this.MenuAgent.DropDownRect );
 			captureMouseForElement = this;
-			TearawayDragTracker.Start( manager, tool );
+			MouseDragTracker.Start( delegate { return manager.IsTearawayBeingDragged( tool ); }, manager.OnDragTearawayMove, manager.OnDragTearawayEnd );
 			return true;
 		}
 
@@ -260,61 +260,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			if ( manager == null || !manager.IsTearawayBeingDragged( this.Tool ) )
 				return false;
 
-			TearawayDragTracker.Stop();
+			MouseDragTracker.Stop();
 			manager.OnDragTearawayEnd();
 			return true;
-		}
-	}
-
-	// Follows the mouse while a tear bar is dragged, because the menu that took the press is hidden once the toolbar is torn away.
-	internal static class TearawayDragTracker
-	{
-		private static Timer timer;
-		private static UltraToolbarsManager manager;
-		private static TearawayToolBase tool;
-
-		internal static void Start( UltraToolbarsManager dragManager, TearawayToolBase draggedTool )
-		{
-			manager = dragManager;
-			tool = draggedTool;
-
-			if ( timer == null )
-			{
-				timer = new Timer();
-				timer.Interval = 15;
-				timer.Tick += new EventHandler( OnTick );
-			}
-
-			timer.Start();
-		}
-
-		internal static void Stop()
-		{
-			if ( timer != null )
-				timer.Stop();
-
-			manager = null;
-			tool = null;
-		}
-
-		private static void OnTick( object sender, EventArgs e )
-		{
-			UltraToolbarsManager dragManager = manager;
-
-			if ( dragManager == null || !dragManager.IsTearawayBeingDragged( tool ) )
-			{
-				Stop();
-				return;
-			}
-
-			if ( ( Control.MouseButtons & MouseButtons.Left ) == 0 )
-			{
-				Stop();
-				dragManager.OnDragTearawayEnd();
-				return;
-			}
-
-			dragManager.OnDragTearawayMove();
 		}
 	}
 

@@ -169,18 +169,14 @@ namespace Infragistics.Win.UltraWinToolbars
 	[TypeConverter( typeof( ExpandableObjectConverter ) )]
 	public class ToolbarSettings : SettingsBase
 	{
-		private object owner;
-
 		/// <summary>Creates the settings of the toolbar.</summary>
 		public ToolbarSettings( UltraToolbar toolbar )
 		{
-			this.owner = toolbar;
 		}
 
 		/// <summary>Creates the settings of all toolbars of the manager.</summary>
 		public ToolbarSettings( UltraToolbarsManager manager )
 		{
-			this.owner = manager;
 		}
 
 		/// <summary>Reads the settings from serialized data.</summary>
@@ -190,13 +186,11 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		internal void Initialize( UltraToolbar toolbar )
 		{
-			this.owner = toolbar;
 			this.InitializeAppearances( toolbar.ToolbarsManager == null ? null : toolbar.ToolbarsManager.Appearances );
 		}
 
 		internal void Initialize( UltraToolbarsManager manager )
 		{
-			this.owner = manager;
 			this.InitializeAppearances( manager.Appearances );
 		}
 
@@ -440,18 +434,14 @@ namespace Infragistics.Win.UltraWinToolbars
 	[TypeConverter( typeof( ExpandableObjectConverter ) )]
 	public class MenuSettings : SettingsBase
 	{
-		private object owner;
-
 		/// <summary>Creates the settings of the popup menu.</summary>
 		public MenuSettings( PopupMenuTool popupMenu )
 		{
-			this.owner = popupMenu;
 		}
 
 		/// <summary>Creates the settings of all menus of the manager.</summary>
 		public MenuSettings( UltraToolbarsManager manager )
 		{
-			this.owner = manager;
 		}
 
 		/// <summary>Reads the settings from serialized data.</summary>
@@ -461,13 +451,11 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		internal void Initialize( PopupMenuTool popupMenu )
 		{
-			this.owner = popupMenu;
 			this.InitializeAppearances( popupMenu.ToolbarsManager == null ? null : popupMenu.ToolbarsManager.Appearances );
 		}
 
 		internal void Initialize( UltraToolbarsManager manager )
 		{
-			this.owner = manager;
 			this.InitializeAppearances( manager.Appearances );
 		}
 

@@ -91,6 +91,19 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Properties
 
+		/// <summary>Returns the first tool with the key; throws if there is none.</summary>
+		public ToolBase this[ string key ]
+		{
+			get
+			{
+				int index = this.IndexOf( key );
+				if ( index < 0 )
+					throw new ArgumentException( SR.GetString( "LER_Exception_11", key ) );
+
+				return this[ index ];
+			}
+		}
+
 		/// <summary>Returns the tool at the index.</summary>
 		public ToolBase this[ int index ]
 		{
@@ -527,12 +540,6 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns the tool at the index.</summary>
-		public new ToolBase this[ int index ]
-		{
-			get { return base[ index ]; }
-		}
-
 		/// <summary>Adds the tool (as an instance, for toolbars and menus); returns its index.</summary>
 		public int Add( ToolBase tool )
 		{
@@ -793,25 +800,6 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 		}
 
-		/// <summary>Returns the tool with the key; throws if there is none.</summary>
-		public ToolBase this[ string key ]
-		{
-			get
-			{
-				int index = this.IndexOf( key );
-				if ( index < 0 )
-					throw new ArgumentException( SR.GetString( "LER_Exception_11", key ) );
-
-				return this[ index ];
-			}
-		}
-
-		/// <summary>Returns the tool at the index.</summary>
-		public new ToolBase this[ int index ]
-		{
-			get { return base[ index ]; }
-		}
-
 		/// <summary>Adds the tool as a root tool; returns its index.</summary>
 		public int Add( ToolBase tool )
 		{
@@ -870,12 +858,6 @@ namespace Infragistics.Win.UltraWinToolbars
 		/// <summary>Creates the collection from serialized data.</summary>
 		protected MergedToolsCollection( SerializationInfo info, StreamingContext context ) : base( info, context )
 		{
-		}
-
-		/// <summary>Returns the tool at the index.</summary>
-		public new ToolBase this[ int index ]
-		{
-			get { return base[ index ]; }
 		}
 
 		/// <summary>Returns the tool with the (lower-cased) key and tool type, or null.</summary>
