@@ -12,6 +12,7 @@ namespace Example
 		private IContainer components = new Container();
 		public UltraToolbarsManager toolbarsManager;
 		public Label lastToolLabel;
+		public ExampleStatusBar statusBar;
 
 		public MainForm()
 		{
@@ -23,6 +24,8 @@ namespace Example
 			this.lastToolLabel.AutoSize = true;
 			this.lastToolLabel.Text = "(no tool clicked)";
 			this.Controls.Add(this.lastToolLabel);
+			this.statusBar = new ExampleStatusBar();
+			this.Controls.Add(this.statusBar);
 
 			this.toolbarsManager = new UltraToolbarsManager(this.components);
 			((ISupportInitialize)this.toolbarsManager).BeginInit();
@@ -65,6 +68,8 @@ namespace Example
 			StateButtonTool rightTool = new StateButtonTool("AlignRight");
 			rightTool.OptionSetKey = "Align";
 			rightTool.SharedProps.Caption = "Right";
+			PopupMenuTool alignMenu = new PopupMenuTool("AlignMenu");
+			alignMenu.SharedProps.Caption = "&Align";
 			TextBoxTool findTool = new TextBoxTool("Find");
 			findTool.SharedProps.Caption = "Find";
 			PopupColorPickerTool colorTool = new PopupColorPickerTool("Color");
@@ -72,11 +77,12 @@ namespace Example
 
 			this.toolbarsManager.Tools.AddRange(new ToolBase[] {
 				fileMenu, editMenu, newTool, openTool, exitTool, cutTool, pasteTool, listTool,
-				leftTool, rightTool, findTool, colorTool });
+				leftTool, rightTool, alignMenu, findTool, colorTool });
 
 			fileMenu.Tools.AddToolRange(new string[] { "New", "Open", "Exit" });
 			fileMenu.Tools["Exit"].InstanceProps.IsFirstInGroup = true;
-			editMenu.Tools.AddToolRange(new string[] { "Cut", "Paste", "Recent" });
+			editMenu.Tools.AddToolRange(new string[] { "Cut", "Paste", "Recent", "AlignMenu" });
+			alignMenu.Tools.AddToolRange(new string[] { "AlignLeft", "AlignRight" });
 
 			UltraToolbar menuBar = new UltraToolbar("MainMenu");
 			menuBar.Text = "Main Menu";
@@ -130,6 +136,24 @@ namespace Example
 			if (disposing)
 				this.components.Dispose();
 			base.Dispose(disposing);
+		}
+
+		/// <summary>A status bar that shows the status text of the tool under the mouse.</summary>
+		public class ExampleStatusBar : StatusBar, IStatusBar
+		{
+			private bool autoSense = true;
+
+			public bool AutoSense
+			{
+				get { return this.autoSense; }
+				set { this.autoSense = value; if (value) this.Text = string.Empty; }
+			}
+
+			public string StatusText
+			{
+				get { return this.Text; }
+				set { this.Text = value; }
+			}
 		}
 
 		[STAThread]

@@ -972,9 +972,10 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 
 			// Don't activate a tool whose owner is not the toolbar with capture
-			// unless we were asked to clear the toolbar with capture.
+			// unless we were asked to clear the toolbar with capture. A tool on a
+			// menu is shown in a menu dropped from the toolbar with capture.
 			//
-			if (this.ToolbarWithCapture != null)
+			if (this.ToolbarWithCapture != null && (tool == null || !tool.OwnerIsMenu))
 			{
 				if (setOn)
 				{

@@ -75,14 +75,14 @@ namespace Toolbars.Tests
 				manager.ToolClick += delegate(object sender, ToolClickEventArgs e) { clicks.Add(e); };
 
 				List<UIElement> items = OpenMenu(manager, "Edit");
-				Assert.Equal(5, items.Count);
+				Assert.Equal(6, items.Count);
 				ClickElement(items[4]);
 				Assert.Equal(2, recent.SelectedItemIndex);
 				Assert.Same(recent.ListToolItems[2], clicks.Single().ListToolItem);
 
 				recent.MaxItemsToDisplay = 2;
 				items = OpenMenu(manager, "Edit");
-				Assert.Equal(5, items.Count);
+				Assert.Equal(6, items.Count);
 				int listed = 0;
 				form.BeginInvoke(new MethodInvoker(delegate
 				{

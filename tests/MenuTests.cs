@@ -62,28 +62,28 @@ namespace Toolbars.Tests
 		}
 
 		[Fact]
-		public void HotTrackedToolShowsItsTextInTheStatusBarUntilTheMouseLeaves()
+		public void HotTrackedToolOrMenuItemShowsItsTextInTheStatusBarUntilTheMouseLeaves()
 		{
 			using (Example.MainForm form = UiHelper.ShowExample())
 			{
-				AppStatusBar statusBar = new AppStatusBar();
-				form.Controls.Add(statusBar);
-				UIElement element = form.toolbarsManager.Toolbars["Standard"].Tools["New"].UIElement;
+				UltraToolbarsManager manager = form.toolbarsManager;
+				UIElement element = manager.Toolbars["Standard"].Tools["New"].UIElement;
 				Control dockArea = element.Control;
 
 				UiHelper.Raise(dockArea, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, element.Rect.X + 2, element.Rect.Y + 2, 0));
-				Assert.False(statusBar.AutoSense);
-				Assert.Equal("Create a new document", statusBar.StatusText);
+				Assert.False(form.statusBar.AutoSense);
+				Assert.Equal("Create a new document", form.statusBar.StatusText);
 
 				UiHelper.Raise(dockArea, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, dockArea.Width - 3, element.Rect.Y + 2, 0));
-				Assert.True(statusBar.AutoSense);
-			}
-		}
+				Assert.True(form.statusBar.AutoSense);
 
-		private class AppStatusBar : StatusBar, IStatusBar
-		{
-			public bool AutoSense { get; set; }
-			public string StatusText { get; set; }
+				PopupMenuTool file = (PopupMenuTool)manager.Toolbars["MainMenu"].Tools["File"];
+				UiHelper.ClickTool(file);
+				UIElement item = file.Tools["New"].UIElement;
+				UiHelper.Raise(item.Control, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, item.Rect.X + 5, item.Rect.Y + 5, 0));
+				Assert.True(file.IsOpen);
+				Assert.Equal("Create a new document", form.statusBar.StatusText);
+			}
 		}
 	}
 }

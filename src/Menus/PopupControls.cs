@@ -407,6 +407,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				get
 				{
 					CreateParams cp = base.CreateParams;
+					cp.Style = unchecked( (int)0x80000000 );	// WS_POPUP
 					cp.ExStyle |= 0x00000080 | 0x08000000;	// WS_EX_TOOLWINDOW | WS_EX_NOACTIVATE
 					return cp;
 				}
