@@ -280,7 +280,13 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 
 			if ( this.MdiParentManager != null )
+			{
 				this.MdiParentManager.RestoreMenus();
+
+				// Mono raises no MdiChildActivate on the parent when a child closes.
+				if ( Type.GetType( "Mono.Runtime" ) != null )
+					this.MdiParentManager.OnFormMdiChildActivated( this, e );
+			}
 
 			// Do this before destroying the floating windows in case one of the references the toolbar being edited
 			this.ForceExitEditMode();

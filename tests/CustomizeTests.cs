@@ -93,15 +93,15 @@ namespace Toolbars.Tests
 				UltraToolbarsManager manager = form.toolbarsManager;
 				UltraToolbar standard = manager.Toolbars["Standard"];
 				UIElement toolbarElement = standard.Tools["New"].UIElement.Parent;
-				ClickElement(toolbarElement.ChildElements.Cast<UIElement>().Single(e => e.GetType().Name == "QuickCustomizeToolUIElement"));
-				ClickElement(MenuItem(manager, "AddRemoveButtonsUIElement", null));
-				ClickElement(MenuItem(manager, null, "Standard"));
+				UiHelper.ClickElement(toolbarElement.ChildElements.Cast<UIElement>().Single(e => e.GetType().Name == "QuickCustomizeToolUIElement"));
+				UiHelper.ClickElement(MenuItem(manager, "AddRemoveButtonsUIElement", null));
+				UiHelper.ClickElement(MenuItem(manager, null, "Standard"));
 
-				ClickElement(MenuItem(manager, null, "Open"));
+				UiHelper.ClickElement(MenuItem(manager, null, "Open"));
 				Assert.False(standard.Tools["Open"].VisibleResolved);
 				Assert.NotNull(MenuItem(manager, null, "Open"));
 
-				ClickElement(MenuItem(manager, "ResetToolbarMenuItem", null));
+				UiHelper.ClickElement(MenuItem(manager, "ResetToolbarMenuItem", null));
 				Assert.True(standard.Tools["Open"].VisibleResolved);
 			}
 		}
@@ -153,7 +153,7 @@ namespace Toolbars.Tests
 			foreach (Control popup in (IEnumerable)Get(manager, "PopupControls"))
 			{
 				if (popup.Visible)
-					Collect((UIElement)Get(popup, "ControlElement"), items);
+					UiHelper.CollectMenuItems((UIElement)Get(popup, "ControlElement"), items);
 			}
 			return items.FirstOrDefault(e =>
 			{
@@ -162,20 +162,6 @@ namespace Toolbars.Tests
 				return (itemType == null || item.GetType().Name == itemType || e.GetType().Name == itemType) &&
 					(text == null || (tool != null && tool.Key == text) || item.ToString() == text || (string)Get(item, "Text") == text);
 			});
-		}
-
-		private static void Collect(UIElement element, List<UIElement> items)
-		{
-			if (element is PopupMenuItemUIElement)
-				items.Add(element);
-			foreach (UIElement child in element.ChildElements)
-				Collect(child, items);
-		}
-
-		private static void ClickElement(UIElement element)
-		{
-			Rectangle rect = element.Rect;
-			UiHelper.Click(element.Control, new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2));
 		}
 
 		private static object Get(object target, string member)

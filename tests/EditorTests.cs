@@ -74,14 +74,14 @@ namespace Toolbars.Tests
 				List<ToolClickEventArgs> clicks = new List<ToolClickEventArgs>();
 				manager.ToolClick += delegate(object sender, ToolClickEventArgs e) { clicks.Add(e); };
 
-				List<UIElement> items = OpenMenu(manager, "Edit");
+				List<UIElement> items = UiHelper.OpenMenu(manager, "Edit");
 				Assert.Equal(6, items.Count);
-				ClickElement(items[4]);
+				UiHelper.ClickElement(items[4]);
 				Assert.Equal(2, recent.SelectedItemIndex);
 				Assert.Same(recent.ListToolItems[2], clicks.Single().ListToolItem);
 
 				recent.MaxItemsToDisplay = 2;
-				items = OpenMenu(manager, "Edit");
+				items = UiHelper.OpenMenu(manager, "Edit");
 				Assert.Equal(6, items.Count);
 				int listed = 0;
 				form.BeginInvoke(new MethodInvoker(delegate
@@ -92,35 +92,10 @@ namespace Toolbars.Tests
 					list.SelectedIndex = 1;
 					dialog.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
 				}));
-				ClickElement(items[4]);
+				UiHelper.ClickElement(items[4]);
 				Assert.Equal(3, listed);
 				Assert.Equal(1, recent.SelectedItemIndex);
 			}
-		}
-
-		private static List<UIElement> OpenMenu(UltraToolbarsManager manager, string key)
-		{
-			UiHelper.ClickTool(manager.Toolbars["MainMenu"].Tools[key]);
-			UIElement root = ((PopupMenuTool)manager.Tools[key]).Tools[0].UIElement;
-			while (root.Parent != null)
-				root = root.Parent;
-			List<UIElement> items = new List<UIElement>();
-			CollectMenuItems(root, items);
-			return items.OrderBy(e => e.Rect.Y).ToList();
-		}
-
-		private static void ClickElement(UIElement element)
-		{
-			Rectangle rect = element.Rect;
-			UiHelper.Click(element.Control, new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2));
-		}
-
-		private static void CollectMenuItems(UIElement element, List<UIElement> items)
-		{
-			if (element.GetType().Name == "PopupMenuItemUIElement")
-				items.Add(element);
-			foreach (UIElement child in element.ChildElements)
-				CollectMenuItems(child, items);
 		}
 
 		private static TextBox ClickIntoEditMode(TextBoxTool tool)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolbars;
 using Xunit;
@@ -141,12 +142,42 @@ namespace Toolbars.Tests
 				Assert.Same( one, parent.ActiveMdiChild );
 				Assert.Equal( "New,Close One", Visible( file.Tools ) );
 
-				two.Close();
 				one.Close();
-				UiHelper.Raise( parent, "OnMdiChildActivate", System.EventArgs.Empty );
+				UiHelper.Pump();
+				Assert.Equal( "New,Close Two", Visible( file.Tools ) );
+				two.Close();
 				UiHelper.Pump();
 				Assert.Equal( "File,Window", Visible( manager.Toolbars["MainMenu"].Tools ) );
 				Assert.Equal( "New,Close", Visible( file.Tools ) );
+			}
+		}
+
+		[Fact]
+		public void MoreWindowsDialogActivatesTheChosenChild()
+		{
+			List<string> clicks = new List<string>();
+			UltraToolbarsManager manager;
+			using ( Form parent = ShowParent( out manager ) )
+			{
+				Form[] children = new Form[4];
+				for ( int i = 0; i < children.Length; i++ )
+					children[i] = ShowChild( parent, "C" + i, clicks );
+				( (MdiWindowListTool)manager.Tools["WindowList"] ).MaxItemsToDisplay = 3;
+				children[0].Activate();
+				UiHelper.Pump();
+
+				List<Infragistics.Win.UIElement> items = UiHelper.OpenMenu( manager, "Window" );
+				parent.BeginInvoke( new MethodInvoker( delegate
+				{
+					Form dialog = Application.OpenForms.Cast<Form>().First( f => f.GetType().Name == "MoreWindowsDialog" );
+					ListBox list = dialog.Controls.OfType<ListBox>().Single();
+					list.ClearSelected();
+					list.SelectedIndex = 3;
+					dialog.AcceptButton.PerformClick();
+				} ) );
+				UiHelper.ClickElement( items[items.Count - 1] );
+				Assert.Same( children[3], parent.ActiveMdiChild );
+				Assert.Equal( "New,Close C3", Visible( ( (PopupMenuTool)manager.Tools["File"] ).Tools ) );
 			}
 		}
 	}

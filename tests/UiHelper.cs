@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Reflection;
 using System.Threading;
@@ -61,6 +63,34 @@ namespace Toolbars.Tests
 			UIElement element = tool.UIElement;
 			Rectangle rect = element.Rect;
 			Click(element.Control, new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2), button);
+		}
+
+		/// <summary>Clicks the middle of the element.</summary>
+		internal static void ClickElement(UIElement element)
+		{
+			Rectangle rect = element.Rect;
+			Click(element.Control, new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2));
+		}
+
+		/// <summary>Drops down the menu on the main menu bar and returns its item elements from top to bottom.</summary>
+		internal static List<UIElement> OpenMenu(UltraToolbarsManager manager, string key)
+		{
+			ClickTool(manager.Toolbars["MainMenu"].Tools[key]);
+			UIElement root = ((PopupMenuTool)manager.Tools[key]).Tools[0].UIElement;
+			while (root.Parent != null)
+				root = root.Parent;
+			List<UIElement> items = new List<UIElement>();
+			CollectMenuItems(root, items);
+			return items.OrderBy(e => e.Rect.Y).ToList();
+		}
+
+		/// <summary>Adds the menu item elements at or under the element to the list.</summary>
+		internal static void CollectMenuItems(UIElement element, List<UIElement> items)
+		{
+			if (element is PopupMenuItemUIElement)
+				items.Add(element);
+			foreach (UIElement child in element.ChildElements)
+				CollectMenuItems(child, items);
 		}
 
 		/// <summary>Calls one of the control's protected On* methods.</summary>
