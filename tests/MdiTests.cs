@@ -180,5 +180,31 @@ namespace Toolbars.Tests
 				Assert.Equal( "New,Close C3", Visible( ( (PopupMenuTool)manager.Tools["File"] ).Tools ) );
 			}
 		}
+
+		[Fact]
+		public void MaximizedChildPutsItsButtonsAndSystemMenuOnTheMenuBarAndBothRestoreIt()
+		{
+			List<string> clicks = new List<string>();
+			UltraToolbarsManager manager;
+			using ( Form parent = ShowParent( out manager ) )
+			{
+				Form one = ShowChild( parent, "One", clicks );
+				one.WindowState = FormWindowState.Maximized;
+				UiHelper.Pump();
+				List<Infragistics.Win.UIElement> buttons = manager.Toolbars["MainMenu"].UIElement.ChildElements.Cast<Infragistics.Win.UIElement>()
+					.Where( e => e.PrimaryContext is SystemActionTool ).OrderBy( e => e.Rect.X ).ToList();
+				Assert.Equal( 3, buttons.Count );
+				UiHelper.ClickElement( buttons[1] );
+				Assert.Equal( FormWindowState.Normal, one.WindowState );
+
+				one.WindowState = FormWindowState.Maximized;
+				UiHelper.Pump();
+				SystemMenuTool systemMenu = (SystemMenuTool)manager.Toolbars["MainMenu"].UIElement.ChildElements.Cast<Infragistics.Win.UIElement>()
+					.Single( e => e.PrimaryContext is SystemMenuTool ).PrimaryContext;
+				UiHelper.ClickTool( systemMenu );
+				UiHelper.ClickTool( systemMenu.Tools["SystemRestore"] );
+				Assert.Equal( FormWindowState.Normal, one.WindowState );
+			}
+		}
 	}
 }

@@ -1036,6 +1036,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.command = command;
 			this.onMenu = onMenu;
 			this.caption = caption;
+			this.SharedProps.InternalSetRootTool( this );
 
 			if ( caption != null )
 				this.SharedProps.Caption = caption;
@@ -1160,6 +1161,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 			this.toolbar = toolbar;
 			this.handle = handle;
+			this.SharedProps.InternalSetRootTool( this );
 		}
 
 		internal object OwnerInternal
@@ -1170,6 +1172,12 @@ namespace Infragistics.Win.UltraWinToolbars
 		internal IntPtr Handle
 		{
 			get { return this.handle; }
+		}
+
+		/// <summary>The system menu shows the window's icon on the menu bar.</summary>
+		protected internal override bool DefaultInstanceDisplaysImageOnToolbars
+		{
+			get { return true; }
 		}
 
 		// Fills the menu with the window commands (the native menu's items cannot be read with managed calls).
