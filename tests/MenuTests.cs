@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
@@ -83,6 +84,22 @@ namespace Toolbars.Tests
 				UiHelper.Raise(item.Control, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, item.Rect.X + 5, item.Rect.Y + 5, 0));
 				Assert.True(file.IsOpen);
 				Assert.Equal("Create a new document", form.statusBar.StatusText);
+			}
+		}
+
+		[Fact]
+		public void RestingOnAToolShowsItsToolTipWithItsShortcut()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				manager.ShowShortcutsInToolTips = true;
+				UIElement element = manager.Toolbars["Standard"].Tools["New"].UIElement;
+				UiHelper.Raise(element.Control, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, element.Rect.X + 2, element.Rect.Y + 2, 0));
+				UiHelper.Pump(SystemInformation.MouseHoverTime + 300);
+
+				Infragistics.Win.ToolTip toolTip = (Infragistics.Win.ToolTip)typeof(UltraToolbarsManager).GetProperty("ToolTip", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager, null);
+				Assert.Equal("Create a new document (Ctrl+N)", toolTip.ToolTipText);
 			}
 		}
 	}
