@@ -86,6 +86,36 @@ namespace Toolbars.Tests
 		}
 
 		[Fact]
+		public void NameBoxOfTheToolContextMenuRenamesTheTool()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				ToolBase tool = manager.Toolbars["Standard"].Tools["New"];
+				manager.BeforeDisplayCustomizeDialog += delegate(object sender, BeforeDisplayCustomizeDialogEventArgs e)
+				{
+					CustomizeDialog dialog = e.Dialog;
+					WhenOpen(f => f == dialog, delegate
+					{
+						dialog.GetType().GetMethod("DisplayToolContextMenu", AnyInstance).Invoke(dialog, new object[] { tool, new Point(100, 100) });
+						UiHelper.Pump();
+						UIElement item = ((PopupMenuTool)Get(dialog, "ToolContextMenu")).Tools["name"].UIElement;
+						UiHelper.ClickElement(item.ChildElements[0]);
+						TextBox box = item.Control.Controls.OfType<TextBox>().Single();
+						box.Text = "Brand";
+						UiHelper.Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+						UiHelper.Pump();
+						dialog.Close();
+					});
+				};
+
+				manager.Customize();
+
+				Assert.Equal("Brand", tool.CaptionResolved);
+			}
+		}
+
+		[Fact]
 		public void AddOrRemoveButtonsHidesAToolAndResetToolbarBringsItBack()
 		{
 			using (Example.MainForm form = UiHelper.ShowExample())

@@ -122,7 +122,18 @@ namespace Infragistics.Win.UltraWinToolbars
 			if ( !this.DisplayText )
 				return new Size( 0, this.ToolbarsManager.MeasureString( appearance, null, "Wg" ).Height );
 
-			return this.ToolbarsManager.MeasureString( appearance, null, this.Text );
+			Size size = this.ToolbarsManager.MeasureString( appearance, null, this.Text );
+
+			// an editor tool shows its editor right of its caption
+			if ( null != this.Editor )
+				size.Width += this.ToolbarsManager.Metrics.EditorLabelPadding + this.tool.WidthResolved;
+
+			return size;
+		}
+
+		protected internal override EmbeddableEditorBase Editor
+		{
+			get { return this.tool.Editor; }
 		}
 
 		protected internal override ImageList ImageList

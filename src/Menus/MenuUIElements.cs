@@ -65,7 +65,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				return this.MenuAgent.MenuItems.Count > 0 &&
 					this.PopupControl.HostedDockArea == null &&
-					this.PopupControl.Controls.Count == 0;
+					this.PopupControl.HostedControl == null;
 			}
 		}
 
@@ -543,6 +543,28 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.menuItem.DropDown( delay, false, true );
 		}
 
+		/// <summary>Places the editor of an editor tool at the right of its caption.</summary>
+		protected override void PositionChildElements()
+		{
+			UIElement previous = this.ChildElements.Count > 0 ? this.ChildElements[0] : null;
+			this.ChildElements.Clear();
+
+			EmbeddableEditorBase editor = this.menuItem.Editor;
+			MenuAgentBase agent = this.MenuAgent;
+			if ( null == editor || null == agent )
+				return;
+
+			EmbeddableUIElementBase element = editor.GetEmbeddableElement( this, this.ToolbarsManager.EmbeddableEditorOwner, this.menuItem.Tool, previous as EmbeddableUIElementBase );
+			if ( null == element )
+				return;
+
+			Rectangle content = this.ContentRect;
+			int right = content.Right - agent.Metrics.PaddingAroundMenuitem - agent.Metrics.MenuitemArrowAreaWidth;
+			int width = this.menuItem.Tool.WidthResolved;
+			element.Rect = new Rectangle( right - width, content.Y + 2, width, Math.Max( 0, content.Height - 4 ) );
+			this.ChildElements.Add( element );
+		}
+
 		private int TextLeft( Rectangle imageRect )
 		{
 			return imageRect.Right + this.MenuAgent.Metrics.MenuitemImagePaddingLeftRight + this.MenuAgent.Metrics.MenuitemTextPaddingLeft;
@@ -782,14 +804,14 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.menuItem.DropDown( true, false, true );
 		}
 
-		/// <summary>Deactivates the item unless its submenu is open.</summary>
+		/// <summary>Deactivates the item unless its submenu is open or a tool is being edited.</summary>
 		protected override void OnMouseLeave()
 		{
 			base.OnMouseLeave();
 
 			MenuAgentBase agent = this.MenuAgent;
 
-			if ( agent == null || !agent.IsOpen || this.ToolbarsManager == null || this.ToolbarsManager.Customizing )
+			if ( agent == null || !agent.IsOpen || this.ToolbarsManager == null || this.ToolbarsManager.Customizing || this.ToolbarsManager.ToolBeingEdited != null )
 				return;
 
 			if ( agent.ActiveMenuItem == this.menuItem && !( this.menuItem.IsPopup && this.menuItem.IsOpen ) )
@@ -824,6 +846,15 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			if ( !this.menuItem.Enabled || this.menuItem.IsPopup )
 				return;
+
+			// a click on an editor tool edits it
+			EmbeddableEditorBase editor = this.menuItem.Editor;
+			if ( null != editor )
+			{
+				if ( !editor.IsInEditMode && this.ChildElements.Count > 0 )
+					editor.EnterEditMode( this.ChildElements[0] as EmbeddableUIElementBase );
+				return;
+			}
 
 			this.menuItem.ProcessEnterKey();
 		}

@@ -62,6 +62,11 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.hostedDockArea; }
 		}
 
+		internal Control HostedControl
+		{
+			get { return this.hostedControl; }
+		}
+
 		internal MenuAgentBase MenuAgent
 		{
 			get { return this.menuAgent; }
