@@ -184,20 +184,10 @@ namespace Infragistics.Win.UltraWinToolbars
 		internal static string GetUniqueToolbarKey( UltraToolbarsManager toolbarsManager, string baseKey )
 		{
 			string key = baseKey;
-			for ( int i = 2; ; i++ )
-			{
-				bool exists = false;
-				foreach ( UltraToolbar toolbar in toolbarsManager.Toolbars )
-				{
-					if ( string.Compare( toolbar.Key, key, true, System.Globalization.CultureInfo.CurrentCulture ) == 0 )
-						exists = true;
-				}
-
-				if ( !exists )
-					return key;
-
+			for ( int i = 2; toolbarsManager.Toolbars.Exists( key ); i++ )
 				key = baseKey + i.ToString();
-			}
+
+			return key;
 		}
 
 		// creates a root tool for every menu item (a popup menu tool for items with sub items)

@@ -518,22 +518,27 @@ namespace Infragistics.Win.UltraWinToolbars
 		/// <summary>Creates (or re-uses) and positions the editor element.</summary>
 		protected override void PositionChildElements()
 		{
-			UIElement previous = this.ChildElements.Count > 0 ? this.ChildElements[0] : null;
-			this.ChildElements.Clear();
+			Rectangle rect = this.RectInsideBorders;
+			rect.Inflate( -1, -1 );
+			PositionEditorElement( this, this.Tool, rect );
+		}
 
-			EmbeddableEditorBase editor = this.Tool.Editor;
+		/// <summary>Makes the tool's editor element (re-used when present) the only child of the parent, over the rectangle.</summary>
+		internal static void PositionEditorElement( UIElement parent, ToolBase tool, Rectangle rect )
+		{
+			UIElement previous = parent.ChildElements.Count > 0 ? parent.ChildElements[0] : null;
+			parent.ChildElements.Clear();
+
+			EmbeddableEditorBase editor = tool.Editor;
 			if ( null == editor )
 				return;
 
-			Rectangle rect = this.RectInsideBorders;
-			rect.Inflate( -1, -1 );
-
-			EmbeddableUIElementBase element = editor.GetEmbeddableElement( this, this.ToolbarsManager.EmbeddableEditorOwner, this.Tool, previous as EmbeddableUIElementBase );
+			EmbeddableUIElementBase element = editor.GetEmbeddableElement( parent, tool.ToolbarsManager.EmbeddableEditorOwner, tool, previous as EmbeddableUIElementBase );
 			if ( null == element )
 				return;
 
 			element.Rect = rect;
-			this.ChildElements.Add( element );
+			parent.ChildElements.Add( element );
 		}
 	}
 

@@ -546,23 +546,17 @@ namespace Infragistics.Win.UltraWinToolbars
 		/// <summary>Places the editor of an editor tool at the right of its caption.</summary>
 		protected override void PositionChildElements()
 		{
-			UIElement previous = this.ChildElements.Count > 0 ? this.ChildElements[0] : null;
-			this.ChildElements.Clear();
-
-			EmbeddableEditorBase editor = this.menuItem.Editor;
 			MenuAgentBase agent = this.MenuAgent;
-			if ( null == editor || null == agent )
+			if ( null == this.menuItem.Editor || null == agent )
+			{
+				this.ChildElements.Clear();
 				return;
-
-			EmbeddableUIElementBase element = editor.GetEmbeddableElement( this, this.ToolbarsManager.EmbeddableEditorOwner, this.menuItem.Tool, previous as EmbeddableUIElementBase );
-			if ( null == element )
-				return;
+			}
 
 			Rectangle content = this.ContentRect;
 			int right = content.Right - agent.Metrics.PaddingAroundMenuitem - agent.Metrics.MenuitemArrowAreaWidth;
 			int width = this.menuItem.Tool.WidthResolved;
-			element.Rect = new Rectangle( right - width, content.Y + 2, width, Math.Max( 0, content.Height - 4 ) );
-			this.ChildElements.Add( element );
+			TextBoxToolUIElement.PositionEditorElement( this, this.menuItem.Tool, new Rectangle( right - width, content.Y + 2, width, Math.Max( 0, content.Height - 4 ) ) );
 		}
 
 		private int TextLeft( Rectangle imageRect )
