@@ -93,13 +93,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		protected override UIElement GetMenuUIElement( UIElement parentElement, UIElement previousElement )
 		{
-			PopupMenuItemUIElement element = previousElement as PopupMenuItemUIElement;
-
-			if ( element == null || element.GetType() != typeof( PopupMenuItemUIElement ) || element.Parent != parentElement )
-				return new PopupMenuItemUIElement( parentElement, this );
-
-			element.InitializeElement( this );
-			return element;
+			return PopupMenuItemUIElement.GetElement( parentElement, previousElement, this );
 		}
 
 		protected internal override Type GetMenuUIElementType()
@@ -374,13 +368,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		protected override UIElement GetMenuUIElement( UIElement parentElement, UIElement previousElement )
 		{
-			PopupMenuItemUIElement element = previousElement as PopupMenuItemUIElement;
-
-			if ( element == null || element.GetType() != typeof( PopupMenuItemUIElement ) || element.Parent != parentElement )
-				return new PopupMenuItemUIElement( parentElement, this );
-
-			element.InitializeElement( this );
-			return element;
+			return PopupMenuItemUIElement.GetElement( parentElement, previousElement, this );
 		}
 
 		protected internal override Type GetMenuUIElementType()

@@ -522,6 +522,18 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Methods
 
+		/// <summary>Returns the previous element, initialized for the item, when it is a plain menu item element of the parent; else a new one.</summary>
+		internal static PopupMenuItemUIElement GetElement( UIElement parentElement, UIElement previousElement, MenuItemBase menuItem )
+		{
+			PopupMenuItemUIElement element = previousElement as PopupMenuItemUIElement;
+
+			if ( element == null || element.GetType() != typeof( PopupMenuItemUIElement ) || element.Parent != parentElement )
+				return new PopupMenuItemUIElement( parentElement, menuItem );
+
+			element.InitializeElement( menuItem );
+			return element;
+		}
+
 		internal void InitializeElement( MenuItemBase menuItem )
 		{
 			this.menuItem = menuItem;
