@@ -187,8 +187,6 @@ namespace Infragistics.Win.UltraWinToolbars
 		Checked,
 		/// <summary>The OptionSetKey property.</summary>
 		OptionSetKey,
-		/// <summary>The Settings property.</summary>
-		Settings,
 		/// <summary>The AllowAllUp property.</summary>
 		AllowAllUp,
 		/// <summary>The AllowCustomize property.</summary>
