@@ -206,35 +206,49 @@ namespace Infragistics.Win.UltraWinToolbars
 
 				string caption = item.Text;
 				string baseKey = null != item.Name && item.Name.Length > 0 ? item.Name : caption.Replace( "&", string.Empty ).Replace( "...", string.Empty ).Trim();
-				string key = GetUniqueToolKey( toolbarsManager, baseKey );
-
-				ToolBase tool;
-				if ( item.MenuItems.Count > 0 )
-					tool = new PopupMenuTool( key );
-				else if ( item.Checked || item.RadioCheck )
-					tool = new StateButtonTool( key );
-				else
-					tool = new ButtonTool( key );
-
-				toolbarsManager.Tools.Add( tool );
-				tool.SharedProps.Caption = caption;
+				ToolBase tool = CreateTool( toolbarsManager, baseKey, caption, item.MenuItems.Count > 0, item.Checked || item.RadioCheck, item.Checked, item.Enabled, item.Visible );
 				tool.SharedProps.Shortcut = item.Shortcut;
-				tool.SharedProps.Enabled = item.Enabled;
-				tool.SharedProps.Visible = item.Visible;
-
-				if ( tool is StateButtonTool )
-					((StateButtonTool)tool).Checked = item.Checked;
 
 				if ( tool is PopupMenuTool )
 					ImportMenuItems( toolbarsManager, ((PopupMenuTool)tool).Tools, item.MenuItems );
 
-				target.Add( tool );
+				AddInstance( target, tool, ref beginGroup );
+			}
+		}
 
-				if ( beginGroup )
-				{
-					target[ target.Count - 1 ].InstanceProps.IsFirstInGroup = true;
-					beginGroup = false;
-				}
+		// creates a root tool under a unique key: a popup menu tool, a state button tool or a button tool
+		internal static ToolBase CreateTool( UltraToolbarsManager toolbarsManager, string baseKey, string caption, bool popup, bool state, bool isChecked, bool enabled, bool visible )
+		{
+			string key = GetUniqueToolKey( toolbarsManager, baseKey );
+
+			ToolBase tool;
+			if ( popup )
+				tool = new PopupMenuTool( key );
+			else if ( state )
+				tool = new StateButtonTool( key );
+			else
+				tool = new ButtonTool( key );
+
+			toolbarsManager.Tools.Add( tool );
+			tool.SharedProps.Caption = caption;
+			tool.SharedProps.Enabled = enabled;
+			tool.SharedProps.Visible = visible;
+
+			if ( tool is StateButtonTool )
+				((StateButtonTool)tool).Checked = isChecked;
+
+			return tool;
+		}
+
+		// puts an instance of the tool into the target collection, the first of a group after a separator
+		internal static void AddInstance( ToolsCollection target, ToolBase tool, ref bool beginGroup )
+		{
+			target.Add( tool );
+
+			if ( beginGroup )
+			{
+				target[ target.Count - 1 ].InstanceProps.IsFirstInGroup = true;
+				beginGroup = false;
 			}
 		}
 

@@ -177,39 +177,18 @@ namespace Infragistics.Win.UltraWinToolbars
 
 				string caption = null != button.Text && button.Text.Length > 0 ? button.Text : button.ToolTipText;
 				string baseKey = null != button.Name && button.Name.Length > 0 ? button.Name : caption;
-				string key = ImportMainMenuDialog.GetUniqueToolKey( this.toolbarsManager, baseKey );
-
-				ToolBase tool;
-				if ( button.Style == ToolBarButtonStyle.DropDownButton && button.DropDownMenu is ContextMenu )
-					tool = new PopupMenuTool( key );
-				else if ( button.Style == ToolBarButtonStyle.ToggleButton )
-					tool = new StateButtonTool( key );
-				else
-					tool = new ButtonTool( key );
-
-				this.toolbarsManager.Tools.Add( tool );
-				tool.SharedProps.Caption = caption;
+				ToolBase tool = ImportMainMenuDialog.CreateTool( this.toolbarsManager, baseKey, caption, button.Style == ToolBarButtonStyle.DropDownButton && button.DropDownMenu is ContextMenu,
+					button.Style == ToolBarButtonStyle.ToggleButton, button.Pushed, button.Enabled, button.Visible );
 				tool.SharedProps.ToolTipText = button.ToolTipText;
-				tool.SharedProps.Enabled = button.Enabled;
-				tool.SharedProps.Visible = button.Visible;
 
 				ImageList imageList = toolBar.ImageList;
 				if ( null != imageList && button.ImageIndex >= 0 && button.ImageIndex < imageList.Images.Count )
 					tool.SharedProps.AppearancesSmall.Appearance.Image = imageList.Images[ button.ImageIndex ];
 
-				if ( tool is StateButtonTool )
-					((StateButtonTool)tool).Checked = button.Pushed;
-
 				if ( tool is PopupMenuTool )
 					ImportMainMenuDialog.ImportMenuItems( this.toolbarsManager, ((PopupMenuTool)tool).Tools, button.DropDownMenu.MenuItems );
 
-				toolbar.Tools.Add( tool );
-
-				if ( beginGroup )
-				{
-					toolbar.Tools[ toolbar.Tools.Count - 1 ].InstanceProps.IsFirstInGroup = true;
-					beginGroup = false;
-				}
+				ImportMainMenuDialog.AddInstance( toolbar.Tools, tool, ref beginGroup );
 			}
 
 			if ( this.chHideControls.Checked )

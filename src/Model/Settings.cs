@@ -86,6 +86,11 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.NotifyPropChange( PropertyIds.Appearance );
 		}
 
+		internal void Initialize( UltraToolbarsManager manager )
+		{
+			this.InitializeAppearances( manager.Appearances );
+		}
+
 		internal void InitializeAppearances( AppearancesCollection appearances )
 		{
 			this.appearances = appearances;
@@ -120,6 +125,41 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			this.NotifyPropChange( id );
 		}
+
+		/// <summary>The appearance of the toolbar or menu.</summary>
+		public AppearanceBase Appearance { get { return this.GetAppearance( "Appearance" ); } set { this.SetAppearance( "Appearance", value ); } }
+
+		/// <summary>True if Appearance is set.</summary>
+		[Browsable( false )]
+		public bool HasAppearance { get { return this.IsAppearanceSet( "Appearance" ); } }
+
+		/// <summary>The appearance of the edit area of its tools.</summary>
+		public AppearanceBase EditAppearance { get { return this.GetAppearance( "EditAppearance" ); } set { this.SetAppearance( "EditAppearance", value ); } }
+
+		/// <summary>True if EditAppearance is set.</summary>
+		[Browsable( false )]
+		public bool HasEditAppearance { get { return this.IsAppearanceSet( "EditAppearance" ); } }
+
+		/// <summary>The appearance of the tool under the mouse.</summary>
+		public AppearanceBase HotTrackAppearance { get { return this.GetAppearance( "HotTrackAppearance" ); } set { this.SetAppearance( "HotTrackAppearance", value ); } }
+
+		/// <summary>True if HotTrackAppearance is set.</summary>
+		[Browsable( false )]
+		public bool HasHotTrackAppearance { get { return this.IsAppearanceSet( "HotTrackAppearance" ); } }
+
+		/// <summary>The appearance of a pressed tool.</summary>
+		public AppearanceBase PressedAppearance { get { return this.GetAppearance( "PressedAppearance" ); } set { this.SetAppearance( "PressedAppearance", value ); } }
+
+		/// <summary>True if PressedAppearance is set.</summary>
+		[Browsable( false )]
+		public bool HasPressedAppearance { get { return this.IsAppearanceSet( "PressedAppearance" ); } }
+
+		/// <summary>The appearance of the tools.</summary>
+		public AppearanceBase ToolAppearance { get { return this.GetAppearance( "ToolAppearance" ); } set { this.SetAppearance( "ToolAppearance", value ); } }
+
+		/// <summary>True if ToolAppearance is set.</summary>
+		[Browsable( false )]
+		public bool HasToolAppearance { get { return this.IsAppearanceSet( "ToolAppearance" ); } }
 
 		internal AppearanceBase GetAppearance( string name )
 		{
@@ -189,19 +229,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.InitializeAppearances( toolbar.ToolbarsManager == null ? null : toolbar.ToolbarsManager.Appearances );
 		}
 
-		internal void Initialize( UltraToolbarsManager manager )
-		{
-			this.InitializeAppearances( manager.Appearances );
-		}
-
 		#region Appearances
-
-		/// <summary>The appearance of the toolbar.</summary>
-		public AppearanceBase Appearance { get { return this.GetAppearance( "Appearance" ); } set { this.SetAppearance( "Appearance", value ); } }
-
-		/// <summary>True if Appearance is set.</summary>
-		[Browsable( false )]
-		public bool HasAppearance { get { return this.IsAppearanceSet( "Appearance" ); } }
 
 		/// <summary>The appearance of the toolbar while docked.</summary>
 		public AppearanceBase DockedAppearance { get { return this.GetAppearance( "DockedAppearance" ); } set { this.SetAppearance( "DockedAppearance", value ); } }
@@ -210,40 +238,12 @@ namespace Infragistics.Win.UltraWinToolbars
 		[Browsable( false )]
 		public bool HasDockedAppearance { get { return this.IsAppearanceSet( "DockedAppearance" ); } }
 
-		/// <summary>The appearance of the edit area of its tools.</summary>
-		public AppearanceBase EditAppearance { get { return this.GetAppearance( "EditAppearance" ); } set { this.SetAppearance( "EditAppearance", value ); } }
-
-		/// <summary>True if EditAppearance is set.</summary>
-		[Browsable( false )]
-		public bool HasEditAppearance { get { return this.IsAppearanceSet( "EditAppearance" ); } }
-
 		/// <summary>The appearance of the toolbar while floating.</summary>
 		public AppearanceBase FloatingAppearance { get { return this.GetAppearance( "FloatingAppearance" ); } set { this.SetAppearance( "FloatingAppearance", value ); } }
 
 		/// <summary>True if FloatingAppearance is set.</summary>
 		[Browsable( false )]
 		public bool HasFloatingAppearance { get { return this.IsAppearanceSet( "FloatingAppearance" ); } }
-
-		/// <summary>The appearance of a tool under the mouse.</summary>
-		public AppearanceBase HotTrackAppearance { get { return this.GetAppearance( "HotTrackAppearance" ); } set { this.SetAppearance( "HotTrackAppearance", value ); } }
-
-		/// <summary>True if HotTrackAppearance is set.</summary>
-		[Browsable( false )]
-		public bool HasHotTrackAppearance { get { return this.IsAppearanceSet( "HotTrackAppearance" ); } }
-
-		/// <summary>The appearance of a pressed tool.</summary>
-		public AppearanceBase PressedAppearance { get { return this.GetAppearance( "PressedAppearance" ); } set { this.SetAppearance( "PressedAppearance", value ); } }
-
-		/// <summary>True if PressedAppearance is set.</summary>
-		[Browsable( false )]
-		public bool HasPressedAppearance { get { return this.IsAppearanceSet( "PressedAppearance" ); } }
-
-		/// <summary>The appearance of the tools.</summary>
-		public AppearanceBase ToolAppearance { get { return this.GetAppearance( "ToolAppearance" ); } set { this.SetAppearance( "ToolAppearance", value ); } }
-
-		/// <summary>True if ToolAppearance is set.</summary>
-		[Browsable( false )]
-		public bool HasToolAppearance { get { return this.IsAppearanceSet( "ToolAppearance" ); } }
 
 		#endregion Appearances
 
@@ -454,40 +454,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.InitializeAppearances( popupMenu.ToolbarsManager == null ? null : popupMenu.ToolbarsManager.Appearances );
 		}
 
-		internal void Initialize( UltraToolbarsManager manager )
-		{
-			this.InitializeAppearances( manager.Appearances );
-		}
-
 		#region Appearances
-
-		/// <summary>The appearance of the menu.</summary>
-		public AppearanceBase Appearance { get { return this.GetAppearance( "Appearance" ); } set { this.SetAppearance( "Appearance", value ); } }
-
-		/// <summary>True if Appearance is set.</summary>
-		[Browsable( false )]
-		public bool HasAppearance { get { return this.IsAppearanceSet( "Appearance" ); } }
-
-		/// <summary>The appearance of the edit area of its tools.</summary>
-		public AppearanceBase EditAppearance { get { return this.GetAppearance( "EditAppearance" ); } set { this.SetAppearance( "EditAppearance", value ); } }
-
-		/// <summary>True if EditAppearance is set.</summary>
-		[Browsable( false )]
-		public bool HasEditAppearance { get { return this.IsAppearanceSet( "EditAppearance" ); } }
-
-		/// <summary>The appearance of the item under the mouse.</summary>
-		public AppearanceBase HotTrackAppearance { get { return this.GetAppearance( "HotTrackAppearance" ); } set { this.SetAppearance( "HotTrackAppearance", value ); } }
-
-		/// <summary>True if HotTrackAppearance is set.</summary>
-		[Browsable( false )]
-		public bool HasHotTrackAppearance { get { return this.IsAppearanceSet( "HotTrackAppearance" ); } }
-
-		/// <summary>The appearance of a pressed item.</summary>
-		public AppearanceBase PressedAppearance { get { return this.GetAppearance( "PressedAppearance" ); } set { this.SetAppearance( "PressedAppearance", value ); } }
-
-		/// <summary>True if PressedAppearance is set.</summary>
-		[Browsable( false )]
-		public bool HasPressedAppearance { get { return this.IsAppearanceSet( "PressedAppearance" ); } }
 
 		/// <summary>The appearance of the strip along the images.</summary>
 		public AppearanceBase SideStripAppearance { get { return this.GetAppearance( "SideStripAppearance" ); } set { this.SetAppearance( "SideStripAppearance", value ); } }
@@ -495,13 +462,6 @@ namespace Infragistics.Win.UltraWinToolbars
 		/// <summary>True if SideStripAppearance is set.</summary>
 		[Browsable( false )]
 		public bool HasSideStripAppearance { get { return this.IsAppearanceSet( "SideStripAppearance" ); } }
-
-		/// <summary>The appearance of the items.</summary>
-		public AppearanceBase ToolAppearance { get { return this.GetAppearance( "ToolAppearance" ); } set { this.SetAppearance( "ToolAppearance", value ); } }
-
-		/// <summary>True if ToolAppearance is set.</summary>
-		[Browsable( false )]
-		public bool HasToolAppearance { get { return this.IsAppearanceSet( "ToolAppearance" ); } }
 
 		#endregion Appearances
 
