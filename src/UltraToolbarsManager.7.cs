@@ -43,7 +43,7 @@ namespace Infragistics.Win.UltraWinToolbars
 					// We need to assert UI permission here. We don't know how times we get called and
 					// we are using a Property and not a Method so we cannot add the attribute.
 					new UIPermission(UIPermissionWindow.SafeTopLevelWindows).Assert();
-					Form activeForm = Form.ActiveForm;
+					Form activeForm = NativeWindowMethods.GetActiveFormApi();
 					Form thisFormParent;
 					
 					if (activeForm != null)

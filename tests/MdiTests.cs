@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolbars;
 using Xunit;
@@ -204,6 +205,27 @@ namespace Toolbars.Tests
 				UiHelper.ClickTool( systemMenu );
 				UiHelper.ClickTool( systemMenu.Tools["SystemRestore"] );
 				Assert.Equal( FormWindowState.Normal, one.WindowState );
+			}
+		}
+
+		[Fact]
+		public void CtrlF4ClosesTheMaximizedChild()
+		{
+			List<string> clicks = new List<string>();
+			UltraToolbarsManager manager;
+			using ( Form parent = ShowParent( out manager ) )
+			{
+				Form one = ShowChild( parent, "One", clicks );
+				one.WindowState = FormWindowState.Maximized;
+				UiHelper.Pump();
+				SystemMenuTool systemMenu = (SystemMenuTool)manager.Toolbars["MainMenu"].UIElement.ChildElements.Cast<Infragistics.Win.UIElement>()
+					.Single( e => e.PrimaryContext is SystemMenuTool ).PrimaryContext;
+
+				// The key filter calls this on the system menu tool whose shortcut was pressed.
+				ToolBase close = systemMenu.Tools.Cast<ToolBase>().Single( t => t.SharedProps.Shortcut == Shortcut.CtrlF4 );
+				typeof( ToolBase ).GetMethod( "OnShortcutKeyPressed", BindingFlags.Instance | BindingFlags.NonPublic ).Invoke( close, null );
+				UiHelper.Pump();
+				Assert.True( one.IsDisposed );
 			}
 		}
 	}

@@ -24,6 +24,25 @@ namespace Toolbars.Tests
 		}
 
 		[Fact]
+		public void MovingBackFromAnOpenSubMenuClosesOnlyTheSubMenu()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				PopupMenuTool edit = (PopupMenuTool)form.toolbarsManager.Toolbars["MainMenu"].Tools["Edit"];
+				UiHelper.ClickTool(edit);
+				PopupMenuTool align = (PopupMenuTool)edit.Tools["AlignMenu"];
+				UiHelper.Hover(align.UIElement);
+				Assert.True(align.IsOpen);
+
+				UiHelper.Hover(edit.Tools["Cut"].UIElement);
+				Assert.False(align.IsOpen);
+				Assert.True(edit.IsOpen);
+				UiHelper.ClickTool(edit.Tools["Cut"]);
+				Assert.Equal("Cut", form.lastToolLabel.Text);
+			}
+		}
+
+		[Fact]
 		public void CancelledDropdownOpensNothing()
 		{
 			using (Example.MainForm form = UiHelper.ShowExample())

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
@@ -30,6 +31,32 @@ namespace Toolbars.Tests
 				Assert.Equal(1, valueChanged);
 				Assert.False(color.IsOpen);
 				Assert.Equal("Color: Red", form.lastToolLabel.Text);
+			}
+		}
+
+		[Fact]
+		public void PickingAColourInTheChevronClosesItsPopupsAndTheChevronOpensAgain()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				form.ClientSize = new Size(180, 300);
+				UiHelper.Pump();
+				UltraToolbarsDockArea dockArea = (UltraToolbarsDockArea)manager.Toolbars["Standard"].Tools["New"].UIElement.Control;
+				UiHelper.ClickElement(dockArea.ControlElement.GetDescendant(typeof(QuickCustomizeToolUIElement)));
+
+				PopupColorPickerTool copy = (PopupColorPickerTool)manager.Tools["Color"].SharedProps.ToolInstances.Cast<ToolBase>().Last();
+				ClickArrow(copy);
+				CustomColorBox box = (CustomColorBox)copy.Control;
+				// The pointer rests on the colour as a user's does, so the form still counts as active.
+				Cursor.Position = box.PointToScreen(new Point(12, 52));
+				UiHelper.Click(box, new Point(12, 52));
+				Assert.Equal("Color: Red", form.lastToolLabel.Text);
+				Assert.False(copy.IsOpen);
+
+				ToolUIElement chevron = (ToolUIElement)dockArea.ControlElement.GetDescendant(typeof(QuickCustomizeToolUIElement));
+				UiHelper.ClickElement(chevron);
+				Assert.True(((PopupToolBase)chevron.Tool).IsOpen);
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
@@ -44,6 +45,26 @@ namespace Toolbars.Tests
 				Assert.Equal( new[] { "New", "Open", "Exit" }, new[] { created.Tools[ 0 ].Key, created.Tools[ 1 ].Key, created.Tools[ 2 ].Key } );
 				Assert.True( created.Tools[ "Open" ].UIElement.Control.FindForm() is FloatingToolbarWindowBase );
 				Assert.False( file.IsOpen );
+			}
+		}
+
+		[Fact]
+		public void PopupMenuCopiesOnATornAwayToolbarAndInTheChevronHaveTheMenusTools()
+		{
+			using ( Example.MainForm form = UiHelper.ShowExample() )
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				PopupMenuTool edit = (PopupMenuTool)manager.Tools[ "Edit" ];
+				edit.AllowTearaway = true;
+				UltraToolbar torn = (UltraToolbar)typeof( TearawayToolBase ).GetProperty( "TearawayToolbar", BindingFlags.Instance | BindingFlags.NonPublic ).GetValue( edit, null );
+				Assert.Equal( 2, ( (PopupMenuTool)torn.Tools[ "AlignMenu" ] ).Tools.Count );
+
+				UltraToolbar standard = manager.Toolbars[ "Standard" ];
+				standard.Tools.AddTool( "AlignMenu" );
+				form.ClientSize = new Size( 150, 300 );
+				UiHelper.Pump();
+				UltraToolbar chevron = (UltraToolbar)typeof( UltraToolbar ).GetMethod( "GetBumpedToolsToolbar", BindingFlags.Instance | BindingFlags.NonPublic ).Invoke( standard, null );
+				Assert.Equal( 2, ( (PopupMenuTool)chevron.Tools[ "AlignMenu" ] ).Tools.Count );
 			}
 		}
 	}

@@ -98,5 +98,14 @@ namespace Toolbars.Tests
 		{
 			control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { e.GetType() }, null).Invoke(control, new object[] { e });
 		}
+
+		/// <summary>Moves the mouse pointer onto the element and rests there until the menus' open or close delay has passed.</summary>
+		internal static void Hover(UIElement element)
+		{
+			Point point = new Point(element.Rect.X + 5, element.Rect.Y + 5);
+			Cursor.Position = element.Control.PointToScreen(point);
+			Raise(element.Control, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, point.X, point.Y, 0));
+			Pump(SystemInformation.MenuShowDelay + 800);
+		}
 	}
 }

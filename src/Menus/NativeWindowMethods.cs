@@ -142,6 +142,15 @@ namespace Infragistics.Win.UltraWinToolbars
 			return control.Parent.Handle;
 		}
 
+		/// <summary>The active form; with none, the owner of the popup under the pointer (a window manager that focuses the window under the pointer leaves no active form over a popup).</summary>
+		internal static Form GetActiveFormApi()
+		{
+			Form active = Form.ActiveForm;
+			PopupControlBase.PopupHostForm popup = active == null ? FormFromPoint( Control.MousePosition ) as PopupControlBase.PopupHostForm : null;
+
+			return popup != null ? popup.RootOwner : active;
+		}
+
 		private static Control FromHandle( IntPtr hWnd )
 		{
 			if ( hWnd == IntPtr.Zero )

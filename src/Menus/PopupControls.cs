@@ -147,8 +147,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			if ( this.hostedDockArea == null )
 			{
 				this.hostedDockArea = new UltraToolbarsDockArea();
-				this.hostedDockArea.ToolbarsManager = this.menuAgent.ToolbarsManager;
 				this.hostedDockArea.Initialize( DockedPosition.Floating );
+				this.hostedDockArea.ToolbarsManager = this.menuAgent.ToolbarsManager;
 				this.Controls.Add( this.hostedDockArea );
 			}
 			else

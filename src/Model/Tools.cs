@@ -1125,6 +1125,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
+		/// <summary>Performs the window command, as a click does.</summary>
+		protected internal override void OnShortcutKeyPressed()
+		{
+			this.OnToolClick();
+		}
+
 		/// <summary>Returns a copy of the tool.</summary>
 		protected internal override ToolBase Clone( bool cloneNewInstance )
 		{

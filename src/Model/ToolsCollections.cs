@@ -386,14 +386,6 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			this.InsertRaw( toAdd, index );
 
-			PopupMenuTool popup = toAdd as PopupMenuTool;
-			if ( popup != null && this.ToolbarsManager != null && !this.OwnerIsToolbarsManager && !popup.IsMdiMergeTool )
-			{
-				PopupMenuTool rootPopup = this.ToolbarsManager.GetRootTool( popup ) as PopupMenuTool;
-				if ( rootPopup != null && rootPopup != popup )
-					popup.InternalSetTools( rootPopup.Tools );
-			}
-
 			return index;
 		}
 
@@ -416,6 +408,14 @@ namespace Infragistics.Win.UltraWinToolbars
 			if ( this.OwnerIsParent )
 			{
 				tool.Initialize( this );
+
+				PopupMenuTool popup = tool as PopupMenuTool;
+				if ( popup != null && this.ToolbarsManager != null && !this.OwnerIsToolbarsManager && !popup.IsMdiMergeTool )
+				{
+					PopupMenuTool rootPopup = this.ToolbarsManager.GetRootTool( popup ) as PopupMenuTool;
+					if ( rootPopup != null && rootPopup != popup )
+						popup.InternalSetTools( rootPopup.Tools );
+				}
 
 				if ( this.OwnerIsToolbarsManager && tool.SharedProps.RootTool == null )
 					tool.SharedProps.InternalSetRootTool( tool );
