@@ -186,20 +186,18 @@ namespace Infragistics.Win.UltraWinToolbars
 		}
 
 		/// <summary>
-		/// Edit mode is ended before any popup closes; the agents are asked to close from the
-		/// popup on top down, so a popup opened from a toolbar inside a popup closes as well.
+		/// Edit mode is ended before any popup closes; only the agent of the first popup in the
+		/// list is asked to close, because the method does not loop over the rest.
 		/// </summary>
 		internal void CloseAllPopups()
 		{
 			this.toolbarsManager.ForceExitEditMode();
 
-			object[] popupControls = this.toolbarsManager.PopupControls.ToArray();
-
-			for ( int i = popupControls.Length - 1; i >= 0; i-- )
+			if ( this.toolbarsManager.PopupControls.Count > 0 )
 			{
 				// The as-cast yields null for an entry that is not a PopupControlBase, and in that
 				// case nothing is closed.
-				PopupControlBase popupControl = popupControls[i] as PopupControlBase;
+				PopupControlBase popupControl = this.toolbarsManager.PopupControls[0] as PopupControlBase;
 
 				if ( popupControl != null && popupControl.MenuAgent != null )
 					popupControl.MenuAgent.CloseDropDown( false );

@@ -484,6 +484,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				this.CloseOpenSubmenuTools( null, false );
 
+				// Popups opened above this one, from a toolbar that it hosts, close with it.
+				object[] popups = this.ToolbarsManager.PopupControls.ToArray();
+				int index = Array.IndexOf( popups, this.popupControl );
+				for ( int i = popups.Length - 1; index >= 0 && i > index; i-- )
+					( (PopupControlBase)popups[ i ] ).MenuAgent.CloseDropDown( false );
+
 				MenuItemBase active = this.activeMenuItem;
 				this.activeMenuItem = null;
 
