@@ -3743,7 +3743,7 @@ public abstract class ToolBase : KeyedSubObjectBase, IComparable
 
 			try
 			{
-				// Extract out the image flag and add it back before the tool phase.
+				// Extract out the image flag and add it back before the tool owner phase.
 				//
 				AppearancePropFlags imageFlags = requestedProps & AppearancePropFlags.Image;
 				requestedProps &= ~AppearancePropFlags.Image;
@@ -3762,12 +3762,12 @@ public abstract class ToolBase : KeyedSubObjectBase, IComparable
 						this.ToolbarsManager, menuSettings, toolbarSettings, ref appearance, ref requestedProps, editArea,
 						drawAsActive, drawAsPressed, largeImages );
 
-				requestedProps = requestedProps | imageFlags;
 				if ( AppearancePropFlags.Empty != requestedProps )
 					this.UnderlyingTool.ResolveAppearancePhase( AppearanceResolutionPhase.Tool,
 						this.ToolbarsManager, menuSettings, toolbarSettings, ref appearance, ref requestedProps, editArea,
 						drawAsActive, drawAsPressed, largeImages );
 
+				requestedProps = requestedProps | imageFlags;
 				if ( AppearancePropFlags.Empty != requestedProps )
 					this.UnderlyingTool.ResolveAppearancePhase( AppearanceResolutionPhase.ToolOwner,
 						this.ToolbarsManager, menuSettings, toolbarSettings, ref appearance, ref requestedProps, editArea,

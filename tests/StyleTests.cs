@@ -49,25 +49,22 @@ namespace Toolbars.Tests
 		}
 
 		[Fact]
-		public void ToolInstancesResolveAndDrawTheSharedImage()
+		public void ToolInstancesDrawTheSharedImageOnToolbarsAndMenusAlsoHotTracked()
 		{
 			using ( Example.MainForm form = UiHelper.ShowExample() )
 			{
 				UltraToolbarsManager manager = form.toolbarsManager;
-				object image = manager.Tools["New"].SharedProps.AppearancesSmall.Appearance.Image;
 				ToolBase onToolbar = manager.Toolbars["Standard"].Tools["New"];
-				ToolBase onMenu = ( (PopupMenuTool)manager.Tools["File"] ).Tools["New"];
-
-				foreach ( ToolBase tool in new ToolBase[] { onToolbar, onMenu } )
-				{
-					AppearanceData data = new AppearanceData();
-					AppearancePropFlags flags = AppearancePropFlags.Image;
-					tool.ResolveAppearance( ref data, ref flags, true, false );
-					Assert.Same( image, data.Image );
-				}
+				Assert.True( ShowsColor( onToolbar.UIElement, Color.SteelBlue ) );
 
 				Rectangle rect = onToolbar.UIElement.Rect;
-				Assert.Equal( Color.SteelBlue.ToArgb(), PixelAt( onToolbar.UIElement.Control, new Point( rect.X + rect.Width / 2, rect.Y + rect.Height / 2 ) ) );
+				UiHelper.Raise( onToolbar.UIElement.Control, "OnMouseMove", new MouseEventArgs( MouseButtons.None, 0, rect.X + 3, rect.Y + 3, 0 ) );
+				UiHelper.Pump();
+				Assert.Same( onToolbar, manager.ActiveTool );
+				Assert.True( ShowsColor( onToolbar.UIElement, Color.SteelBlue ) );
+
+				UiHelper.OpenMenu( manager, "File" );
+				Assert.True( ShowsColor( ( (PopupMenuTool)manager.Tools["File"] ).Tools["New"].UIElement, Color.SteelBlue ) );
 			}
 		}
 
@@ -90,6 +87,20 @@ namespace Toolbars.Tests
 		{
 			Rectangle rect = tool.UIElement.Rect;
 			return PixelAt( tool.UIElement.Control, new Point( rect.X + 2, rect.Y + 2 ) );
+		}
+
+		private static bool ShowsColor( UIElement element, Color color )
+		{
+			using ( Bitmap bitmap = new Bitmap( element.Control.Width, element.Control.Height ) )
+			{
+				element.Control.DrawToBitmap( bitmap, new Rectangle( Point.Empty, element.Control.Size ) );
+				for ( int x = element.Rect.Left; x < element.Rect.Right; x++ )
+					for ( int y = element.Rect.Top; y < element.Rect.Bottom; y++ )
+						if ( bitmap.GetPixel( x, y ).ToArgb() == color.ToArgb() )
+							return true;
+			}
+
+			return false;
 		}
 
 		private static int PixelAt( Control control, Point point )

@@ -255,6 +255,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				AppearanceData appearance = new AppearanceData();
 				AppearancePropFlags flags = AppearancePropFlags.Image;
+				ToolPropsBase.MergeToolImage( tool, ref appearance, ref flags );
 				tool.ResolveAppearance( ref appearance, ref flags, tool.DrawAsActive, button.DrawPressed );
 
 				if ( null != appearance.Image )

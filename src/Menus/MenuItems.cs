@@ -204,6 +204,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		protected internal override void ResolveAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps, bool drawAsActive )
 		{
+			ToolPropsBase.MergeToolImage( this.tool, ref appearance, ref requestedProps );
 			this.tool.ResolveAppearance( ref appearance, ref requestedProps, drawAsActive, this.DrawAsPressed );
 		}
 
@@ -303,6 +304,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			if ( ( requestedProps & AppearancePropFlags.Image ) != 0 )
 			{
 				AppearancePropFlags imageFlags = AppearancePropFlags.Image;
+				ToolPropsBase.MergeToolImage( this.Tool, ref appearance, ref imageFlags );
 				this.Tool.ResolveAppearance( ref appearance, ref imageFlags, false, false );
 				requestedProps &= ~( AppearancePropFlags.Image & ~imageFlags );
 			}

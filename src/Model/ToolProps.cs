@@ -525,6 +525,26 @@ namespace Infragistics.Win.UltraWinToolbars
 				appearances.MergeAppearance( phase, ref appearance, ref requestedProps );
 		}
 
+		// Merges the tool's own image, which the tool's appearance resolution leaves to the owner phases: instance props
+		// before shared props, large images before small ones.
+		internal static void MergeToolImage( ToolBase tool, ref AppearanceData appearance, ref AppearancePropFlags requestedProps )
+		{
+			ToolBase underlying = tool.UnderlyingTool;
+			AppearancePropFlags flags = requestedProps & AppearancePropFlags.Image;
+			if ( underlying == null || tool.ToolbarsManager == null || flags == AppearancePropFlags.Empty )
+				return;
+
+			bool largeImages = tool.OwnerSettings is MenuSettings ? tool.ToolbarsManager.UseLargeImagesOnMenuResolved : tool.ToolbarsManager.UseLargeImagesOnToolbarResolved;
+			for ( int large = largeImages ? 1 : 0; large >= 0; large-- )
+			{
+				if ( underlying.InstanceProps != null )
+					underlying.InstanceProps.MergeAppearance( ToolBase.AppearanceResolutionPhase.Tool, ref appearance, ref flags, large == 1, false, false );
+				underlying.SharedProps.MergeAppearance( ToolBase.AppearanceResolutionPhase.Tool, ref appearance, ref flags, large == 1, false, false );
+			}
+
+			requestedProps = requestedProps & ~AppearancePropFlags.Image | flags;
+		}
+
 		/// <summary>Reports a change of the appearances.</summary>
 		protected override void OnSubObjectPropChanged( PropChangeInfo propChange )
 		{

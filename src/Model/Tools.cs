@@ -88,6 +88,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				AppearanceData appearance = new AppearanceData();
 				AppearancePropFlags flags = AppearancePropFlags.Image;
+				ToolPropsBase.MergeToolImage( tool, ref appearance, ref flags );
 				tool.ResolveAppearance( ref appearance, ref flags, false, false );
 				hasImage = null != appearance.Image && null != appearance.GetImage( tool.ImageList );
 			}
