@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.ComponentModel.Design.Serialization;
 using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolbars;
@@ -68,6 +69,35 @@ namespace Toolbars.Tests
 				Assert.Contains("case \"Open\":", code);
 				Assert.Contains("case \"Bold\":", code);
 			}
+		}
+
+		[Fact]
+		public void DesignedToolsAndOptionSetAreWrittenAsConstructorCallsThatRebuildThem()
+		{
+			UltraToolbarsManager manager = new UltraToolbarsManager();
+			manager.OptionSets.Add(true, "Align");
+			manager.Tools.AddRange(new ToolBase[] { new ButtonTool("Open"), new StateButtonTool("Left"), new LabelTool("Name"), new ComboBoxTool("Size"),
+				new FontListTool("Font"), new ControlContainerTool("Number"), new PopupControlContainerTool("Color") });
+			((StateButtonTool)manager.Tools["Left"]).OptionSetKey = "Align";
+
+			// as designer code: new XxxTool("key") and new OptionSet(true, "Align"), then the properties, then Tools.AddRange
+			UltraToolbarsManager other = new UltraToolbarsManager();
+			((ISupportInitialize)other).BeginInit();
+			InstanceDescriptor setCode = (InstanceDescriptor)TypeDescriptor.GetConverter(manager.OptionSets["Align"]).ConvertTo(manager.OptionSets["Align"], typeof(InstanceDescriptor));
+			other.OptionSets.Add(setCode.Invoke());
+			foreach (ToolBase tool in manager.Tools)
+			{
+				ToolBase rebuilt = (ToolBase)((InstanceDescriptor)TypeDescriptor.GetConverter(tool).ConvertTo(tool, typeof(InstanceDescriptor))).Invoke();
+				Assert.Equal(tool.GetType(), rebuilt.GetType());
+				Assert.Equal(tool.Key, rebuilt.Key);
+				if (rebuilt is StateButtonTool)
+					((StateButtonTool)rebuilt).OptionSetKey = "Align";
+				other.Tools.Add(rebuilt);
+			}
+			((ISupportInitialize)other).EndInit();
+
+			Assert.True(other.OptionSets["Align"].AllowAllUp);
+			Assert.Same(other.Tools["Left"], other.OptionSets["Align"].Tools["Left"]);
 		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolbars;
 using Xunit;
@@ -175,6 +176,16 @@ namespace Toolbars.Tests
 			}
 
 			Assert.False( UltraToolbarsManager.UnRegisterCustomToolType( id ) );
+		}
+
+		[Fact]
+		public void SavedToolIsReadBackByAPlainBinaryFormatter()
+		{
+			MemoryStream stream = new MemoryStream();
+			new BinaryFormatter().Serialize( stream, new StateButtonTool( "Bold" ) );
+			stream.Position = 0;
+			StateButtonTool tool = (StateButtonTool)new BinaryFormatter().Deserialize( stream );
+			Assert.Equal( "Bold", tool.Key );
 		}
 	}
 }

@@ -1,5 +1,8 @@
 using System;
 using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
+using System.Globalization;
+using System.Reflection;
 using System.Runtime.Serialization;
 using Infragistics.Shared;
 using Infragistics.Shared.Serialization;
@@ -8,7 +11,7 @@ namespace Infragistics.Win.UltraWinToolbars
 {
 	/// <summary>A group of state button tools of which only one is checked at a time.</summary>
 	[Serializable]
-	[TypeConverter( typeof( ExpandableObjectConverter ) )]
+	[TypeConverter( typeof( OptionSet.OptionSetConverter ) )]
 	public class OptionSet : KeyedSubObjectBase, ISerializable, IToolsCollectionOwner
 	{
 		private bool allowAllUp;
@@ -98,6 +101,33 @@ namespace Infragistics.Win.UltraWinToolbars
 		public override string ToString()
 		{
 			return this.Key;
+		}
+
+		/// <summary>Converts an option set to an InstanceDescriptor over the constructor that takes allowAllUp and the key, for designer code.</summary>
+		public class OptionSetConverter : ExpandableObjectConverter
+		{
+			/// <summary>Returns true for InstanceDescriptor.</summary>
+			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+					return true;
+
+				return base.CanConvertTo( context, destinationType );
+			}
+
+			/// <summary>Converts the option set to an InstanceDescriptor that creates it with its AllowAllUp and key.</summary>
+			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+				{
+					ConstructorInfo ctor = typeof( OptionSet ).GetConstructor( new Type[] { typeof( bool ), typeof( string ) } );
+					OptionSet optionSet = (OptionSet)value;
+
+					return new InstanceDescriptor( ctor, new object[] { optionSet.AllowAllUp, optionSet.Key }, false );
+				}
+
+				return base.ConvertTo( context, culture, value, destinationType );
+			}
 		}
 
 		#region IToolsCollectionOwner

@@ -1,6 +1,9 @@
 using System;
 using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
 using System.Drawing;
+using System.Globalization;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Infragistics.Shared;
@@ -12,6 +15,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	/// <summary>A tool that is clicked like a button.</summary>
 	[Serializable]
+	[TypeConverter( typeof( ButtonTool.ButtonToolConverter ) )]
 	public class ButtonTool : ToolBase, ISerializable
 	{
 		/// <summary>Creates a button tool with the key.</summary>
@@ -108,6 +112,33 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			return new Size( width, height );
 		}
+
+		/// <summary>Converts a button tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		public class ButtonToolConverter : ExpandableObjectConverter
+		{
+			/// <summary>Returns true for InstanceDescriptor.</summary>
+			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+					return true;
+
+				return base.CanConvertTo( context, destinationType );
+			}
+
+			/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
+			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+				{
+					ConstructorInfo ctor = typeof( ButtonTool ).GetConstructor( new Type[] { typeof( string ) } );
+					ButtonTool tool = (ButtonTool)value;
+
+					return new InstanceDescriptor( ctor, new object[] { tool.Key }, false );
+				}
+
+				return base.ConvertTo( context, culture, value, destinationType );
+			}
+		}
 	}
 
 	#endregion ButtonTool
@@ -116,6 +147,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	/// <summary>A button that stays checked or unchecked; in an option set only one tool is checked at a time.</summary>
 	[Serializable]
+	[TypeConverter( typeof( StateButtonTool.StateButtonToolConverter ) )]
 	public class StateButtonTool : ButtonTool
 	{
 		private StateButtonToolExtraSharedProps serializedProps;
@@ -342,6 +374,33 @@ namespace Infragistics.Win.UltraWinToolbars
 			internal bool isChecked;
 			internal string optionSetKey = string.Empty;
 		}
+
+		/// <summary>Converts a state button tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		public class StateButtonToolConverter : ExpandableObjectConverter
+		{
+			/// <summary>Returns true for InstanceDescriptor.</summary>
+			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+					return true;
+
+				return base.CanConvertTo( context, destinationType );
+			}
+
+			/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
+			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+				{
+					ConstructorInfo ctor = typeof( StateButtonTool ).GetConstructor( new Type[] { typeof( string ) } );
+					StateButtonTool tool = (StateButtonTool)value;
+
+					return new InstanceDescriptor( ctor, new object[] { tool.Key }, false );
+				}
+
+				return base.ConvertTo( context, culture, value, destinationType );
+			}
+		}
 	}
 
 	#endregion StateButtonTool
@@ -350,6 +409,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	/// <summary>A tool that shows a caption (and image) and cannot be clicked.</summary>
 	[Serializable]
+	[TypeConverter( typeof( LabelTool.LabelToolConverter ) )]
 	public class LabelTool : ToolBase, ISerializable
 	{
 		/// <summary>Creates a label tool with the key.</summary>
@@ -427,6 +487,33 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 			return ButtonTool.GetButtonElement( tool, parentElement, previousElement );
 		}
+
+		/// <summary>Converts a label tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		public class LabelToolConverter : ExpandableObjectConverter
+		{
+			/// <summary>Returns true for InstanceDescriptor.</summary>
+			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+					return true;
+
+				return base.CanConvertTo( context, destinationType );
+			}
+
+			/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
+			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+				{
+					ConstructorInfo ctor = typeof( LabelTool ).GetConstructor( new Type[] { typeof( string ) } );
+					LabelTool tool = (LabelTool)value;
+
+					return new InstanceDescriptor( ctor, new object[] { tool.Key }, false );
+				}
+
+				return base.ConvertTo( context, culture, value, destinationType );
+			}
+		}
 	}
 
 	#endregion LabelTool
@@ -435,6 +522,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	/// <summary>A text box tool with a dropdown list of values.</summary>
 	[Serializable]
+	[TypeConverter( typeof( ComboBoxTool.ComboBoxToolConverter ) )]
 	public class ComboBoxTool : TextBoxTool
 	{
 		private ComboBoxToolExtraSharedProps serializedProps;
@@ -690,6 +778,33 @@ namespace Infragistics.Win.UltraWinToolbars
 			internal object value;
 			internal ValueList valueList;
 		}
+
+		/// <summary>Converts a combo box tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		public class ComboBoxToolConverter : ExpandableObjectConverter
+		{
+			/// <summary>Returns true for InstanceDescriptor.</summary>
+			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+					return true;
+
+				return base.CanConvertTo( context, destinationType );
+			}
+
+			/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
+			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+				{
+					ConstructorInfo ctor = typeof( ComboBoxTool ).GetConstructor( new Type[] { typeof( string ) } );
+					ComboBoxTool tool = (ComboBoxTool)value;
+
+					return new InstanceDescriptor( ctor, new object[] { tool.Key }, false );
+				}
+
+				return base.ConvertTo( context, culture, value, destinationType );
+			}
+		}
 	}
 
 	#endregion ComboBoxTool
@@ -698,6 +813,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	/// <summary>A combo box tool that lists the installed fonts, with the recently used ones first.</summary>
 	[Serializable]
+	[TypeConverter( typeof( FontListTool.FontListToolConverter ) )]
 	public class FontListTool : ComboBoxTool
 	{
 		/// <summary>The recently used items of a font list tool.</summary>
@@ -760,6 +876,33 @@ namespace Infragistics.Win.UltraWinToolbars
 			clone.InitializeFrom( this, cloneNewInstance );
 			return clone;
 		}
+
+		/// <summary>Converts a font list tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		public class FontListToolConverter : ExpandableObjectConverter
+		{
+			/// <summary>Returns true for InstanceDescriptor.</summary>
+			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+					return true;
+
+				return base.CanConvertTo( context, destinationType );
+			}
+
+			/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
+			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+				{
+					ConstructorInfo ctor = typeof( FontListTool ).GetConstructor( new Type[] { typeof( string ) } );
+					FontListTool tool = (FontListTool)value;
+
+					return new InstanceDescriptor( ctor, new object[] { tool.Key }, false );
+				}
+
+				return base.ConvertTo( context, culture, value, destinationType );
+			}
+		}
 	}
 
 	#endregion FontListTool
@@ -768,6 +911,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	/// <summary>A tool that hosts a control (only one instance shows the control at a time).</summary>
 	[Serializable]
+	[TypeConverter( typeof( ControlContainerTool.ControlContainerToolConverter ) )]
 	public class ControlContainerTool : ToolBase, ISerializable
 	{
 		private string serializedControlName;
@@ -932,6 +1076,33 @@ namespace Infragistics.Win.UltraWinToolbars
 			internal Control control;
 			internal ToolBase toolWithControl;
 		}
+
+		/// <summary>Converts a control container tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		public class ControlContainerToolConverter : ExpandableObjectConverter
+		{
+			/// <summary>Returns true for InstanceDescriptor.</summary>
+			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+					return true;
+
+				return base.CanConvertTo( context, destinationType );
+			}
+
+			/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
+			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+				{
+					ConstructorInfo ctor = typeof( ControlContainerTool ).GetConstructor( new Type[] { typeof( string ) } );
+					ControlContainerTool tool = (ControlContainerTool)value;
+
+					return new InstanceDescriptor( ctor, new object[] { tool.Key }, false );
+				}
+
+				return base.ConvertTo( context, culture, value, destinationType );
+			}
+		}
 	}
 
 	#endregion ControlContainerTool
@@ -940,6 +1111,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	/// <summary>A popup tool that drops down a control.</summary>
 	[Serializable]
+	[TypeConverter( typeof( PopupControlContainerTool.PopupControlContainerToolConverter ) )]
 	public class PopupControlContainerTool : PopupControlContainerToolBase, ISerializable
 	{
 		/// <summary>Creates a popup control container tool with the key.</summary>
@@ -1012,6 +1184,33 @@ namespace Infragistics.Win.UltraWinToolbars
 		private class PopupControlContainerToolExtraSharedProps
 		{
 			internal Control control;
+		}
+
+		/// <summary>Converts a popup control container tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		public class PopupControlContainerToolConverter : ExpandableObjectConverter
+		{
+			/// <summary>Returns true for InstanceDescriptor.</summary>
+			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+					return true;
+
+				return base.CanConvertTo( context, destinationType );
+			}
+
+			/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
+			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
+			{
+				if ( destinationType == typeof( InstanceDescriptor ) )
+				{
+					ConstructorInfo ctor = typeof( PopupControlContainerTool ).GetConstructor( new Type[] { typeof( string ) } );
+					PopupControlContainerTool tool = (PopupControlContainerTool)value;
+
+					return new InstanceDescriptor( ctor, new object[] { tool.Key }, false );
+				}
+
+				return base.ConvertTo( context, culture, value, destinationType );
+			}
 		}
 	}
 
