@@ -11,6 +11,44 @@ using Infragistics.Shared.Serialization;
 
 namespace Infragistics.Win.UltraWinToolbars
 {
+	#region KeyedToolConverter
+
+	/// <summary>Base of the tool converters: converts a tool to an InstanceDescriptor over its class's constructor that takes the key.</summary>
+	public abstract class KeyedToolConverter : ExpandableObjectConverter
+	{
+		private Type toolType;
+
+		/// <summary>Creates the converter for the tool class.</summary>
+		protected KeyedToolConverter( Type toolType )
+		{
+			this.toolType = toolType;
+		}
+
+		/// <summary>Returns true for InstanceDescriptor.</summary>
+		public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+		{
+			if ( destinationType == typeof( InstanceDescriptor ) )
+				return true;
+
+			return base.CanConvertTo( context, destinationType );
+		}
+
+		/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
+		public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
+		{
+			if ( destinationType == typeof( InstanceDescriptor ) )
+			{
+				ConstructorInfo ctor = this.toolType.GetConstructor( new Type[] { typeof( string ) } );
+
+				return new InstanceDescriptor( ctor, new object[] { ( (ToolBase)value ).Key }, false );
+			}
+
+			return base.ConvertTo( context, culture, value, destinationType );
+		}
+	}
+
+	#endregion KeyedToolConverter
+
 	#region ButtonTool
 
 	/// <summary>A tool that is clicked like a button.</summary>
@@ -114,30 +152,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			return new Size( width, height );
 		}
 
-		/// <summary>Converts a button tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
-		public class ButtonToolConverter : ExpandableObjectConverter
+		/// <summary>Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		public class ButtonToolConverter : KeyedToolConverter
 		{
-			/// <summary>Returns true for InstanceDescriptor.</summary>
-			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			/// <summary>Creates the converter for ButtonTool.</summary>
+			public ButtonToolConverter() : base( typeof( ButtonTool ) )
 			{
-				if ( destinationType == typeof( InstanceDescriptor ) )
-					return true;
-
-				return base.CanConvertTo( context, destinationType );
-			}
-
-			/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
-			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
-			{
-				if ( destinationType == typeof( InstanceDescriptor ) )
-				{
-					ConstructorInfo ctor = typeof( ButtonTool ).GetConstructor( new Type[] { typeof( string ) } );
-					ButtonTool tool = (ButtonTool)value;
-
-					return new InstanceDescriptor( ctor, new object[] { tool.Key }, false );
-				}
-
-				return base.ConvertTo( context, culture, value, destinationType );
 			}
 		}
 	}
@@ -376,30 +396,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			internal string optionSetKey = string.Empty;
 		}
 
-		/// <summary>Converts a state button tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
-		public class StateButtonToolConverter : ExpandableObjectConverter
+		/// <summary>Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		public class StateButtonToolConverter : KeyedToolConverter
 		{
-			/// <summary>Returns true for InstanceDescriptor.</summary>
-			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			/// <summary>Creates the converter for StateButtonTool.</summary>
+			public StateButtonToolConverter() : base( typeof( StateButtonTool ) )
 			{
-				if ( destinationType == typeof( InstanceDescriptor ) )
-					return true;
-
-				return base.CanConvertTo( context, destinationType );
-			}
-
-			/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
-			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
-			{
-				if ( destinationType == typeof( InstanceDescriptor ) )
-				{
-					ConstructorInfo ctor = typeof( StateButtonTool ).GetConstructor( new Type[] { typeof( string ) } );
-					StateButtonTool tool = (StateButtonTool)value;
-
-					return new InstanceDescriptor( ctor, new object[] { tool.Key }, false );
-				}
-
-				return base.ConvertTo( context, culture, value, destinationType );
 			}
 		}
 	}
@@ -489,30 +491,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			return ButtonTool.GetButtonElement( tool, parentElement, previousElement );
 		}
 
-		/// <summary>Converts a label tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
-		public class LabelToolConverter : ExpandableObjectConverter
+		/// <summary>Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		public class LabelToolConverter : KeyedToolConverter
 		{
-			/// <summary>Returns true for InstanceDescriptor.</summary>
-			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			/// <summary>Creates the converter for LabelTool.</summary>
+			public LabelToolConverter() : base( typeof( LabelTool ) )
 			{
-				if ( destinationType == typeof( InstanceDescriptor ) )
-					return true;
-
-				return base.CanConvertTo( context, destinationType );
-			}
-
-			/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
-			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
-			{
-				if ( destinationType == typeof( InstanceDescriptor ) )
-				{
-					ConstructorInfo ctor = typeof( LabelTool ).GetConstructor( new Type[] { typeof( string ) } );
-					LabelTool tool = (LabelTool)value;
-
-					return new InstanceDescriptor( ctor, new object[] { tool.Key }, false );
-				}
-
-				return base.ConvertTo( context, culture, value, destinationType );
 			}
 		}
 	}
@@ -780,30 +764,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			internal ValueList valueList;
 		}
 
-		/// <summary>Converts a combo box tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
-		public class ComboBoxToolConverter : ExpandableObjectConverter
+		/// <summary>Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		public class ComboBoxToolConverter : KeyedToolConverter
 		{
-			/// <summary>Returns true for InstanceDescriptor.</summary>
-			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			/// <summary>Creates the converter for ComboBoxTool.</summary>
+			public ComboBoxToolConverter() : base( typeof( ComboBoxTool ) )
 			{
-				if ( destinationType == typeof( InstanceDescriptor ) )
-					return true;
-
-				return base.CanConvertTo( context, destinationType );
-			}
-
-			/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
-			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
-			{
-				if ( destinationType == typeof( InstanceDescriptor ) )
-				{
-					ConstructorInfo ctor = typeof( ComboBoxTool ).GetConstructor( new Type[] { typeof( string ) } );
-					ComboBoxTool tool = (ComboBoxTool)value;
-
-					return new InstanceDescriptor( ctor, new object[] { tool.Key }, false );
-				}
-
-				return base.ConvertTo( context, culture, value, destinationType );
 			}
 		}
 	}
@@ -878,30 +844,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			return clone;
 		}
 
-		/// <summary>Converts a font list tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
-		public class FontListToolConverter : ExpandableObjectConverter
+		/// <summary>Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		public class FontListToolConverter : KeyedToolConverter
 		{
-			/// <summary>Returns true for InstanceDescriptor.</summary>
-			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			/// <summary>Creates the converter for FontListTool.</summary>
+			public FontListToolConverter() : base( typeof( FontListTool ) )
 			{
-				if ( destinationType == typeof( InstanceDescriptor ) )
-					return true;
-
-				return base.CanConvertTo( context, destinationType );
-			}
-
-			/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
-			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
-			{
-				if ( destinationType == typeof( InstanceDescriptor ) )
-				{
-					ConstructorInfo ctor = typeof( FontListTool ).GetConstructor( new Type[] { typeof( string ) } );
-					FontListTool tool = (FontListTool)value;
-
-					return new InstanceDescriptor( ctor, new object[] { tool.Key }, false );
-				}
-
-				return base.ConvertTo( context, culture, value, destinationType );
 			}
 		}
 	}
@@ -1078,30 +1026,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			internal ToolBase toolWithControl;
 		}
 
-		/// <summary>Converts a control container tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
-		public class ControlContainerToolConverter : ExpandableObjectConverter
+		/// <summary>Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		public class ControlContainerToolConverter : KeyedToolConverter
 		{
-			/// <summary>Returns true for InstanceDescriptor.</summary>
-			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			/// <summary>Creates the converter for ControlContainerTool.</summary>
+			public ControlContainerToolConverter() : base( typeof( ControlContainerTool ) )
 			{
-				if ( destinationType == typeof( InstanceDescriptor ) )
-					return true;
-
-				return base.CanConvertTo( context, destinationType );
-			}
-
-			/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
-			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
-			{
-				if ( destinationType == typeof( InstanceDescriptor ) )
-				{
-					ConstructorInfo ctor = typeof( ControlContainerTool ).GetConstructor( new Type[] { typeof( string ) } );
-					ControlContainerTool tool = (ControlContainerTool)value;
-
-					return new InstanceDescriptor( ctor, new object[] { tool.Key }, false );
-				}
-
-				return base.ConvertTo( context, culture, value, destinationType );
 			}
 		}
 	}
@@ -1187,30 +1117,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			internal Control control;
 		}
 
-		/// <summary>Converts a popup control container tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
-		public class PopupControlContainerToolConverter : ExpandableObjectConverter
+		/// <summary>Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		public class PopupControlContainerToolConverter : KeyedToolConverter
 		{
-			/// <summary>Returns true for InstanceDescriptor.</summary>
-			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
+			/// <summary>Creates the converter for PopupControlContainerTool.</summary>
+			public PopupControlContainerToolConverter() : base( typeof( PopupControlContainerTool ) )
 			{
-				if ( destinationType == typeof( InstanceDescriptor ) )
-					return true;
-
-				return base.CanConvertTo( context, destinationType );
-			}
-
-			/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
-			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
-			{
-				if ( destinationType == typeof( InstanceDescriptor ) )
-				{
-					ConstructorInfo ctor = typeof( PopupControlContainerTool ).GetConstructor( new Type[] { typeof( string ) } );
-					PopupControlContainerTool tool = (PopupControlContainerTool)value;
-
-					return new InstanceDescriptor( ctor, new object[] { tool.Key }, false );
-				}
-
-				return base.ConvertTo( context, culture, value, destinationType );
 			}
 		}
 	}
