@@ -639,6 +639,10 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
                 Rectangle dialogBounds = new Rectangle( this.customizeDialog.Location, this.customizeDialog.Size );
 
+                // the capture taken over a grab handle or a tool's edge is let go over the dialog, whose controls need the mouse
+                if ( isMouseMove && this.customizeDialogHasCapture && dialogBounds.Contains( e.Point ) && ( Control.MouseButtons & MouseButtons.Left ) != MouseButtons.Left )
+                    this.SetCustomizeDialogCapture( false );
+
                 if ( customizeDialog.Handle == hwndUnderMouse )                
                     return;
                 else if ( dialogBounds.Contains( e.Point ) )

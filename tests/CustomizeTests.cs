@@ -160,6 +160,71 @@ namespace Toolbars.Tests
 			}
 		}
 
+		[Fact]
+		public void CommandsListScrollsToItsLastCommand()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				for (int i = 0; i < 20; i++)
+					manager.Tools.Add(new ButtonTool("Extra" + i));
+				Rectangle last = Rectangle.Empty, client = Rectangle.Empty;
+				manager.BeforeDisplayCustomizeDialog += delegate(object sender, BeforeDisplayCustomizeDialogEventArgs e)
+				{
+					CustomizeDialog dialog = e.Dialog;
+					WhenOpen(f => f == dialog, delegate
+					{
+						((TabControl)Get(dialog, "tabMain")).SelectedIndex = 1;
+						UiHelper.Pump();
+						ListBox list = (ListBox)Get(dialog, "lstTools");
+						list.SelectedIndex = list.Items.Count - 1;
+						UiHelper.Pump();
+						last = list.GetItemRectangle(list.SelectedIndex);
+						client = list.ClientRectangle;
+						dialog.Close();
+					});
+				};
+
+				manager.Customize();
+
+				Assert.True(client.Contains(last), last + " out of " + client);
+			}
+		}
+
+		[Fact]
+		public void RestingOnAGrabHandleLeavesTheMouseToTheCommandsList()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				UIElement toolbarElement = manager.Toolbars["Standard"].Tools["New"].UIElement.Parent;
+				UIElement grabHandle = toolbarElement.ChildElements.Cast<UIElement>().Single(e => e is GrabHandleUIElement);
+				Control dockArea = grabHandle.Control;
+				bool overHandle = false, overList = true;
+				manager.BeforeDisplayCustomizeDialog += delegate(object sender, BeforeDisplayCustomizeDialogEventArgs e)
+				{
+					CustomizeDialog dialog = e.Dialog;
+					WhenOpen(f => f == dialog, delegate
+					{
+						dialog.Location = dockArea.PointToScreen(new Point(0, dockArea.Height + 20));
+						((TabControl)Get(dialog, "tabMain")).SelectedIndex = 1;
+						UiHelper.Pump();
+						UiHelper.HookMouseMove(dockArea, new Point(grabHandle.Rect.X + grabHandle.Rect.Width / 2, grabHandle.Rect.Y + grabHandle.Rect.Height / 2));
+						overHandle = dialog.Capture;
+						UiHelper.HookMouseMove((Control)Get(dialog, "lstTools"), new Point(20, 10));
+						overList = dialog.Capture;
+						dialog.Capture = false;
+						dialog.Close();
+					});
+				};
+
+				manager.Customize();
+
+				Assert.True(overHandle);
+				Assert.False(overList);
+			}
+		}
+
 		// runs the action from the message loop once a visible form matches
 		private static void WhenOpen(System.Func<Form, bool> match, System.Action<Form> action)
 		{

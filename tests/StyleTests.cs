@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Shared;
 using Infragistics.Win;
@@ -68,6 +69,30 @@ namespace Toolbars.Tests
 
 				Rectangle rect = onToolbar.UIElement.Rect;
 				Assert.Equal( Color.SteelBlue.ToArgb(), PixelAt( onToolbar.UIElement.Control, new Point( rect.X + rect.Width / 2, rect.Y + rect.Height / 2 ) ) );
+			}
+		}
+
+		[Fact]
+		public void MenusSlideOrUnfoldToTheirSize()
+		{
+			using ( Example.MainForm form = UiHelper.ShowExample() )
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				PopupMenuTool file = (PopupMenuTool)manager.Tools["File"];
+
+				foreach ( MenuAnimationStyle style in new MenuAnimationStyle[] { MenuAnimationStyle.None, MenuAnimationStyle.Slide, MenuAnimationStyle.Unfold } )
+				{
+					manager.MenuAnimationStyle = style;
+					file.ShowPopup( form.PointToScreen( new Point( 20, 60 ) ) );
+					Form host = Application.OpenForms.Cast<Form>().Last( f => f.Visible && f.GetType().Name == "PopupHostForm" );
+					Size first = host.Size;
+					UiHelper.Pump();
+
+					Assert.Equal( style != MenuAnimationStyle.Unfold, first.Width == host.Width );
+					Assert.Equal( style == MenuAnimationStyle.None, first.Height == host.Height );
+					file.ClosePopup();
+					UiHelper.Pump();
+				}
 			}
 		}
 

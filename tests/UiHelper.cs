@@ -98,5 +98,14 @@ namespace Toolbars.Tests
 		{
 			control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { e.GetType() }, null).Invoke(control, new object[] { e });
 		}
+
+		/// <summary>Passes a mouse move over a point of the control to the component's mouse hook, as the message loop does.</summary>
+		internal static void HookMouseMove(Control control, Point point)
+		{
+			Type methods = typeof(UltraToolbarsManager).Assembly.GetType("Infragistics.Win.UltraWinToolbars.NativeWindowMethods");
+			IMessageFilter filter = (IMessageFilter)methods.GetField("mouseHookFilter", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			Message message = Message.Create(control.Handle, 0x0200, IntPtr.Zero, (IntPtr)((point.Y << 16) | point.X));
+			filter.PreFilterMessage(ref message);
+		}
 	}
 }

@@ -32,6 +32,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			this.cmdResetToolbar.Text = this.toolbarsManager.ResetToolbarLiteral;
 
+			// Mono scrolls an owner-drawn variable list by its ItemHeight: give it the rows' height (see ProcessMeasureItem)
+			this.lstTools.ItemHeight = Math.Max( this.toolbarsManager.ImageSizeSmall.Height, this.lstTools.Font.Height ) + 4;
+
 			foreach ( Shortcut shortcut in Enum.GetValues( typeof( Shortcut ) ) )
 				this.coShortcut.Items.Add( new ShortcutWrapper( shortcut ) );
 

@@ -437,6 +437,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				throw;
 			}
 
+			if ( this.IsMenuAnimationActive && this.ToolbarsManager.MenuAnimationStyle != MenuAnimationStyle.None )
+				popup.Animate( this.ToolbarsManager.MenuAnimationStyle );
+
 			DropDownManager.OnPopupOpened( popup );
 
 			if ( this.ShowsExpandButton )

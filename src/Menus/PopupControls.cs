@@ -230,6 +230,36 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.controlElement.DirtyChildElements( true );
 		}
 
+		// Grows the shown popup to its drop down rect in a few timer steps: downwards for Slide, both ways for Unfold.
+		internal void Animate( MenuAnimationStyle style )
+		{
+			const int steps = 4;
+			int step = 0;
+			Timer timer = new Timer();
+			EventHandler grow = delegate
+			{
+				Rectangle bounds = this.menuAgent.DropDownRect;
+
+				if ( ++step >= steps || this.menuAgent.PopupControl != this )
+					timer.Dispose();
+
+				if ( this.menuAgent.PopupControl != this )
+					return;
+
+				bounds.Height = Math.Max( 1, bounds.Height * step / steps );
+
+				if ( style == MenuAnimationStyle.Unfold )
+					bounds.Width = Math.Max( 1, bounds.Width * step / steps );
+
+				this.SetScreenBounds( bounds );
+			};
+
+			timer.Interval = 15;
+			timer.Tick += grow;
+			grow( timer, EventArgs.Empty );
+			timer.Start();
+		}
+
 		// Disposes the popup once the current message (e.g. the click that closed it) has been handled.
 		internal void DisposeLater()
 		{

@@ -96,7 +96,11 @@ namespace Infragistics.Win.UltraWinToolbars
 	public enum MenuAnimationStyle
 	{
 		/// <summary>No animation.</summary>
-		None
+		None,
+		/// <summary>The menu slides down to its full height.</summary>
+		Slide,
+		/// <summary>The menu unfolds to its full width and height.</summary>
+		Unfold
 	}
 
 	/// <summary>How a popup menu displays its tools.</summary>
