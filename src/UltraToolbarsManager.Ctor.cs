@@ -69,6 +69,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.cachedBitmaps				= new Image[ (int)CachedBitmapIndex.NextIndex ];
 			this.cachedBitmapStreams		= new System.IO.Stream[ (int)CachedBitmapIndex.NextIndex ];
 			this.randomNumber				= new Random();
+			this.floatingWindows			= new System.Collections.ArrayList( 10 );
 
 			this.floatingToolbarFadeDelay	= 0;
 			this.allowToolbarCaptureRelease	= true;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
@@ -122,6 +123,68 @@ namespace Toolbars.Tests
 					found |= open != form && ShowsTool( open, "Find" );
 
 				Assert.True( found );
+			}
+		}
+
+		[Fact]
+		public void DraggingAFloatingToolbarsBorderResizesItIntoRowsAndItsTitleFollowsARename()
+		{
+			using ( Example.MainForm form = UiHelper.ShowExample() )
+			{
+				UltraToolbar standard = form.toolbarsManager.Toolbars[ "Standard" ];
+				standard.DockedPosition = DockedPosition.Floating;
+				UiHelper.Pump();
+				FloatingToolbarWindowBase window = (FloatingToolbarWindowBase)standard.Tools[ "New" ].UIElement.Control.FindForm();
+				Rectangle before = window.Bounds;
+
+				Drag( window, new Point( 1, 30 ), window.PointToScreen( new Point( 151, 30 ) ) );
+
+				Assert.True( window.Width < before.Width - 100 );
+				Assert.Equal( before.Right, window.Right );
+				Assert.Equal( standard.FloatingSize, window.DockArea.Size );
+				Assert.True( standard.Tools[ "Color" ].UIElement.Rect.Y > standard.Tools[ "New" ].UIElement.Rect.Bottom );
+
+				standard.Text = "Renamed";
+				Assert.Equal( "Renamed", window.Text );
+			}
+		}
+
+		[Fact]
+		public void FloatingLocationOfADockedToolbarIsStoredBeforeAnyToolbarFloated()
+		{
+			using ( Example.MainForm form = UiHelper.ShowExample() )
+			{
+				UltraToolbar standard = form.toolbarsManager.Toolbars[ "Standard" ];
+				standard.FloatingLocation = new Point( 200, 150 );
+				Assert.Equal( new Point( 200, 150 ), standard.FloatingLocation );
+			}
+		}
+
+		[Fact]
+		public void WhileCustomizingAToolDroppedAnywhereInAnEmptyFloatingToolbarsWindowLandsThere()
+		{
+			using ( Example.MainForm form = UiHelper.ShowExample() )
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				UltraToolbar empty = manager.Toolbars.AddToolbar( "Empty" );
+				empty.DockedPosition = DockedPosition.Floating;
+				empty.FloatingLocation = form.PointToScreen( new Point( 300, 150 ) );
+				manager.BeforeDisplayCustomizeDialog += delegate( object sender, BeforeDisplayCustomizeDialogEventArgs e )
+				{
+					form.BeginInvoke( new MethodInvoker( delegate
+					{
+						Form window = Application.OpenForms.OfType<FloatingToolbarWindowBase>().Single( w => w.Toolbar == empty );
+						e.Dialog.Location = new Point( window.Right + 50, window.Bottom + 50 );
+						UiHelper.Pump();
+						UIElement tool = manager.Toolbars[ "Standard" ].Tools[ "New" ].UIElement;
+						Drag( tool.Control, Middle( tool.Rect ), window.PointToScreen( new Point( window.ClientSize.Width - 8, window.ClientSize.Height - 8 ) ) );
+						e.Dialog.Close();
+					} ) );
+				};
+
+				manager.Customize();
+
+				Assert.True( empty.Tools.Exists( "New" ) );
 			}
 		}
 	}

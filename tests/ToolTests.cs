@@ -149,5 +149,24 @@ namespace Toolbars.Tests
 				Assert.False( left.Checked );
 			}
 		}
+
+		[Fact]
+		public void StateButtonsAddedAfterInitJoinTheOptionSetOfTheirKey()
+		{
+			UltraToolbarsManager manager;
+			using ( Form form = BuildForm( out manager ) )
+			{
+				StateButtonTool bold = new StateButtonTool( "Bold" );
+				bold.OptionSetKey = "Align";
+				StateButtonTool italic = new StateButtonTool( "Italic" );
+				italic.OptionSetKey = "Align";
+				manager.Tools.AddRange( new ToolBase[] { bold, italic } );
+
+				Assert.Equal( new[] { "Left", "Right", "Bold", "Italic" }, manager.OptionSets[ "Align" ].Tools.Cast<ToolBase>().Select( t => t.Key ).ToArray() );
+				bold.Checked = true;
+				italic.Checked = true;
+				Assert.False( bold.Checked );
+			}
+		}
 	}
 }

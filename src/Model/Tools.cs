@@ -297,7 +297,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			base.OnToolClick();
 		}
 
-		/// <summary>Takes over the serialized state once the tool has its shared props.</summary>
+		/// <summary>Takes over the serialized state once the tool has its shared props, and joins the option set its key names.</summary>
 		protected internal override void Initialize( ToolsCollectionBase parentCollection )
 		{
 			base.Initialize( parentCollection );
@@ -308,6 +308,11 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.ExtraSharedProps.optionSetKey = this.serializedProps.optionSetKey;
 				this.serializedProps = null;
 			}
+
+			UltraToolbarsManager manager = this.ToolbarsManager;
+			int index = null != manager && this.IsRootTool ? manager.OptionSets.IndexOf( this.OptionSetKey ) : -1;
+			if ( index >= 0 && !manager.OptionSets[ index ].Tools.Exists( this.Key ) )
+				manager.OptionSets[ index ].Tools.Add( this );
 		}
 
 		/// <summary>Copies the state of the source tool.</summary>
