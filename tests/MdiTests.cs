@@ -183,7 +183,7 @@ namespace Toolbars.Tests
 		}
 
 		[Fact]
-		public void MaximizedChildPutsItsButtonsAndSystemMenuOnTheMenuBarAndBothRestoreIt()
+		public void MaximizedChildPutsItsButtonsAndSystemMenuOnTheMenuBarBothRestoreItAndCtrlF4ClosesIt()
 		{
 			List<string> clicks = new List<string>();
 			UltraToolbarsManager manager;
@@ -205,23 +205,10 @@ namespace Toolbars.Tests
 				UiHelper.ClickTool( systemMenu );
 				UiHelper.ClickTool( systemMenu.Tools["SystemRestore"] );
 				Assert.Equal( FormWindowState.Normal, one.WindowState );
-			}
-		}
-
-		[Fact]
-		public void CtrlF4ClosesTheMaximizedChild()
-		{
-			List<string> clicks = new List<string>();
-			UltraToolbarsManager manager;
-			using ( Form parent = ShowParent( out manager ) )
-			{
-				Form one = ShowChild( parent, "One", clicks );
-				one.WindowState = FormWindowState.Maximized;
-				UiHelper.Pump();
-				SystemMenuTool systemMenu = (SystemMenuTool)manager.Toolbars["MainMenu"].UIElement.ChildElements.Cast<Infragistics.Win.UIElement>()
-					.Single( e => e.PrimaryContext is SystemMenuTool ).PrimaryContext;
 
 				// The key filter calls this on the system menu tool whose shortcut was pressed.
+				one.WindowState = FormWindowState.Maximized;
+				UiHelper.Pump();
 				ToolBase close = systemMenu.Tools.Cast<ToolBase>().Single( t => t.SharedProps.Shortcut == Shortcut.CtrlF4 );
 				typeof( ToolBase ).GetMethod( "OnShortcutKeyPressed", BindingFlags.Instance | BindingFlags.NonPublic ).Invoke( close, null );
 				UiHelper.Pump();
