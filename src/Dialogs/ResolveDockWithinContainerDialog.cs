@@ -201,6 +201,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				get { return this.container; }
 			}
 
+			/// <summary>Returns the container's name (its site's when sited) and its type name in parentheses.</summary>
 			public override string ToString()
 			{
 				string name = null != this.container.Site ? this.container.Site.Name : this.container.Name;

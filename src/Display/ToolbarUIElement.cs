@@ -581,26 +581,31 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.PrimaryContext = toolbar;
 		}
 
+		/// <summary>False: the position is not on a popup menu.</summary>
 		public bool OwnerIsMenu
 		{
 			get { return false; }
 		}
 
+		/// <summary>True: the position is on a toolbar.</summary>
 		public bool OwnerIsToolbar
 		{
 			get { return true; }
 		}
 
+		/// <summary>Null: no popup menu owns the position.</summary>
 		public PopupMenuTool OwningMenu
 		{
 			get { return null; }
 		}
 
+		/// <summary>The empty toolbar.</summary>
 		public UltraToolbar OwningToolbar
 		{
 			get { return this.PrimaryContext as UltraToolbar; }
 		}
 
+		/// <summary>This element.</summary>
 		public UIElement UIElement
 		{
 			get { return this; }

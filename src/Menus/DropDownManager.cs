@@ -36,6 +36,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		private class AutoCloseUpFilter : IMessageFilter
 		{
+			/// <summary>Closes the open popups on a mouse press outside of them; never eats the message.</summary>
 			public bool PreFilterMessage( ref Message m )
 			{
 				switch ( m.Msg )

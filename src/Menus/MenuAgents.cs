@@ -23,16 +23,19 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.PopupMenuTool.SettingsResolved.PopupStyleResolved == PopupStyle.Toolbar; }
 		}
 
+		/// <summary>True for the toolbar popup style or when the menu has items.</summary>
 		protected internal override bool OkToDropDown
 		{
 			get { return this.IsToolbarStyle || this.MenuItems.Count > 0; }
 		}
 
+		/// <summary>The manager's setting for hiding items not recently used.</summary>
 		protected internal override bool HideNonRecentlyUsedItems
 		{
 			get { return this.ToolbarsManager.HideNonRecentlyUsedItems; }
 		}
 
+		/// <summary>Creates the popup window; for the toolbar popup style it hosts the tool's popup toolbar.</summary>
 		protected internal override PopupControlBase GetPopupControl()
 		{
 			if ( !this.IsToolbarStyle )
@@ -75,11 +78,13 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.PopupTool.Control; }
 		}
 
+		/// <summary>True when the tool's control exists and is not disposed.</summary>
 		protected internal override bool OkToDropDown
 		{
 			get { return this.ContainedControl != null && !this.ContainedControl.IsDisposed; }
 		}
 
+		/// <summary>Creates the popup window that hosts the tool's control.</summary>
 		protected internal override PopupControlBase GetPopupControl()
 		{
 			PopupControlBase popup = new PopupControlBase( this );
@@ -136,6 +141,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
+		/// <summary>Gathers the bumped tools (when closed); true when there are menu items or bumped tools.</summary>
 		protected internal override bool OkToDropDown
 		{
 			get
@@ -147,6 +153,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
+		/// <summary>Creates the quick customize popup, hosting the bumped tools toolbar when there is one.</summary>
 		protected internal override PopupControlBase GetPopupControl()
 		{
 			QuickCustomizePopupControl popup = new QuickCustomizePopupControl( this );
@@ -159,6 +166,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			return popup;
 		}
 
+		/// <summary>Closes the toolbar picker menu, reports the close and disposes the bumped tools toolbar.</summary>
 		protected internal override void OnPopupClosed( object sender, EventArgs e )
 		{
 			this.QuickCustomizeTool.CloseToolbarPickerMenu();
@@ -193,11 +201,13 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 		}
 
+		/// <summary>True when the list has a visible item.</summary>
 		protected internal override bool OkToDropDown
 		{
 			get { return this.VisibleMenuItemCount > 0; }
 		}
 
+		/// <summary>The manager's small image size.</summary>
 		protected internal override Size ImageBaseSize
 		{
 			get { return this.ToolbarsManager.ImageSizeSmall; }
@@ -223,21 +233,25 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.quickCustomizeTool; }
 		}
 
+		/// <summary>True when the picker has a visible item.</summary>
 		protected internal override bool OkToDropDown
 		{
 			get { return this.VisibleMenuItemCount > 0; }
 		}
 
+		/// <summary>The manager's small image size.</summary>
 		protected internal override Size ImageBaseSize
 		{
 			get { return this.ToolbarsManager.ImageSizeSmall; }
 		}
 
+		/// <summary>The quick customize tool's image list.</summary>
 		protected internal override ImageList ImageList
 		{
 			get { return this.quickCustomizeTool.ImageList; }
 		}
 
+		/// <summary>Resolves the menu's appearance through the toolbars manager for the quick customize tool.</summary>
 		protected internal override void ResolveMenuAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps )
 		{
 			this.ToolbarsManager.ResolvePopupAppearance( this.quickCustomizeTool, ref appearance, ref requestedProps );

@@ -283,6 +283,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		// Feeds the mouse messages of this thread to the installed hook procedures, as a WH_MOUSE hook would.
 		private class MouseHookFilter : IMessageFilter
 		{
+			/// <summary>Passes each mouse message to the installed hook procedures; true when one of them eats it.</summary>
 			public bool PreFilterMessage( ref Message m )
 			{
 				bool client = m.Msg >= WM_MOUSEMOVE && m.Msg <= WM_MOUSELAST;

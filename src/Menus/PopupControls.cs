@@ -103,6 +103,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Content
 
+		/// <summary>Creates the popup's main element; a popup menu element here.</summary>
 		protected virtual ControlUIElementBase CreateControlElement()
 		{
 			return new PopupMenuControlUIElement( this );
@@ -357,6 +358,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Overrides
 
+		/// <summary>Draws the popup's main element.</summary>
 		protected override void OnPaint( PaintEventArgs e )
 		{
 			ControlUIElementBase element = this.ControlElement;
@@ -365,6 +367,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				element.Draw( e.Graphics, e.ClipRectangle );
 		}
 
+		/// <summary>Gives the hosted control back, and disposes the hosted dock area and the host window.</summary>
 		protected override void Dispose( bool disposing )
 		{
 			if ( disposing )
@@ -432,11 +435,13 @@ namespace Infragistics.Win.UltraWinToolbars
 				}
 			}
 
+			/// <summary>True: showing the window does not activate it.</summary>
 			protected override bool ShowWithoutActivation
 			{
 				get { return true; }
 			}
 
+			/// <summary>The creation parameters of a popup tool window that does not take the activation.</summary>
 			protected override CreateParams CreateParams
 			{
 				get
@@ -468,6 +473,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.ControlElement as QuickCustomizePopupControlUIElement; }
 		}
 
+		/// <summary>Creates a quick customize popup element.</summary>
 		protected override ControlUIElementBase CreateControlElement()
 		{
 			return new QuickCustomizePopupControlUIElement( this );
