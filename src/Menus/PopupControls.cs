@@ -239,14 +239,16 @@ namespace Infragistics.Win.UltraWinToolbars
 			Timer timer = new Timer();
 			EventHandler grow = delegate
 			{
-				Rectangle bounds = this.menuAgent.DropDownRect;
+				if ( this.menuAgent.PopupControl != this )
+				{
+					timer.Dispose();
+					return;
+				}
 
-				if ( ++step >= steps || this.menuAgent.PopupControl != this )
+				if ( ++step >= steps )
 					timer.Dispose();
 
-				if ( this.menuAgent.PopupControl != this )
-					return;
-
+				Rectangle bounds = this.menuAgent.DropDownRect;
 				bounds.Height = Math.Max( 1, bounds.Height * step / steps );
 
 				if ( style == MenuAnimationStyle.Unfold )
