@@ -201,7 +201,12 @@ namespace Infragistics.Win.UltraWinToolbars
 				ownerForm = ( (PopupHostForm)ownerForm ).RootOwner;
 
 			if ( ownerForm != null && this.hostForm.Owner != ownerForm )
+			{
 				this.hostForm.Owner = ownerForm;
+
+				// Windows destroys owned windows with their owner; Mono leaves them on screen.
+				ownerForm.Disposed += new EventHandler( this.OnOwnerFormDisposed );
+			}
 
 			this.hostForm.TopMost = ownerForm == null || ownerForm.TopMost;
 			this.hostForm.Bounds = screenBounds;
@@ -212,6 +217,14 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			this.hostForm.Bounds = screenBounds;
 			this.ControlElement.DirtyChildElements( true );
+		}
+
+		private void OnOwnerFormDisposed( object sender, EventArgs e )
+		{
+			( (Form)sender ).Disposed -= new EventHandler( this.OnOwnerFormDisposed );
+
+			if ( this.hostForm != null && !this.hostForm.IsDisposed && ( this.hostForm.Owner == null || this.hostForm.Owner == sender ) )
+				this.hostForm.Dispose();
 		}
 
 		internal void HidePopup()
