@@ -174,8 +174,13 @@ namespace Infragistics.Win.UltraWinToolbars
 				if ( form.IsDisposed || !form.Visible || !form.Bounds.Contains( point ) )
 					continue;
 
-				// Popups first, then top-most windows, then the active window, then any other.
+				// Popups first, then top-most windows, then the active window, then any other; an owned window lies above its owner.
 				int rank = form is PopupControlBase.PopupHostForm ? 3 : form.TopMost ? 2 : form == Form.ActiveForm ? 1 : 0;
+
+				if ( found != null && IsOwnedBy( form, found ) )
+					rank = Math.Max( rank, foundRank );
+				else if ( found != null && IsOwnedBy( found, form ) )
+					continue;
 
 				if ( rank >= foundRank )
 				{
@@ -185,6 +190,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 
 			return found;
+		}
+
+		private static bool IsOwnedBy( Form form, Form owner )
+		{
+			for ( Form o = form.Owner; o != null; o = o.Owner )
+			{
+				if ( o == owner )
+					return true;
+			}
+
+			return false;
 		}
 
 		#endregion Windows
