@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolbars;
 using Xunit;
@@ -23,6 +24,27 @@ namespace Toolbars.Tests
 
 				UiHelper.ClickTool(newTool);
 				Assert.Equal("New", form.lastToolLabel.Text);
+			}
+		}
+
+		[Fact]
+		public void ADisabledToolClickIsNotRaisedAndAHandlerRunsInProgress()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				List<bool> inProgress = new List<bool>();
+				manager.ToolClick += delegate { inProgress.Add(manager.EventManager.InProgress(ToolbarEventIds.ToolClick)); };
+				ToolBase newTool = manager.Toolbars["Standard"].Tools["New"];
+
+				manager.EventManager.SetEnabled(ToolbarEventIds.ToolClick, false);
+				UiHelper.ClickTool(newTool);
+				Assert.Empty(inProgress);
+
+				manager.EventManager.SetEnabled(ToolbarEventIds.ToolClick, true);
+				UiHelper.ClickTool(newTool);
+				Assert.Equal(new bool[] { true }, inProgress);
+				Assert.False(manager.EventManager.InProgress(ToolbarEventIds.ToolClick));
 			}
 		}
 	}

@@ -65,7 +65,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ToolbarsEventManager
 
-	/// <summary>Tells whether the events of a toolbars manager may be raised and counts the events in progress.</summary>
+	/// <summary>Enables or disables the events of a toolbars manager and counts the events in progress.</summary>
 	public class ToolbarsEventManager
 	{
 		private UltraToolbarsManager manager;
@@ -82,6 +82,21 @@ namespace Infragistics.Win.UltraWinToolbars
 		public bool IsEnabled( ToolbarEventIds id )
 		{
 			return !this.disabled.ContainsKey( id );
+		}
+
+		/// <summary>Enables or disables the event.</summary>
+		public void SetEnabled( ToolbarEventIds id, bool enabled )
+		{
+			if ( enabled )
+				this.disabled.Remove( id );
+			else
+				this.disabled[ id ] = true;
+		}
+
+		/// <summary>Returns true if a handler of the event is running.</summary>
+		public bool InProgress( ToolbarEventIds id )
+		{
+			return this.inProgress.ContainsKey( id ) && (int)this.inProgress[ id ] > 0;
 		}
 
 		/// <summary>Returns true if the event may be raised now (it is enabled).</summary>
