@@ -8,7 +8,9 @@ using Infragistics.Win.UltraWinToolbars;
 
 namespace DesignHost
 {
-	/// <summary>Does a form designer's part for the toolbars manager: a design surface with a form, the designer's verbs as buttons and a property grid.</summary>
+	/// <summary>
+	/// Does a form designer's part for the toolbars manager: a design surface with a form, the designer's verbs as buttons and a property grid.
+	/// </summary>
 	public class HostForm : Form
 	{
 		private DesignSurface surface;
@@ -88,7 +90,9 @@ namespace DesignHost
 			return item;
 		}
 
-		/// <summary>Selects the component: the property grid shows it and its designer's verbs become buttons.</summary>
+		/// <summary>
+		/// Selects the component: the property grid shows it and its designer's verbs become buttons.
+		/// </summary>
 		private void Select(IComponent component)
 		{
 			this.propertyGrid.SelectedObject = component;
@@ -110,7 +114,9 @@ namespace DesignHost
 			this.UpdateVerbs();
 		}
 
-		/// <summary>Reads Verbs again (the designer recomputes their states there) and shows enabled and checked on the buttons.</summary>
+		/// <summary>
+		/// Reads Verbs again (the designer recomputes their states there) and shows enabled and checked on the buttons.
+		/// </summary>
 		private void UpdateVerbs()
 		{
 			IComponent component = this.propertyGrid.SelectedObject as IComponent;
@@ -141,7 +147,9 @@ namespace DesignHost
 		}
 	}
 
-	/// <summary>Names new components as a designer does: the type name in camel case and the first free number.</summary>
+	/// <summary>
+	/// Names new components as a designer does: the type name in camel case and the first free number.
+	/// </summary>
 	internal class NameCreator : INameCreationService
 	{
 		public string CreateName(IContainer container, Type dataType)

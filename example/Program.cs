@@ -6,7 +6,9 @@ using Infragistics.Win.UltraWinToolbars;
 
 namespace Example
 {
-	/// <summary>A form that sets up the toolbars component as an application does.</summary>
+	/// <summary>
+	/// A form that sets up the toolbars component as an application does.
+	/// </summary>
 	public class MainForm : Form
 	{
 		private IContainer components = new Container();
@@ -138,7 +140,9 @@ namespace Example
 			base.Dispose(disposing);
 		}
 
-		/// <summary>A status bar that shows the status text of the tool under the mouse.</summary>
+		/// <summary>
+		/// A status bar that shows the status text of the tool under the mouse.
+		/// </summary>
 		public class ExampleStatusBar : StatusBar, IStatusBar
 		{
 			private bool autoSense = true;

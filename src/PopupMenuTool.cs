@@ -924,7 +924,9 @@ namespace Infragistics.Win.UltraWinToolbars
 		}
 		#endregion RefreshDropDownContents
 
-		/// <summary>Fills the new tearaway toolbar with instances of the menu's tools.</summary>
+		/// <summary>
+		/// Fills the new tearaway toolbar with instances of the menu's tools.
+		/// </summary>
 		protected override void OnTearawayToolbarCreated( )
 		{
 			foreach ( ToolBase tool in this.Tools )

@@ -279,7 +279,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.ToolbarsManager.InternalSetActiveTool( this.Tool, true, false );
 		}
 
-		/// <summary>Called when the mouse rests over the element: shows the tool's tooltip.</summary>
+		/// <summary>
+		/// Called when the mouse rests over the element: shows the tool's tooltip.
+		/// </summary>
 		protected override void OnMouseHover()
 		{
 			if ( this.Tool.ShouldDisplayToolTip )

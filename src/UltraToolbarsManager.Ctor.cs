@@ -13,7 +13,9 @@ namespace Infragistics.Win.UltraWinToolbars
 	{
 		#region Constructors
 
-		/// <summary>Assigns the static identifiers, event keys and the built-in tool types.</summary>
+		/// <summary>
+		/// Assigns the static identifiers, event keys and the built-in tool types.
+		/// </summary>
 		static UltraToolbarsManager()
 		{
 			DOCK_AREA_NAME_SUFFIX			= "_Toolbars_Dock_Area_";
@@ -62,7 +64,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			UltraToolbarsManager.toolProvider = new ToolProvider();
 		}
 
-		/// <summary>Creates a toolbars manager.</summary>
+		/// <summary>
+		/// Creates a toolbars manager.
+		/// </summary>
 		public UltraToolbarsManager()
 		{
 			this.dockAreas					= new UltraToolbarsDockArea[4];
@@ -93,7 +97,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			XPThemes.ThemeChanged += new EventHandler(this.OnThemeChanged);
 		}
 
-		/// <summary>Creates a toolbars manager and adds it to the container.</summary>
+		/// <summary>
+		/// Creates a toolbars manager and adds it to the container.
+		/// </summary>
 		public UltraToolbarsManager(IContainer container) : this()
 		{
 			this.container = container;

@@ -12,7 +12,9 @@ namespace Toolbars.Tests
 {
 	public class LayoutTests
 	{
-		/// <summary>A tool type of an application.</summary>
+		/// <summary>
+		/// A tool type of an application.
+		/// </summary>
 		public class StampTool : ButtonTool
 		{
 			public StampTool( string key ) : base( key )

@@ -11,7 +11,9 @@ namespace Toolbars.Tests
 {
 	public class ToolTests
 	{
-		/// <summary>A form set up as an application does: state buttons of one option set, a label and a combo on "Format"; a font list and a NumericUpDown in a control container on "Insert".</summary>
+		/// <summary>
+		/// A form set up as an application does: state buttons of one option set, a label and a combo on "Format"; a font list and a NumericUpDown in a control container on "Insert".
+		/// </summary>
 		internal static Form BuildForm( out UltraToolbarsManager manager )
 		{
 			Form form = new Form();

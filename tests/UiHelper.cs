@@ -12,10 +12,14 @@ using Infragistics.Win.UltraWinToolbars;
 
 namespace Toolbars.Tests
 {
-	/// <summary>Drives forms the way a user does: shows them, pumps messages and sends mouse input to controls.</summary>
+	/// <summary>
+	/// Drives forms the way a user does: shows them, pumps messages and sends mouse input to controls.
+	/// </summary>
 	internal static class UiHelper
 	{
-		/// <summary>Shows the example form and lets it load.</summary>
+		/// <summary>
+		/// Shows the example form and lets it load.
+		/// </summary>
 		internal static Example.MainForm ShowExample()
 		{
 			Example.MainForm form = new Example.MainForm();
@@ -24,7 +28,9 @@ namespace Toolbars.Tests
 			return form;
 		}
 
-		/// <summary>Adds the four dock areas to the form as designer code does inside BeginInit and EndInit.</summary>
+		/// <summary>
+		/// Adds the four dock areas to the form as designer code does inside BeginInit and EndInit.
+		/// </summary>
 		internal static void AddDockAreas(Control form, UltraToolbarsManager manager)
 		{
 			foreach (DockedPosition position in new DockedPosition[] { DockedPosition.Left, DockedPosition.Right, DockedPosition.Top, DockedPosition.Bottom })
@@ -36,7 +42,9 @@ namespace Toolbars.Tests
 			}
 		}
 
-		/// <summary>Processes pending window messages for a short while.</summary>
+		/// <summary>
+		/// Processes pending window messages for a short while.
+		/// </summary>
 		internal static void Pump(int milliseconds = 200)
 		{
 			DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
@@ -48,7 +56,9 @@ namespace Toolbars.Tests
 			while (DateTime.Now < end);
 		}
 
-		/// <summary>Moves the mouse over a point of the control, presses and releases a button there.</summary>
+		/// <summary>
+		/// Moves the mouse over a point of the control, presses and releases a button there.
+		/// </summary>
 		internal static void Click(Control control, Point point, MouseButtons button = MouseButtons.Left)
 		{
 			Raise(control, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, point.X, point.Y, 0));
@@ -57,7 +67,9 @@ namespace Toolbars.Tests
 			Pump();
 		}
 
-		/// <summary>Clicks the middle of the element that shows the tool instance.</summary>
+		/// <summary>
+		/// Clicks the middle of the element that shows the tool instance.
+		/// </summary>
 		internal static void ClickTool(ToolBase tool, MouseButtons button = MouseButtons.Left)
 		{
 			UIElement element = tool.UIElement;
@@ -65,14 +77,18 @@ namespace Toolbars.Tests
 			Click(element.Control, new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2), button);
 		}
 
-		/// <summary>Clicks the middle of the element.</summary>
+		/// <summary>
+		/// Clicks the middle of the element.
+		/// </summary>
 		internal static void ClickElement(UIElement element)
 		{
 			Rectangle rect = element.Rect;
 			Click(element.Control, new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2));
 		}
 
-		/// <summary>Drops down the menu on the main menu bar and returns its item elements from top to bottom.</summary>
+		/// <summary>
+		/// Drops down the menu on the main menu bar and returns its item elements from top to bottom.
+		/// </summary>
 		internal static List<UIElement> OpenMenu(UltraToolbarsManager manager, string key)
 		{
 			ClickTool(manager.Toolbars["MainMenu"].Tools[key]);
@@ -84,7 +100,9 @@ namespace Toolbars.Tests
 			return items.OrderBy(e => e.Rect.Y).ToList();
 		}
 
-		/// <summary>Adds the menu item elements at or under the element to the list.</summary>
+		/// <summary>
+		/// Adds the menu item elements at or under the element to the list.
+		/// </summary>
 		internal static void CollectMenuItems(UIElement element, List<UIElement> items)
 		{
 			if (element is PopupMenuItemUIElement)
@@ -93,13 +111,17 @@ namespace Toolbars.Tests
 				CollectMenuItems(child, items);
 		}
 
-		/// <summary>Calls one of the control's protected On* methods.</summary>
+		/// <summary>
+		/// Calls one of the control's protected On* methods.
+		/// </summary>
 		internal static void Raise(Control control, string method, EventArgs e)
 		{
 			control.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { e.GetType() }, null).Invoke(control, new object[] { e });
 		}
 
-		/// <summary>Moves the mouse pointer onto the element and rests there until the menus' open or close delay has passed.</summary>
+		/// <summary>
+		/// Moves the mouse pointer onto the element and rests there until the menus' open or close delay has passed.
+		/// </summary>
 		internal static void Hover(UIElement element)
 		{
 			Point point = new Point(element.Rect.X + 5, element.Rect.Y + 5);
@@ -108,7 +130,9 @@ namespace Toolbars.Tests
 			Pump(SystemInformation.MenuShowDelay + 800);
 		}
 
-		/// <summary>Passes a mouse move over a point of the control to the component's mouse hook, as the message loop does.</summary>
+		/// <summary>
+		/// Passes a mouse move over a point of the control to the component's mouse hook, as the message loop does.
+		/// </summary>
 		internal static void HookMouseMove(Control control, Point point)
 		{
 			Type methods = typeof(UltraToolbarsManager).Assembly.GetType("Infragistics.Win.UltraWinToolbars.NativeWindowMethods");

@@ -14,32 +14,42 @@ namespace Infragistics.Win.UltraWinToolbars
 	{
 		private ContextMenu menu;
 
-		/// <summary>Wraps the specified context menu.</summary>
+		/// <summary>
+		/// Wraps the specified context menu.
+		/// </summary>
 		public ContextMenuUltra( ContextMenu menu )
 		{
 			this.menu = menu;
 		}
 
-		/// <summary>Returns the wrapped context menu.</summary>
+		/// <summary>
+		/// Returns the wrapped context menu.
+		/// </summary>
 		public ContextMenu Menu
 		{
 			get { return this.menu; }
 		}
 
-		/// <summary>Occurs before the context menu is displayed.</summary>
+		/// <summary>
+		/// Occurs before the context menu is displayed.
+		/// </summary>
 		public event EventHandler Popup
 		{
 			add { this.menu.Popup += value; }
 			remove { this.menu.Popup -= value; }
 		}
 
-		/// <summary>Releases the wrapped context menu.</summary>
+		/// <summary>
+		/// Releases the wrapped context menu.
+		/// </summary>
 		public void Dispose()
 		{
 			this.menu.Dispose();
 		}
 
-		/// <summary>Wraps a context menu; a null menu gives null.</summary>
+		/// <summary>
+		/// Wraps a context menu; a null menu gives null.
+		/// </summary>
 		public static implicit operator ContextMenuUltra( ContextMenu menu )
 		{
 			return null == menu ? null : new ContextMenuUltra( menu );
@@ -55,19 +65,25 @@ namespace Infragistics.Win.UltraWinToolbars
 	/// </summary>
 	public class ContextMenuUltraConverter : StringConverter
 	{
-		/// <summary>Returns true: the keys are offered in a list.</summary>
+		/// <summary>
+		/// Returns true: the keys are offered in a list.
+		/// </summary>
 		public override bool GetStandardValuesSupported( ITypeDescriptorContext context )
 		{
 			return true;
 		}
 
-		/// <summary>Returns true: only listed values are accepted.</summary>
+		/// <summary>
+		/// Returns true: only listed values are accepted.
+		/// </summary>
 		public override bool GetStandardValuesExclusive( ITypeDescriptorContext context )
 		{
 			return true;
 		}
 
-		/// <summary>Returns "(None)" and the keys of the root popup menu tools.</summary>
+		/// <summary>
+		/// Returns "(None)" and the keys of the root popup menu tools.
+		/// </summary>
 		public override StandardValuesCollection GetStandardValues( ITypeDescriptorContext context )
 		{
 			ArrayList values = new ArrayList();
@@ -103,12 +119,16 @@ namespace Infragistics.Win.UltraWinToolbars
 	/// </summary>
 	public class DockWithinContainerConverter : ReferenceConverter
 	{
-		/// <summary>Creates a converter for control references.</summary>
+		/// <summary>
+		/// Creates a converter for control references.
+		/// </summary>
 		public DockWithinContainerConverter() : base( typeof( Control ) )
 		{
 		}
 
-		/// <summary>Allows the current container and the containers no other manager uses.</summary>
+		/// <summary>
+		/// Allows the current container and the containers no other manager uses.
+		/// </summary>
 		protected override bool IsValueAllowed( ITypeDescriptorContext context, object value )
 		{
 			UltraToolbarsManager manager = null != context ? context.Instance as UltraToolbarsManager : null;

@@ -642,21 +642,27 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.toolbarsManager.OnCustomizeDialogMouseUp( e );
 		}
 
-		/// <summary>Passes mouse downs to the manager while it customizes with the mouse.</summary>
+		/// <summary>
+		/// Passes mouse downs to the manager while it customizes with the mouse.
+		/// </summary>
 		protected override void OnMouseDown( MouseEventArgs e )
 		{
 			base.OnMouseDown( e );
 			this.toolbarsManager.OnCustomizeDialogMouseDown( e );
 		}
 
-		/// <summary>Passes mouse moves to the manager while it drags or resizes tools.</summary>
+		/// <summary>
+		/// Passes mouse moves to the manager while it drags or resizes tools.
+		/// </summary>
 		protected override void OnMouseMove( MouseEventArgs e )
 		{
 			base.OnMouseMove( e );
 			this.toolbarsManager.OnCustomizeDialogMouseMove( e );
 		}
 
-		/// <summary>Passes mouse ups to the manager to end a drag or resize.</summary>
+		/// <summary>
+		/// Passes mouse ups to the manager to end a drag or resize.
+		/// </summary>
 		protected override void OnMouseUp( MouseEventArgs e )
 		{
 			base.OnMouseUp( e );

@@ -99,7 +99,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Constructor
 
-		/// <summary>Creates the customize dialog for the specified manager.</summary>
+		/// <summary>
+		/// Creates the customize dialog for the specified manager.
+		/// </summary>
 		public CustomizeDialog( UltraToolbarsManager toolbarsManager, bool designMode )
 		{
 			this.toolbarsManager = toolbarsManager;
@@ -113,7 +115,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Dispose
 
-		/// <summary>Clean up any resources being used.</summary>
+		/// <summary>
+		/// Clean up any resources being used.
+		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
 			if ( disposing )

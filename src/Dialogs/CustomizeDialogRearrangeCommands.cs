@@ -46,7 +46,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Disposal and Initialization
 
-		/// <summary>Clean up any resources being used.</summary>
+		/// <summary>
+		/// Clean up any resources being used.
+		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
 			if ( disposing )

@@ -45,7 +45,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Disposal and Initialization
 
-		/// <summary>Clean up any resources being used.</summary>
+		/// <summary>
+		/// Clean up any resources being used.
+		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
 			if ( disposing )
@@ -135,7 +137,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Properties
 
-		/// <summary>Returns the container the user chose, or null when the dialog was cancelled.</summary>
+		/// <summary>
+		/// Returns the container the user chose, or null when the dialog was cancelled.
+		/// </summary>
 		internal Control SelectedDockWithinContainer
 		{
 			get { return this.selectedDockWithinContainer; }
@@ -201,7 +205,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				get { return this.container; }
 			}
 
-			/// <summary>Returns the container's name (its site's when sited) and its type name in parentheses.</summary>
+			/// <summary>
+			/// Returns the container's name (its site's when sited) and its type name in parentheses.
+			/// </summary>
 			public override string ToString()
 			{
 				string name = null != this.container.Site ? this.container.Site.Name : this.container.Name;

@@ -9,7 +9,9 @@ namespace Infragistics.Win.UltraWinToolbars
 {
 	#region ButtonToolUIElement
 
-	/// <summary>The element of a button-like tool on a toolbar: draws the tool's image and caption as its display style says, shows hot-tracked, pressed, checked and disabled states and clicks the tool.</summary>
+	/// <summary>
+	/// The element of a button-like tool on a toolbar: draws the tool's image and caption as its display style says, shows hot-tracked, pressed, checked and disabled states and clicks the tool.
+	/// </summary>
 	public class ButtonToolUIElement : ToolUIElement
 	{
 		private UIElementButtonType buttonType;
@@ -28,7 +30,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Properties
 
-		/// <summary>The child element that draws the image and the caption.</summary>
+		/// <summary>
+		/// The child element that draws the image and the caption.
+		/// </summary>
 		public ToolImageAndTextUIElement ImageAndTextElement
 		{
 			get
@@ -39,7 +43,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>An image to show instead of the one resolved from the tool's appearance (null to resolve it).</summary>
+		/// <summary>
+		/// An image to show instead of the one resolved from the tool's appearance (null to resolve it).
+		/// </summary>
 		public Image Image
 		{
 			get { return this.image; }
@@ -53,47 +59,61 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>The space left around the image.</summary>
+		/// <summary>
+		/// The space left around the image.
+		/// </summary>
 		public Size ImagePadding
 		{
 			get { return this.imagePadding; }
 			set { this.imagePadding = value; }
 		}
 
-		/// <summary>The size the image is drawn at (empty for the manager's toolbar image size).</summary>
+		/// <summary>
+		/// The size the image is drawn at (empty for the manager's toolbar image size).
+		/// </summary>
 		public Size ScaledImageSize
 		{
 			get { return this.scaledImageSize; }
 			set { this.scaledImageSize = value; }
 		}
 
-		/// <summary>Whether the set Image is scaled to ScaledImageSize.</summary>
+		/// <summary>
+		/// Whether the set Image is scaled to ScaledImageSize.
+		/// </summary>
 		public ScaleImage ScaleImage
 		{
 			get { return this.scaleImage; }
 			set { this.scaleImage = value; }
 		}
 
-		/// <summary>Whether a pixel is kept free beside the image for its hot-tracked shadow.</summary>
+		/// <summary>
+		/// Whether a pixel is kept free beside the image for its hot-tracked shadow.
+		/// </summary>
 		public bool ReserveShadowSpace
 		{
 			get { return this.reserveShadowSpace; }
 			set { this.reserveShadowSpace = value; }
 		}
 
-		/// <summary>True while the left button was pressed on the element and the mouse is over it.</summary>
+		/// <summary>
+		/// True while the left button was pressed on the element and the mouse is over it.
+		/// </summary>
 		public bool IsMouseDownAndOver
 		{
 			get { return this.mouseDown && this.IsMouseOver; }
 		}
 
-		/// <summary>False when the tool is disabled.</summary>
+		/// <summary>
+		/// False when the tool is disabled.
+		/// </summary>
 		public override bool Enabled
 		{
 			get { return null != this.Tool && this.Tool.EnabledResolved && base.Enabled; }
 		}
 
-		/// <summary>Borders for the hot-tracked, pressed and checked states.</summary>
+		/// <summary>
+		/// Borders for the hot-tracked, pressed and checked states.
+		/// </summary>
 		public override UIElementBorderStyle BorderStyle
 		{
 			get
@@ -114,7 +134,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Methods
 
-		/// <summary>Forgets a pending press and redraws the element.</summary>
+		/// <summary>
+		/// Forgets a pending press and redraws the element.
+		/// </summary>
 		public void ClearMouseOver()
 		{
 			this.mouseDown = false;
@@ -133,13 +155,17 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Base class overrides
 
-		/// <summary>Resolves the tool's appearance for its current state.</summary>
+		/// <summary>
+		/// Resolves the tool's appearance for its current state.
+		/// </summary>
 		protected override void InitAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps )
 		{
 			this.Tool.ResolveAppearance( ref appearance, ref requestedProps, this.Tool.DrawAsActive, this.DrawPressed );
 		}
 
-		/// <summary>Draws sunken borders for the pressed state in the Office 2000 style.</summary>
+		/// <summary>
+		/// Draws sunken borders for the pressed state in the Office 2000 style.
+		/// </summary>
 		protected override void DrawBorders( ref UIElementDrawParams drawParams )
 		{
 			if ( UIElementBorderStyle.RaisedSoft == this.BorderStyle && this.DrawPressed )
@@ -151,14 +177,18 @@ namespace Infragistics.Win.UltraWinToolbars
 			base.DrawBorders( ref drawParams );
 		}
 
-		/// <summary>Positions the image and text element.</summary>
+		/// <summary>
+		/// Positions the image and text element.
+		/// </summary>
 		protected override void PositionChildElements()
 		{
 			this.ChildElements.Clear();
 			this.PositionImageAndText( this.RectInsideBorders );
 		}
 
-		/// <summary>Starts a press with the left button.</summary>
+		/// <summary>
+		/// Starts a press with the left button.
+		/// </summary>
 		protected override bool OnMouseDown( MouseEventArgs e, bool adjustableArea, ref UIElement captureMouseForElement )
 		{
 			if ( MouseButtons.Left == e.Button && !this.ToolbarsManager.Customizing )
@@ -171,7 +201,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return false;
 		}
 
-		/// <summary>Ends a press.</summary>
+		/// <summary>
+		/// Ends a press.
+		/// </summary>
 		protected override bool OnMouseUp( MouseEventArgs e )
 		{
 			if ( this.mouseDown )
@@ -183,7 +215,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return false;
 		}
 
-		/// <summary>Redraws the pressed state when the mouse comes back over the element.</summary>
+		/// <summary>
+		/// Redraws the pressed state when the mouse comes back over the element.
+		/// </summary>
 		protected override void OnMouseEnter()
 		{
 			base.OnMouseEnter();
@@ -192,7 +226,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.Invalidate();
 		}
 
-		/// <summary>Redraws the pressed state when the mouse leaves the element.</summary>
+		/// <summary>
+		/// Redraws the pressed state when the mouse leaves the element.
+		/// </summary>
 		protected override void OnMouseLeave()
 		{
 			base.OnMouseLeave();
@@ -208,7 +244,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ToolImageAndTextUIElement
 
-	/// <summary>Draws a tool's image and caption inside a tool element, laid out as the tool's display style says (rotated caption on vertical toolbars).</summary>
+	/// <summary>
+	/// Draws a tool's image and caption inside a tool element, laid out as the tool's display style says (rotated caption on vertical toolbars).
+	/// </summary>
 	public class ToolImageAndTextUIElement : UIElement
 	{
 		private ImageUIElement imageElement;
@@ -220,7 +258,9 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 		}
 
-		/// <summary>The child element that draws the image.</summary>
+		/// <summary>
+		/// The child element that draws the image.
+		/// </summary>
 		public ImageUIElement ImageElement
 		{
 			get
@@ -231,7 +271,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Lays out the image and the caption.</summary>
+		/// <summary>
+		/// Lays out the image and the caption.
+		/// </summary>
 		protected override void PositionChildElements()
 		{
 			this.ChildElements.Clear();
@@ -311,7 +353,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Draws the caption with the tool's font and colours (grey when the tool is disabled).</summary>
+		/// <summary>
+		/// Draws the caption with the tool's font and colours (grey when the tool is disabled).
+		/// </summary>
 		protected override void DrawForeground( ref UIElementDrawParams drawParams )
 		{
 			if ( null == this.text || this.textRect.Width <= 0 || this.textRect.Height <= 0 )
@@ -358,7 +402,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region PopupToolUIElement
 
-	/// <summary>The element of a popup tool (menu, popup control container...) on a toolbar: a button with an optional drop-down arrow that opens the tool's popup.</summary>
+	/// <summary>
+	/// The element of a popup tool (menu, popup control container...) on a toolbar: a button with an optional drop-down arrow that opens the tool's popup.
+	/// </summary>
 	public class PopupToolUIElement : ButtonToolUIElement
 	{
 		private PopupToolDropDownButtonUIElement dropDownButtonElement;
@@ -376,7 +422,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Handles a press forwarded by the drop-down arrow: opens (or closes) the popup.</summary>
+		/// <summary>
+		/// Handles a press forwarded by the drop-down arrow: opens (or closes) the popup.
+		/// </summary>
 		public bool ForwardOnMouseDown( MouseEventArgs e, bool adjustableArea, ref UIElement captureMouseForElement )
 		{
 			if ( MouseButtons.Left != e.Button || this.ToolbarsManager.Customizing )
@@ -386,7 +434,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return true;
 		}
 
-		/// <summary>Opens the popup on a press (a segmented tool's button part is pressed and clicked like a button).</summary>
+		/// <summary>
+		/// Opens the popup on a press (a segmented tool's button part is pressed and clicked like a button).
+		/// </summary>
 		protected override bool OnMouseDown( MouseEventArgs e, bool adjustableArea, ref UIElement captureMouseForElement )
 		{
 			if ( MouseButtons.Left != e.Button || this.ToolbarsManager.Customizing )
@@ -405,7 +455,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return true;
 		}
 
-		/// <summary>Positions the image and text and, when the tool shows one, the drop-down arrow.</summary>
+		/// <summary>
+		/// Positions the image and text and, when the tool shows one, the drop-down arrow.
+		/// </summary>
 		protected override void PositionChildElements()
 		{
 			this.ChildElements.Clear();
@@ -487,14 +539,18 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region TextBoxToolUIElement
 
-	/// <summary>The element of a text box tool on a horizontal toolbar: hosts the embeddable editor element that shows and edits the text.</summary>
+	/// <summary>
+	/// The element of a text box tool on a horizontal toolbar: hosts the embeddable editor element that shows and edits the text.
+	/// </summary>
 	public class TextBoxToolUIElement : ToolUIElement, IProvideToolElementResizeInfo
 	{
 		internal TextBoxToolUIElement( UIElement parent, ToolBase tool ) : base( parent, tool )
 		{
 		}
 
-		/// <summary>True in customize mode over the left or right edge of a tool whose width can be set.</summary>
+		/// <summary>
+		/// True in customize mode over the left or right edge of a tool whose width can be set.
+		/// </summary>
 		public override bool PointInAdjustableArea( Point point )
 		{
 			return this.ToolbarsManager.Customizing && this.Tool.CanSetToolWidth && UltraToolbarsManager.PointInToolResizeArea( ToolResizeEdges.Left | ToolResizeEdges.Right, this.Rect, point );
@@ -510,13 +566,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return false; }
 		}
 
-		/// <summary>False when the tool is disabled.</summary>
+		/// <summary>
+		/// False when the tool is disabled.
+		/// </summary>
 		public override bool Enabled
 		{
 			get { return null != this.Tool && this.Tool.EnabledResolved && base.Enabled; }
 		}
 
-		/// <summary>Creates (or re-uses) and positions the editor element.</summary>
+		/// <summary>
+		/// Creates (or re-uses) and positions the editor element.
+		/// </summary>
 		protected override void PositionChildElements()
 		{
 			Rectangle rect = this.RectInsideBorders;
@@ -524,7 +584,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			PositionEditorElement( this, this.Tool, rect );
 		}
 
-		/// <summary>Makes the tool's editor element (re-used when present) the only child of the parent, over the rectangle.</summary>
+		/// <summary>
+		/// Makes the tool's editor element (re-used when present) the only child of the parent, over the rectangle.
+		/// </summary>
 		internal static void PositionEditorElement( UIElement parent, ToolBase tool, Rectangle rect )
 		{
 			UIElement previous = parent.ChildElements.Count > 0 ? parent.ChildElements[0] : null;
@@ -547,7 +609,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ControlContainerUIElement
 
-	/// <summary>The element of a tool that hosts a control: keeps the control (parented to the dock area) over the element.</summary>
+	/// <summary>
+	/// The element of a tool that hosts a control: keeps the control (parented to the dock area) over the element.
+	/// </summary>
 	public class ControlContainerUIElement : ToolUIElement
 	{
 		private Control containedControl;
@@ -563,7 +627,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.containedControl = control;
 		}
 
-		/// <summary>Moves the hosted control over the element when it is parented to this element's control.</summary>
+		/// <summary>
+		/// Moves the hosted control over the element when it is parented to this element's control.
+		/// </summary>
 		protected override void PositionChildElements()
 		{
 			Control host = this.Control;
@@ -583,7 +649,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region AddRemoveButtonsUIElement
 
-	/// <summary>The element of the "Add or Remove Buttons" item of the quick customize menu.</summary>
+	/// <summary>
+	/// The element of the "Add or Remove Buttons" item of the quick customize menu.
+	/// </summary>
 	public class AddRemoveButtonsUIElement : PopupMenuItemUIElement
 	{
 		internal AddRemoveButtonsUIElement( UIElement parent, MenuItemBase menuItem ) : base( parent, menuItem )
@@ -595,32 +663,54 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ArrowUIElement
 
-	/// <summary>Draws an arrow glyph: the manager's cached arrow bitmap, or a small filled triangle when that bitmap is blank or absent.</summary>
+	/// <summary>
+	/// Draws an arrow glyph: the manager's cached arrow bitmap, or a small filled triangle when that bitmap is blank or absent.
+	/// </summary>
 	public class ArrowUIElement : UIElement
 	{
-		/// <summary>The direction the arrow points to.</summary>
+		/// <summary>
+		/// The direction the arrow points to.
+		/// </summary>
 		public enum ArrowOrientation
 		{
-			/// <summary>Points up.</summary>
+			/// <summary>
+			/// Points up.
+			/// </summary>
 			Up,
-			/// <summary>Points down.</summary>
+			/// <summary>
+			/// Points down.
+			/// </summary>
 			Down,
-			/// <summary>Points left.</summary>
+			/// <summary>
+			/// Points left.
+			/// </summary>
 			Left,
-			/// <summary>Points right.</summary>
+			/// <summary>
+			/// Points right.
+			/// </summary>
 			Right
 		}
 
-		/// <summary>The size of the arrow.</summary>
+		/// <summary>
+		/// The size of the arrow.
+		/// </summary>
 		public enum ArrowSize
 		{
-			/// <summary>Small arrow.</summary>
+			/// <summary>
+			/// Small arrow.
+			/// </summary>
 			Small,
-			/// <summary>Medium arrow.</summary>
+			/// <summary>
+			/// Medium arrow.
+			/// </summary>
 			Medium,
-			/// <summary>Large arrow.</summary>
+			/// <summary>
+			/// Large arrow.
+			/// </summary>
 			Large,
-			/// <summary>Extra large arrow.</summary>
+			/// <summary>
+			/// Extra large arrow.
+			/// </summary>
 			ExtraLarge
 		}
 
@@ -631,7 +721,9 @@ namespace Infragistics.Win.UltraWinToolbars
 		private ArrowOrientation orientation;
 		private ArrowSize size;
 
-		/// <summary>Creates the arrow element.</summary>
+		/// <summary>
+		/// Creates the arrow element.
+		/// </summary>
 		public ArrowUIElement( UIElement parent, UltraToolbarsManager manager, ArrowOrientation orientation, ArrowSize size ) : base( parent )
 		{
 			this.manager = manager;
@@ -639,14 +731,18 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.size = size;
 		}
 
-		/// <summary>Changes the direction and size of the arrow.</summary>
+		/// <summary>
+		/// Changes the direction and size of the arrow.
+		/// </summary>
 		public void Initialize( ArrowOrientation orientation, ArrowSize size )
 		{
 			this.orientation = orientation;
 			this.size = size;
 		}
 
-		/// <summary>The image drawn: the manager's arrow bitmap, or a generated triangle when that one is blank or absent.</summary>
+		/// <summary>
+		/// The image drawn: the manager's arrow bitmap, or a generated triangle when that one is blank or absent.
+		/// </summary>
 		public Image Image
 		{
 			get
@@ -659,7 +755,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Draws the arrow centred in the element (greyed when disabled).</summary>
+		/// <summary>
+		/// Draws the arrow centred in the element (greyed when disabled).
+		/// </summary>
 		protected override void DrawImage( ref UIElementDrawParams drawParams )
 		{
 			drawParams.DrawImage( this.Image, this.Rect, false, null );

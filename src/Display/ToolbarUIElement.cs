@@ -8,7 +8,9 @@ namespace Infragistics.Win.UltraWinToolbars
 {
 	#region ToolbarUIElement
 
-	/// <summary>The element of one toolbar: lays out its grab handle, its visible tools (in a row, a column when docked left or right, or in rows when floating) and its quick customize button.</summary>
+	/// <summary>
+	/// The element of one toolbar: lays out its grab handle, its visible tools (in a row, a column when docked left or right, or in rows when floating) and its quick customize button.
+	/// </summary>
 	public class ToolbarUIElement : UIElement
 	{
 		private ArrayList separators = new ArrayList();
@@ -20,13 +22,17 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Properties
 
-		/// <summary>The toolbar the element displays.</summary>
+		/// <summary>
+		/// The toolbar the element displays.
+		/// </summary>
 		public UltraToolbar Toolbar
 		{
 			get { return this.PrimaryContext as UltraToolbar; }
 		}
 
-		/// <summary>The docked border style of the toolbar (none when floating).</summary>
+		/// <summary>
+		/// The docked border style of the toolbar (none when floating).
+		/// </summary>
 		public override UIElementBorderStyle BorderStyle
 		{
 			get
@@ -43,7 +49,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Public methods
 
-		/// <summary>Returns the offset of the screen cursor from the origin of the toolbar (its window when floating), used while the toolbar is dragged.</summary>
+		/// <summary>
+		/// Returns the offset of the screen cursor from the origin of the toolbar (its window when floating), used while the toolbar is dragged.
+		/// </summary>
 		public static Point GetToolbarDragOffset( UltraToolbar toolbar, ToolbarUIElement toolbarElement, Point point )
 		{
 			Point cursor = Control.MousePosition;
@@ -61,7 +69,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return new Point( cursor.X - origin.X, cursor.Y - origin.Y );
 		}
 
-		/// <summary>Docks a floating toolbar back to where it was last docked, or floats a docked toolbar when the double click was on its grab handle.</summary>
+		/// <summary>
+		/// Docks a floating toolbar back to where it was last docked, or floats a docked toolbar when the double click was on its grab handle.
+		/// </summary>
 		public void ProcessDoubleClick()
 		{
 			UltraToolbar toolbar = this.Toolbar;
@@ -90,7 +100,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Base class overrides
 
-		/// <summary>Resolves the toolbar appearance.</summary>
+		/// <summary>
+		/// Resolves the toolbar appearance.
+		/// </summary>
 		protected override void InitAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps )
 		{
 			UltraToolbar toolbar = this.Toolbar;
@@ -98,13 +110,17 @@ namespace Infragistics.Win.UltraWinToolbars
 				toolbar.ToolbarsManager.ResolveToolbarAppearance( toolbar, ref appearance, ref requestedProps );
 		}
 
-		/// <summary>Double clicking the toolbar docks or floats it.</summary>
+		/// <summary>
+		/// Double clicking the toolbar docks or floats it.
+		/// </summary>
 		protected override void OnDoubleClick( bool adjustableArea )
 		{
 			this.ProcessDoubleClick();
 		}
 
-		/// <summary>Draws the separators between tool groups.</summary>
+		/// <summary>
+		/// Draws the separators between tool groups.
+		/// </summary>
 		protected override void DrawForeground( ref UIElementDrawParams drawParams )
 		{
 			UltraToolbar toolbar = this.Toolbar;
@@ -126,7 +142,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Creates (or re-uses) and positions the elements of the grab handle, the tools and the quick customize button.</summary>
+		/// <summary>
+		/// Creates (or re-uses) and positions the elements of the grab handle, the tools and the quick customize button.
+		/// </summary>
 		protected override void PositionChildElements()
 		{
 			UIElement[] oldElements = new UIElement[this.ChildElements.Count];
@@ -384,7 +402,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region GrabHandleUIElement
 
-	/// <summary>The grab handle at the start of a docked toolbar; pressing it starts dragging the toolbar.</summary>
+	/// <summary>
+	/// The grab handle at the start of a docked toolbar; pressing it starts dragging the toolbar.
+	/// </summary>
 	public class GrabHandleUIElement : UIElement
 	{
 		internal GrabHandleUIElement( UIElement parent, UltraToolbar toolbar ) : base( parent )
@@ -392,19 +412,25 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.PrimaryContext = toolbar;
 		}
 
-		/// <summary>The toolbar the grab handle belongs to.</summary>
+		/// <summary>
+		/// The toolbar the grab handle belongs to.
+		/// </summary>
 		public UltraToolbar Toolbar
 		{
 			get { return this.PrimaryContext as UltraToolbar; }
 		}
 
-		/// <summary>The four-way move cursor.</summary>
+		/// <summary>
+		/// The four-way move cursor.
+		/// </summary>
 		public override Cursor Cursor
 		{
 			get { return Cursors.SizeAll; }
 		}
 
-		/// <summary>Starts dragging the toolbar (a double click floats it).</summary>
+		/// <summary>
+		/// Starts dragging the toolbar (a double click floats it).
+		/// </summary>
 		protected override bool OnMouseDown( MouseEventArgs e, bool adjustableArea, ref UIElement captureMouseForElement )
 		{
 			UltraToolbar toolbar = this.Toolbar;
@@ -429,7 +455,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return true;
 		}
 
-		/// <summary>Draws the grip.</summary>
+		/// <summary>
+		/// Draws the grip.
+		/// </summary>
 		protected override void DrawForeground( ref UIElementDrawParams drawParams )
 		{
 			UltraToolbar toolbar = this.Toolbar;
@@ -466,7 +494,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region QuickCustomizeToolUIElement
 
-	/// <summary>The quick customize button at the end of a docked toolbar: drops down the add/remove buttons menu and lists the tools that did not fit.</summary>
+	/// <summary>
+	/// The quick customize button at the end of a docked toolbar: drops down the add/remove buttons menu and lists the tools that did not fit.
+	/// </summary>
 	public class QuickCustomizeToolUIElement : ToolUIElement
 	{
 		internal QuickCustomizeToolUIElement( UIElement parent, UltraToolbar toolbar ) : base( parent, toolbar.QuickCustomizeTool )
@@ -478,7 +508,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.InitializeElement( (ToolBase)toolbar.QuickCustomizeTool );
 		}
 
-		/// <summary>Raised borders while hot-tracked or open.</summary>
+		/// <summary>
+		/// Raised borders while hot-tracked or open.
+		/// </summary>
 		public override UIElementBorderStyle BorderStyle
 		{
 			get
@@ -491,14 +523,18 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Resolves the appearance, drawn as pressed while the menu is open.</summary>
+		/// <summary>
+		/// Resolves the appearance, drawn as pressed while the menu is open.
+		/// </summary>
 		protected override void InitAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps )
 		{
 			PopupToolBase tool = this.Tool as PopupToolBase;
 			this.Tool.ResolveAppearance( ref appearance, ref requestedProps, this.Tool.DrawAsActive, null != tool && tool.IsOpen );
 		}
 
-		/// <summary>Drops down (or closes) the quick customize menu.</summary>
+		/// <summary>
+		/// Drops down (or closes) the quick customize menu.
+		/// </summary>
 		protected override bool OnMouseDown( MouseEventArgs e, bool adjustableArea, ref UIElement captureMouseForElement )
 		{
 			if ( MouseButtons.Left != e.Button || this.ToolbarsManager.Customizing )
@@ -508,7 +544,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return true;
 		}
 
-		/// <summary>Draws the button glyph: a down arrow, with a chevron above it when tools were bumped.</summary>
+		/// <summary>
+		/// Draws the button glyph: a down arrow, with a chevron above it when tools were bumped.
+		/// </summary>
 		protected override void DrawForeground( ref UIElementDrawParams drawParams )
 		{
 			QuickCustomizeTool tool = this.Tool as QuickCustomizeTool;
@@ -581,31 +619,41 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.PrimaryContext = toolbar;
 		}
 
-		/// <summary>False: the position is not on a popup menu.</summary>
+		/// <summary>
+		/// False: the position is not on a popup menu.
+		/// </summary>
 		public bool OwnerIsMenu
 		{
 			get { return false; }
 		}
 
-		/// <summary>True: the position is on a toolbar.</summary>
+		/// <summary>
+		/// True: the position is on a toolbar.
+		/// </summary>
 		public bool OwnerIsToolbar
 		{
 			get { return true; }
 		}
 
-		/// <summary>Null: no popup menu owns the position.</summary>
+		/// <summary>
+		/// Null: no popup menu owns the position.
+		/// </summary>
 		public PopupMenuTool OwningMenu
 		{
 			get { return null; }
 		}
 
-		/// <summary>The empty toolbar.</summary>
+		/// <summary>
+		/// The empty toolbar.
+		/// </summary>
 		public UltraToolbar OwningToolbar
 		{
 			get { return this.PrimaryContext as UltraToolbar; }
 		}
 
-		/// <summary>This element.</summary>
+		/// <summary>
+		/// This element.
+		/// </summary>
 		public UIElement UIElement
 		{
 			get { return this; }

@@ -5,7 +5,9 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinToolbars
 {
-	/// <summary>Keeps the open popup windows and closes them when the mouse is pressed outside of them.</summary>
+	/// <summary>
+	/// Keeps the open popup windows and closes them when the mouse is pressed outside of them.
+	/// </summary>
 	internal static class DropDownManager
 	{
 		#region Nested types
@@ -36,7 +38,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		private class AutoCloseUpFilter : IMessageFilter
 		{
-			/// <summary>Closes the open popups on a mouse press outside of them; never eats the message.</summary>
+			/// <summary>
+			/// Closes the open popups on a mouse press outside of them; never eats the message.
+			/// </summary>
 			public bool PreFilterMessage( ref Message m )
 			{
 				switch ( m.Msg )

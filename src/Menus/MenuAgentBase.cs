@@ -4,7 +4,9 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinToolbars
 {
-	/// <summary>Drives one drop down: its menu items, the popup window it shows them in, activation and the keyboard.</summary>
+	/// <summary>
+	/// Drives one drop down: its menu items, the popup window it shows them in, activation and the keyboard.
+	/// </summary>
 	internal abstract class MenuAgentBase
 	{
 		#region Members
@@ -26,7 +28,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Constructor
 
-		/// <summary>Creates the agent for the toolbars manager.</summary>
+		/// <summary>
+		/// Creates the agent for the toolbars manager.
+		/// </summary>
 		protected MenuAgentBase( UltraToolbarsManager toolbarsManager )
 		{
 			this.toolbarsManager = toolbarsManager;
@@ -152,80 +156,106 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Overridable members
 
-		/// <summary>Whether the popup's border is left open where it touches its tool; false by default.</summary>
+		/// <summary>
+		/// Whether the popup's border is left open where it touches its tool; false by default.
+		/// </summary>
 		protected internal virtual bool DrawInterruptedBorders
 		{
 			get { return false; }
 		}
 
-		/// <summary>Whether items whose tool is not visible on menus are left out; true by default.</summary>
+		/// <summary>
+		/// Whether items whose tool is not visible on menus are left out; true by default.
+		/// </summary>
 		protected internal virtual bool EnforceIsVisibleOnMenus
 		{
 			get { return true; }
 		}
 
-		/// <summary>Whether items not recently used are hidden (the menu then shows the expand button); false by default.</summary>
+		/// <summary>
+		/// Whether items not recently used are hidden (the menu then shows the expand button); false by default.
+		/// </summary>
 		protected internal virtual bool HideNonRecentlyUsedItems
 		{
 			get { return false; }
 		}
 
-		/// <summary>The size of the menu items' images; the manager's resolved menu image size by default.</summary>
+		/// <summary>
+		/// The size of the menu items' images; the manager's resolved menu image size by default.
+		/// </summary>
 		protected internal virtual Size ImageBaseSize
 		{
 			get { return this.ToolbarsManager.ImageSizeMenuResolved; }
 		}
 
-		/// <summary>The image list of the menu items' images; the manager's resolved menu image list by default.</summary>
+		/// <summary>
+		/// The image list of the menu items' images; the manager's resolved menu image list by default.
+		/// </summary>
 		protected internal virtual ImageList ImageList
 		{
 			get { return this.ToolbarsManager.ImageListMenuResolved; }
 		}
 
-		/// <summary>Whether the menu is animated when it drops down; true until set otherwise.</summary>
+		/// <summary>
+		/// Whether the menu is animated when it drops down; true until set otherwise.
+		/// </summary>
 		protected internal virtual bool IsMenuAnimationActive
 		{
 			get { return this.isMenuAnimationActive; }
 			set { this.isMenuAnimationActive = value; }
 		}
 
-		/// <summary>Whether the menu may drop down now; true by default.</summary>
+		/// <summary>
+		/// Whether the menu may drop down now; true by default.
+		/// </summary>
 		protected internal virtual bool OkToDropDown
 		{
 			get { return true; }
 		}
 
-		/// <summary>The popup tool whose menu this is; null by default.</summary>
+		/// <summary>
+		/// The popup tool whose menu this is; null by default.
+		/// </summary>
 		protected internal virtual PopupToolBase PopupTool
 		{
 			get { return null; }
 		}
 
-		/// <summary>Whether the items have a check mark column before their images; false by default.</summary>
+		/// <summary>
+		/// Whether the items have a check mark column before their images; false by default.
+		/// </summary>
 		protected internal virtual bool ShowAddRemoveCheckColumn
 		{
 			get { return false; }
 		}
 
-		/// <summary>Whether the extra drop shadows are shown: the manager's resolved menu shadows setting.</summary>
+		/// <summary>
+		/// Whether the extra drop shadows are shown: the manager's resolved menu shadows setting.
+		/// </summary>
 		protected virtual bool ShowSupplementalDropShadows
 		{
 			get { return this.ToolbarsManager.ShowMenuShadowsResolved; }
 		}
 
-		/// <summary>Called just before the popup is shown: adds it to the manager's open popups.</summary>
+		/// <summary>
+		/// Called just before the popup is shown: adds it to the manager's open popups.
+		/// </summary>
 		protected virtual void DropDownBegin()
 		{
 			this.ToolbarsManager.PopupManager.PopupOpened( this, null );
 		}
 
-		/// <summary>Called when showing the popup failed: removes it from the manager's open popups.</summary>
+		/// <summary>
+		/// Called when showing the popup failed: removes it from the manager's open popups.
+		/// </summary>
 		protected virtual void DropDownFailed()
 		{
 			this.ToolbarsManager.PopupManager.PopupClosed( this, null );
 		}
 
-		/// <summary>Creates the popup window, sized to fit the menu items.</summary>
+		/// <summary>
+		/// Creates the popup window, sized to fit the menu items.
+		/// </summary>
 		protected internal virtual PopupControlBase GetPopupControl()
 		{
 			PopupControlBase popup = new PopupControlBase( this );
@@ -233,12 +263,16 @@ namespace Infragistics.Win.UltraWinToolbars
 			return popup;
 		}
 
-		/// <summary>Called when a drop down is given up because the menu may not drop down; does nothing by default.</summary>
+		/// <summary>
+		/// Called when a drop down is given up because the menu may not drop down; does nothing by default.
+		/// </summary>
 		protected internal virtual void OnPendingDropDownCancelled()
 		{
 		}
 
-		/// <summary>Called after the popup closed: an agent without a popup tool reports the close to the manager.</summary>
+		/// <summary>
+		/// Called after the popup closed: an agent without a popup tool reports the close to the manager.
+		/// </summary>
 		protected internal virtual void OnPopupClosed( object sender, EventArgs e )
 		{
 			// Agents of popup tools report the close themselves before calling this.
@@ -246,7 +280,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.ToolbarsManager.PopupManager.PopupClosed( this, null );
 		}
 
-		/// <summary>Handles the left arrow key: closes a submenu or passes the key to the owning toolbar; returns true when handled.</summary>
+		/// <summary>
+		/// Handles the left arrow key: closes a submenu or passes the key to the owning toolbar; returns true when handled.
+		/// </summary>
 		protected internal virtual bool ProcessLeftArrowKey()
 		{
 			PopupToolBase popupTool = this.PopupTool;
@@ -263,7 +299,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return false;
 		}
 
-		/// <summary>Resolves the menu's appearance through the toolbars manager for the popup tool.</summary>
+		/// <summary>
+		/// Resolves the menu's appearance through the toolbars manager for the popup tool.
+		/// </summary>
 		protected internal virtual void ResolveMenuAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps )
 		{
 			this.ToolbarsManager.ResolvePopupAppearance( this.PopupTool, ref appearance, ref requestedProps );

@@ -6,7 +6,9 @@ namespace Infragistics.Win.UltraWinToolbars
 {
 	#region PopupMenuAgent
 
-	/// <summary>The agent of a popup menu tool: shows the tool's menu items, or its popup toolbar for the toolbar popup style.</summary>
+	/// <summary>
+	/// The agent of a popup menu tool: shows the tool's menu items, or its popup toolbar for the toolbar popup style.
+	/// </summary>
 	internal class PopupMenuAgent : PopupToolAgentBase
 	{
 		internal PopupMenuAgent( PopupMenuTool popupMenuTool ) : base( popupMenuTool )
@@ -23,19 +25,25 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.PopupMenuTool.SettingsResolved.PopupStyleResolved == PopupStyle.Toolbar; }
 		}
 
-		/// <summary>True for the toolbar popup style or when the menu has items.</summary>
+		/// <summary>
+		/// True for the toolbar popup style or when the menu has items.
+		/// </summary>
 		protected internal override bool OkToDropDown
 		{
 			get { return this.IsToolbarStyle || this.MenuItems.Count > 0; }
 		}
 
-		/// <summary>The manager's setting for hiding items not recently used.</summary>
+		/// <summary>
+		/// The manager's setting for hiding items not recently used.
+		/// </summary>
 		protected internal override bool HideNonRecentlyUsedItems
 		{
 			get { return this.ToolbarsManager.HideNonRecentlyUsedItems; }
 		}
 
-		/// <summary>Creates the popup window; for the toolbar popup style it hosts the tool's popup toolbar.</summary>
+		/// <summary>
+		/// Creates the popup window; for the toolbar popup style it hosts the tool's popup toolbar.
+		/// </summary>
 		protected internal override PopupControlBase GetPopupControl()
 		{
 			if ( !this.IsToolbarStyle )
@@ -60,7 +68,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region PopupControlContainerAgent
 
-	/// <summary>The agent of a popup control container tool: shows the tool's control in the popup window.</summary>
+	/// <summary>
+	/// The agent of a popup control container tool: shows the tool's control in the popup window.
+	/// </summary>
 	internal class PopupControlContainerAgent : PopupToolAgentBase
 	{
 		internal PopupControlContainerAgent( ToolBase tool ) : base( PopupControlContainerAgent.GetPopupTool( tool ) )
@@ -78,13 +88,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.PopupTool.Control; }
 		}
 
-		/// <summary>True when the tool's control exists and is not disposed.</summary>
+		/// <summary>
+		/// True when the tool's control exists and is not disposed.
+		/// </summary>
 		protected internal override bool OkToDropDown
 		{
 			get { return this.ContainedControl != null && !this.ContainedControl.IsDisposed; }
 		}
 
-		/// <summary>Creates the popup window that hosts the tool's control.</summary>
+		/// <summary>
+		/// Creates the popup window that hosts the tool's control.
+		/// </summary>
 		protected internal override PopupControlBase GetPopupControl()
 		{
 			PopupControlBase popup = new PopupControlBase( this );
@@ -97,7 +111,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region QuickCustomizeAgent
 
-	/// <summary>The agent of a toolbar's quick customize button: shows the tools bumped off the toolbar and the add/remove buttons item.</summary>
+	/// <summary>
+	/// The agent of a toolbar's quick customize button: shows the tools bumped off the toolbar and the add/remove buttons item.
+	/// </summary>
 	internal class QuickCustomizeAgent : PopupToolAgentBase
 	{
 		private UltraToolbar bumpedToolsToolbar = null;
@@ -141,7 +157,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Gathers the bumped tools (when closed); true when there are menu items or bumped tools.</summary>
+		/// <summary>
+		/// Gathers the bumped tools (when closed); true when there are menu items or bumped tools.
+		/// </summary>
 		protected internal override bool OkToDropDown
 		{
 			get
@@ -153,7 +171,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Creates the quick customize popup, hosting the bumped tools toolbar when there is one.</summary>
+		/// <summary>
+		/// Creates the quick customize popup, hosting the bumped tools toolbar when there is one.
+		/// </summary>
 		protected internal override PopupControlBase GetPopupControl()
 		{
 			QuickCustomizePopupControl popup = new QuickCustomizePopupControl( this );
@@ -166,7 +186,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return popup;
 		}
 
-		/// <summary>Closes the toolbar picker menu, reports the close and disposes the bumped tools toolbar.</summary>
+		/// <summary>
+		/// Closes the toolbar picker menu, reports the close and disposes the bumped tools toolbar.
+		/// </summary>
 		protected internal override void OnPopupClosed( object sender, EventArgs e )
 		{
 			this.QuickCustomizeTool.CloseToolbarPickerMenu();
@@ -194,20 +216,26 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ToolbarListMenuAgent
 
-	/// <summary>The agent of the toolbar list popup (toolbars to show or hide, lock toolbars, customize).</summary>
+	/// <summary>
+	/// The agent of the toolbar list popup (toolbars to show or hide, lock toolbars, customize).
+	/// </summary>
 	internal class ToolbarListMenuAgent : MenuAgentBase
 	{
 		internal ToolbarListMenuAgent( UltraToolbarsManager toolbarsManager ) : base( toolbarsManager )
 		{
 		}
 
-		/// <summary>True when the list has a visible item.</summary>
+		/// <summary>
+		/// True when the list has a visible item.
+		/// </summary>
 		protected internal override bool OkToDropDown
 		{
 			get { return this.VisibleMenuItemCount > 0; }
 		}
 
-		/// <summary>The manager's small image size.</summary>
+		/// <summary>
+		/// The manager's small image size.
+		/// </summary>
 		protected internal override Size ImageBaseSize
 		{
 			get { return this.ToolbarsManager.ImageSizeSmall; }
@@ -218,7 +246,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ToolbarPickerMenuAgent
 
-	/// <summary>The agent of the quick customize toolbar picker (one submenu per toolbar of the row, then customize).</summary>
+	/// <summary>
+	/// The agent of the quick customize toolbar picker (one submenu per toolbar of the row, then customize).
+	/// </summary>
 	internal class ToolbarPickerMenuAgent : MenuAgentBase
 	{
 		private QuickCustomizeTool quickCustomizeTool;
@@ -233,25 +263,33 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.quickCustomizeTool; }
 		}
 
-		/// <summary>True when the picker has a visible item.</summary>
+		/// <summary>
+		/// True when the picker has a visible item.
+		/// </summary>
 		protected internal override bool OkToDropDown
 		{
 			get { return this.VisibleMenuItemCount > 0; }
 		}
 
-		/// <summary>The manager's small image size.</summary>
+		/// <summary>
+		/// The manager's small image size.
+		/// </summary>
 		protected internal override Size ImageBaseSize
 		{
 			get { return this.ToolbarsManager.ImageSizeSmall; }
 		}
 
-		/// <summary>The quick customize tool's image list.</summary>
+		/// <summary>
+		/// The quick customize tool's image list.
+		/// </summary>
 		protected internal override ImageList ImageList
 		{
 			get { return this.quickCustomizeTool.ImageList; }
 		}
 
-		/// <summary>Resolves the menu's appearance through the toolbars manager for the quick customize tool.</summary>
+		/// <summary>
+		/// Resolves the menu's appearance through the toolbars manager for the quick customize tool.
+		/// </summary>
 		protected internal override void ResolveMenuAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps )
 		{
 			this.ToolbarsManager.ResolvePopupAppearance( this.quickCustomizeTool, ref appearance, ref requestedProps );

@@ -7,7 +7,9 @@ namespace Infragistics.Win.UltraWinToolbars
 {
 	#region ToolMenuItem
 
-	/// <summary>A menu item that shows a tool of a popup menu: caption, image, shortcut, checked state, submenu.</summary>
+	/// <summary>
+	/// A menu item that shows a tool of a popup menu: caption, image, shortcut, checked state, submenu.
+	/// </summary>
 	internal class ToolMenuItem : MenuItemBase
 	{
 		private ToolBase tool;
@@ -19,13 +21,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.tool = tool;
 		}
 
-		/// <summary>Whether activating the item makes its tool the manager's active tool; true here.</summary>
+		/// <summary>
+		/// Whether activating the item makes its tool the manager's active tool; true here.
+		/// </summary>
 		protected virtual bool ActivatesTool
 		{
 			get { return true; }
 		}
 
-		/// <summary>Activates the item if it can be, and makes an enabled item's tool the manager's active tool.</summary>
+		/// <summary>
+		/// Activates the item if it can be, and makes an enabled item's tool the manager's active tool.
+		/// </summary>
 		protected internal override void Activate()
 		{
 			if ( !this.CanActivate )
@@ -42,7 +48,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Deactivates the item and stops its tool being the manager's active tool.</summary>
+		/// <summary>
+		/// Deactivates the item and stops its tool being the manager's active tool.
+		/// </summary>
 		protected internal override void Deactivate()
 		{
 			base.Deactivate();
@@ -53,37 +61,49 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.ToolbarsManager.InternalSetActiveTool( this.tool, false, false );
 		}
 
-		/// <summary>Whether the tool instance displays its image.</summary>
+		/// <summary>
+		/// Whether the tool instance displays its image.
+		/// </summary>
 		protected internal override bool DisplayImage
 		{
 			get { return this.tool.InstanceDisplaysImage; }
 		}
 
-		/// <summary>Whether the tool instance displays its text; always when it displays no image.</summary>
+		/// <summary>
+		/// Whether the tool instance displays its text; always when it displays no image.
+		/// </summary>
 		protected internal override bool DisplayText
 		{
 			get { return this.tool.InstanceDisplaysText || !this.tool.InstanceDisplaysImage; }
 		}
 
-		/// <summary>True while the item is activated or its submenu is open.</summary>
+		/// <summary>
+		/// True while the item is activated or its submenu is open.
+		/// </summary>
 		protected internal override bool DrawAsActive
 		{
 			get { return this.activated || ( this.IsPopup && this.IsOpen ); }
 		}
 
-		/// <summary>Whether the tool is pressed.</summary>
+		/// <summary>
+		/// Whether the tool is pressed.
+		/// </summary>
 		protected internal override bool DrawAsPressed
 		{
 			get { return this.tool.IsPressed; }
 		}
 
-		/// <summary>True for a state button tool, whose state shows as a check mark.</summary>
+		/// <summary>
+		/// True for a state button tool, whose state shows as a check mark.
+		/// </summary>
 		protected internal override bool DrawStateUsingCheckmark
 		{
 			get { return this.tool.UnderlyingTool is StateButtonTool; }
 		}
 
-		/// <summary>Drops down the tool's popup, if it has one and is enabled.</summary>
+		/// <summary>
+		/// Drops down the tool's popup, if it has one and is enabled.
+		/// </summary>
 		protected internal override void DropDown( Control owningControl, Point point, Rectangle exclusionRect, DropDownPosition dropDownPosition,
 			bool delay, bool closeIfAlreadyOpen, bool alignRight, bool autocloseDropdown )
 		{
@@ -95,25 +115,33 @@ namespace Infragistics.Win.UltraWinToolbars
 			popupTool.DropDown( owningControl, point, exclusionRect, dropDownPosition, delay, closeIfAlreadyOpen, alignRight, autocloseDropdown, null );
 		}
 
-		/// <summary>Whether the tool is enabled.</summary>
+		/// <summary>
+		/// Whether the tool is enabled.
+		/// </summary>
 		protected internal override bool Enabled
 		{
 			get { return this.tool.EnabledResolved; }
 		}
 
-		/// <summary>Creates or re-uses a popup menu item element for the item.</summary>
+		/// <summary>
+		/// Creates or re-uses a popup menu item element for the item.
+		/// </summary>
 		protected override UIElement GetMenuUIElement( UIElement parentElement, UIElement previousElement )
 		{
 			return PopupMenuItemUIElement.GetElement( parentElement, previousElement, this );
 		}
 
-		/// <summary>The popup menu item element type.</summary>
+		/// <summary>
+		/// The popup menu item element type.
+		/// </summary>
 		protected internal override Type GetMenuUIElementType()
 		{
 			return typeof( PopupMenuItemUIElement );
 		}
 
-		/// <summary>Returns the size of the item's text in its resolved font.</summary>
+		/// <summary>
+		/// Returns the size of the item's text in its resolved font.
+		/// </summary>
 		protected internal override Size GetTextSize()
 		{
 			AppearanceData appData = new AppearanceData();
@@ -124,7 +152,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return this.GetTextSize( appData );
 		}
 
-		/// <summary>Returns the size of the item's text (only its height when no text shows), widened by an editor tool's editor.</summary>
+		/// <summary>
+		/// Returns the size of the item's text (only its height when no text shows), widened by an editor tool's editor.
+		/// </summary>
 		protected internal override Size GetTextSize( AppearanceData appearance )
 		{
 			if ( !this.DisplayText )
@@ -139,13 +169,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			return size;
 		}
 
-		/// <summary>The tool's editor, or null.</summary>
+		/// <summary>
+		/// The tool's editor, or null.
+		/// </summary>
 		protected internal override EmbeddableEditorBase Editor
 		{
 			get { return this.tool.Editor; }
 		}
 
-		/// <summary>The tool's image list, else the menu agent's.</summary>
+		/// <summary>
+		/// The tool's image list, else the menu agent's.
+		/// </summary>
 		protected internal override ImageList ImageList
 		{
 			get
@@ -155,13 +189,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Increments the tool's click count and returns it.</summary>
+		/// <summary>
+		/// Increments the tool's click count and returns it.
+		/// </summary>
 		protected internal override int IncrementClickCount()
 		{
 			return this.tool.IncrementClickCount();
 		}
 
-		/// <summary>Whether the item is being customized; setting it true makes its tool the manager's tool being customized.</summary>
+		/// <summary>
+		/// Whether the item is being customized; setting it true makes its tool the manager's tool being customized.
+		/// </summary>
 		protected internal override bool IsBeingCustomized
 		{
 			get { return this.isBeingCustomized; }
@@ -174,19 +212,25 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>True when the item shows a check mark for a pressed state button tool.</summary>
+		/// <summary>
+		/// True when the item shows a check mark for a pressed state button tool.
+		/// </summary>
 		protected internal override bool IsCheckedAsVisible
 		{
 			get { return this.DrawStateUsingCheckmark && this.DrawAsPressed; }
 		}
 
-		/// <summary>Whether the tool is resolved to begin a group.</summary>
+		/// <summary>
+		/// Whether the tool is resolved to begin a group.
+		/// </summary>
 		protected internal override bool IsFirstInGroup
 		{
 			get { return this.tool.IsFirstInGroupResolved; }
 		}
 
-		/// <summary>True when the tool's popup is open.</summary>
+		/// <summary>
+		/// True when the tool's popup is open.
+		/// </summary>
 		protected internal override bool IsOpen
 		{
 			get
@@ -196,13 +240,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>True when the tool has a popup.</summary>
+		/// <summary>
+		/// True when the tool has a popup.
+		/// </summary>
 		protected internal override bool IsPopup
 		{
 			get { return this.tool.PopupTool != null; }
 		}
 
-		/// <summary>Drops down the tool's popup; for any other tool counts the click and clicks the tool.</summary>
+		/// <summary>
+		/// Drops down the tool's popup; for any other tool counts the click and clicks the tool.
+		/// </summary>
 		protected internal override void OnClick()
 		{
 			if ( this.IsPopup )
@@ -215,38 +263,50 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.tool.OnToolClick();
 		}
 
-		/// <summary>Acts as if the enter key was pressed on the item.</summary>
+		/// <summary>
+		/// Acts as if the enter key was pressed on the item.
+		/// </summary>
 		protected internal override void OnMnemonicPressed()
 		{
 			this.ProcessEnterKey();
 		}
 
-		/// <summary>Whether the tool is resolved as recently used.</summary>
+		/// <summary>
+		/// Whether the tool is resolved as recently used.
+		/// </summary>
 		protected internal override bool RecentlyUsed
 		{
 			get { return this.tool.RecentlyUsedResolved; }
 		}
 
-		/// <summary>Resolves the appearance through the tool, with the tool's image merged in.</summary>
+		/// <summary>
+		/// Resolves the appearance through the tool, with the tool's image merged in.
+		/// </summary>
 		protected internal override void ResolveAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps, bool drawAsActive )
 		{
 			ToolPropsBase.MergeToolImage( this.tool, ref appearance, ref requestedProps );
 			this.tool.ResolveAppearance( ref appearance, ref requestedProps, drawAsActive, this.DrawAsPressed );
 		}
 
-		/// <summary>The text of the tool's shortcut.</summary>
+		/// <summary>
+		/// The text of the tool's shortcut.
+		/// </summary>
 		protected internal override string ShortcutText
 		{
 			get { return this.tool.SharedProps.ShortcutString; }
 		}
 
-		/// <summary>The tool's resolved caption.</summary>
+		/// <summary>
+		/// The tool's resolved caption.
+		/// </summary>
 		protected internal override string Text
 		{
 			get { return this.tool.CaptionResolved; }
 		}
 
-		/// <summary>The tool shown by the item.</summary>
+		/// <summary>
+		/// The tool shown by the item.
+		/// </summary>
 		protected internal override ToolBase Tool
 		{
 			get { return this.tool; }
@@ -257,68 +317,90 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region AddRemoveToolMenuItem
 
-	/// <summary>An item of the add or remove buttons menu: toggles whether its tool shows on the toolbar.</summary>
+	/// <summary>
+	/// An item of the add or remove buttons menu: toggles whether its tool shows on the toolbar.
+	/// </summary>
 	internal class AddRemoveToolMenuItem : ToolMenuItem
 	{
 		internal AddRemoveToolMenuItem( ToolBase tool ) : base( tool )
 		{
 		}
 
-		/// <summary>False: activating the item leaves the manager's active tool alone.</summary>
+		/// <summary>
+		/// False: activating the item leaves the manager's active tool alone.
+		/// </summary>
 		protected override bool ActivatesTool
 		{
 			get { return false; }
 		}
 
-		/// <summary>True: the item always shows the tool's image.</summary>
+		/// <summary>
+		/// True: the item always shows the tool's image.
+		/// </summary>
 		protected internal override bool DisplayImage
 		{
 			get { return true; }
 		}
 
-		/// <summary>True: the item always shows the tool's text.</summary>
+		/// <summary>
+		/// True: the item always shows the tool's text.
+		/// </summary>
 		protected internal override bool DisplayText
 		{
 			get { return true; }
 		}
 
-		/// <summary>False: the item is never drawn pressed.</summary>
+		/// <summary>
+		/// False: the item is never drawn pressed.
+		/// </summary>
 		protected internal override bool DrawAsPressed
 		{
 			get { return false; }
 		}
 
-		/// <summary>True: the item is always enabled.</summary>
+		/// <summary>
+		/// True: the item is always enabled.
+		/// </summary>
 		protected internal override bool Enabled
 		{
 			get { return true; }
 		}
 
-		/// <summary>True when the tool is visible on its toolbar.</summary>
+		/// <summary>
+		/// True when the tool is visible on its toolbar.
+		/// </summary>
 		protected internal override bool IsCheckedAsVisible
 		{
 			get { return this.Tool.VisibleResolved; }
 		}
 
-		/// <summary>False: the item begins no group.</summary>
+		/// <summary>
+		/// False: the item begins no group.
+		/// </summary>
 		protected internal override bool IsFirstInGroup
 		{
 			get { return false; }
 		}
 
-		/// <summary>False: the item has no submenu.</summary>
+		/// <summary>
+		/// False: the item has no submenu.
+		/// </summary>
 		protected internal override bool IsOpen
 		{
 			get { return false; }
 		}
 
-		/// <summary>False: the item has no submenu.</summary>
+		/// <summary>
+		/// False: the item has no submenu.
+		/// </summary>
 		protected internal override bool IsPopup
 		{
 			get { return false; }
 		}
 
-		/// <summary>Shows or hides the tool on its toolbar and redraws the item.</summary>
+		/// <summary>
+		/// Shows or hides the tool on its toolbar and redraws the item.
+		/// </summary>
 		protected internal override void OnClick()
 		{
 			this.Tool.CustomizedVisible = this.Tool.VisibleResolved ? DefaultableBoolean.False : DefaultableBoolean.True;
@@ -327,20 +409,26 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.UIElement.Invalidate();
 		}
 
-		/// <summary>Shows or hides the tool, leaving the menu open; returns true.</summary>
+		/// <summary>
+		/// Shows or hides the tool, leaving the menu open; returns true.
+		/// </summary>
 		protected internal override bool ProcessEnterKey()
 		{
 			this.OnClick();
 			return true;
 		}
 
-		/// <summary>True: the item counts as recently used, so it always shows.</summary>
+		/// <summary>
+		/// True: the item counts as recently used, so it always shows.
+		/// </summary>
 		protected internal override bool RecentlyUsed
 		{
 			get { return true; }
 		}
 
-		/// <summary>Takes the image from the tool and the rest from the popup item appearance of the menu.</summary>
+		/// <summary>
+		/// Takes the image from the tool and the rest from the popup item appearance of the menu.
+		/// </summary>
 		protected internal override void ResolveAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps, bool drawAsActive )
 		{
 			if ( ( requestedProps & AppearancePropFlags.Image ) != 0 )
@@ -354,7 +442,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.ToolbarsManager.ResolvePopupItemAppearance( this.MenuAgent.PopupTool, ref appearance, ref requestedProps, drawAsActive );
 		}
 
-		/// <summary>True: the item shows its add or remove check.</summary>
+		/// <summary>
+		/// True: the item shows its add or remove check.
+		/// </summary>
 		protected override bool ShowAddRemoveCheck
 		{
 			get { return true; }
@@ -365,7 +455,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region SpecialCommandMenuItemBase
 
-	/// <summary>Base of the menu items that run a command of the component rather than a tool.</summary>
+	/// <summary>
+	/// Base of the menu items that run a command of the component rather than a tool.
+	/// </summary>
 	internal abstract class SpecialCommandMenuItemBase : MenuItemBase
 	{
 		private MenuAgentBase ownerAgent;
@@ -381,7 +473,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.ownerAgent; }
 		}
 
-		/// <summary>Activates the item when it can be activated.</summary>
+		/// <summary>
+		/// Activates the item when it can be activated.
+		/// </summary>
 		protected internal override void Activate()
 		{
 			if ( !this.CanActivate )
@@ -391,44 +485,58 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.activated = true;
 		}
 
-		/// <summary>Deactivates the item.</summary>
+		/// <summary>
+		/// Deactivates the item.
+		/// </summary>
 		protected internal override void Deactivate()
 		{
 			base.Deactivate();
 			this.activated = false;
 		}
 
-		/// <summary>False: the item shows no image.</summary>
+		/// <summary>
+		/// False: the item shows no image.
+		/// </summary>
 		protected internal override bool DisplayImage
 		{
 			get { return false; }
 		}
 
-		/// <summary>True while the item is activated or its submenu is open.</summary>
+		/// <summary>
+		/// True while the item is activated or its submenu is open.
+		/// </summary>
 		protected internal override bool DrawAsActive
 		{
 			get { return this.activated || ( this.IsPopup && this.IsOpen ); }
 		}
 
-		/// <summary>Does nothing: the item has no submenu of its own.</summary>
+		/// <summary>
+		/// Does nothing: the item has no submenu of its own.
+		/// </summary>
 		protected internal override void DropDown( Control owningControl, Point point, Rectangle exclusionRect, DropDownPosition dropDownPosition,
 			bool delay, bool closeIfAlreadyOpen, bool alignRight, bool autocloseDropdown )
 		{
 		}
 
-		/// <summary>Creates or re-uses a popup menu item element for the item.</summary>
+		/// <summary>
+		/// Creates or re-uses a popup menu item element for the item.
+		/// </summary>
 		protected override UIElement GetMenuUIElement( UIElement parentElement, UIElement previousElement )
 		{
 			return PopupMenuItemUIElement.GetElement( parentElement, previousElement, this );
 		}
 
-		/// <summary>The popup menu item element type.</summary>
+		/// <summary>
+		/// The popup menu item element type.
+		/// </summary>
 		protected internal override Type GetMenuUIElementType()
 		{
 			return typeof( PopupMenuItemUIElement );
 		}
 
-		/// <summary>Returns the size of the item's text in its resolved font.</summary>
+		/// <summary>
+		/// Returns the size of the item's text in its resolved font.
+		/// </summary>
 		protected internal override Size GetTextSize()
 		{
 			AppearanceData appData = new AppearanceData();
@@ -439,20 +547,26 @@ namespace Infragistics.Win.UltraWinToolbars
 			return this.GetTextSize( appData );
 		}
 
-		/// <summary>Returns the size of the item's text (of a space when it has none).</summary>
+		/// <summary>
+		/// Returns the size of the item's text (of a space when it has none).
+		/// </summary>
 		protected internal override Size GetTextSize( AppearanceData appearance )
 		{
 			string text = this.Text;
 			return this.ToolbarsManager.MeasureString( appearance, null, text.Length > 0 ? text : " " );
 		}
 
-		/// <summary>False: the item begins no group.</summary>
+		/// <summary>
+		/// False: the item begins no group.
+		/// </summary>
 		protected internal override bool IsFirstInGroup
 		{
 			get { return false; }
 		}
 
-		/// <summary>Resolves the popup item appearance of the menu.</summary>
+		/// <summary>
+		/// Resolves the popup item appearance of the menu.
+		/// </summary>
 		protected internal override void ResolveAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps, bool drawAsActive )
 		{
 			this.ToolbarsManager.ResolvePopupItemAppearance( this.MenuAgent.PopupTool, ref appearance, ref requestedProps, drawAsActive );
@@ -463,7 +577,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region EmptyMenuItem
 
-	/// <summary>The blank, disabled item of a popup menu that has no visible tools.</summary>
+	/// <summary>
+	/// The blank, disabled item of a popup menu that has no visible tools.
+	/// </summary>
 	internal class EmptyMenuItem : SpecialCommandMenuItemBase
 	{
 		private PopupMenuTool popupMenuTool;
@@ -473,25 +589,33 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.popupMenuTool = popupMenuTool;
 		}
 
-		/// <summary>False: the item cannot be activated.</summary>
+		/// <summary>
+		/// False: the item cannot be activated.
+		/// </summary>
 		protected internal override bool CanActivate
 		{
 			get { return false; }
 		}
 
-		/// <summary>False: the item is disabled.</summary>
+		/// <summary>
+		/// False: the item is disabled.
+		/// </summary>
 		protected internal override bool Enabled
 		{
 			get { return false; }
 		}
 
-		/// <summary>False: the item has no mnemonic.</summary>
+		/// <summary>
+		/// False: the item has no mnemonic.
+		/// </summary>
 		protected internal override bool IsMnemonic( char charCode )
 		{
 			return false;
 		}
 
-		/// <summary>Ignores the enter key; returns false.</summary>
+		/// <summary>
+		/// Ignores the enter key; returns false.
+		/// </summary>
 		protected internal override bool ProcessEnterKey()
 		{
 			return false;
@@ -502,7 +626,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ToolbarListMenuItem
 
-	/// <summary>An item of the toolbar list: checked when its toolbar is visible; a click shows or hides the toolbar.</summary>
+	/// <summary>
+	/// An item of the toolbar list: checked when its toolbar is visible; a click shows or hides the toolbar.
+	/// </summary>
 	internal class ToolbarListMenuItem : SpecialCommandMenuItemBase
 	{
 		private UltraToolbar toolbar;
@@ -512,19 +638,25 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.toolbar = toolbar;
 		}
 
-		/// <summary>True when the toolbar is visible.</summary>
+		/// <summary>
+		/// True when the toolbar is visible.
+		/// </summary>
 		protected internal override bool IsCheckedAsVisible
 		{
 			get { return this.toolbar.Visible; }
 		}
 
-		/// <summary>Shows or hides the toolbar.</summary>
+		/// <summary>
+		/// Shows or hides the toolbar.
+		/// </summary>
 		protected internal override void OnClick()
 		{
 			this.toolbar.Visible = !this.toolbar.Visible;
 		}
 
-		/// <summary>The toolbar's text.</summary>
+		/// <summary>
+		/// The toolbar's text.
+		/// </summary>
 		protected internal override string Text
 		{
 			get { return this.toolbar.Text; }
@@ -535,7 +667,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ToolbarPickerMenuItem
 
-	/// <summary>An item of the quick customize toolbar picker: opens the add or remove buttons menu of its toolbar.</summary>
+	/// <summary>
+	/// An item of the quick customize toolbar picker: opens the add or remove buttons menu of its toolbar.
+	/// </summary>
 	internal class ToolbarPickerMenuItem : SpecialCommandMenuItemBase
 	{
 		private QuickCustomizeTool quickCustomizeTool;
@@ -547,14 +681,18 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.toolbar = toolbar;
 		}
 
-		/// <summary>Closes the add or remove buttons menu when it is open for this toolbar.</summary>
+		/// <summary>
+		/// Closes the add or remove buttons menu when it is open for this toolbar.
+		/// </summary>
 		protected internal override void CloseDropDown( bool delay )
 		{
 			if ( this.IsOpen )
 				this.quickCustomizeTool.CloseAddRemoveButtonsMenu();
 		}
 
-		/// <summary>Drops down the add or remove buttons menu of the toolbar.</summary>
+		/// <summary>
+		/// Drops down the add or remove buttons menu of the toolbar.
+		/// </summary>
 		protected internal override void DropDown( Control owningControl, Point point, Rectangle exclusionRect, DropDownPosition dropDownPosition,
 			bool delay, bool closeIfAlreadyOpen, bool alignRight, bool autocloseDropdown )
 		{
@@ -562,25 +700,33 @@ namespace Infragistics.Win.UltraWinToolbars
 				delay, closeIfAlreadyOpen, alignRight, autocloseDropdown );
 		}
 
-		/// <summary>True when the add or remove buttons menu is open for this toolbar.</summary>
+		/// <summary>
+		/// True when the add or remove buttons menu is open for this toolbar.
+		/// </summary>
 		protected internal override bool IsOpen
 		{
 			get { return this.quickCustomizeTool.IsAddRemoveButtonsMenuOpen && this.quickCustomizeTool.AddRemoveButtonsToolbar == this.toolbar; }
 		}
 
-		/// <summary>True: the item opens a submenu.</summary>
+		/// <summary>
+		/// True: the item opens a submenu.
+		/// </summary>
 		protected internal override bool IsPopup
 		{
 			get { return true; }
 		}
 
-		/// <summary>Drops down the add or remove buttons menu of the toolbar.</summary>
+		/// <summary>
+		/// Drops down the add or remove buttons menu of the toolbar.
+		/// </summary>
 		protected internal override void OnClick()
 		{
 			this.DropDown( false, false, true );
 		}
 
-		/// <summary>The toolbar's text.</summary>
+		/// <summary>
+		/// The toolbar's text.
+		/// </summary>
 		protected internal override string Text
 		{
 			get { return this.toolbar.Text; }
@@ -591,7 +737,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ResetToolbarMenuItem
 
-	/// <summary>The add or remove buttons item that resets the customizations of its toolbar.</summary>
+	/// <summary>
+	/// The add or remove buttons item that resets the customizations of its toolbar.
+	/// </summary>
 	internal class ResetToolbarMenuItem : SpecialCommandMenuItemBase
 	{
 		private UltraToolbar toolbar;
@@ -601,19 +749,25 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.toolbar = toolbar;
 		}
 
-		/// <summary>True: the item begins a group.</summary>
+		/// <summary>
+		/// True: the item begins a group.
+		/// </summary>
 		protected internal override bool IsFirstInGroup
 		{
 			get { return true; }
 		}
 
-		/// <summary>Resets the toolbar's customizations.</summary>
+		/// <summary>
+		/// Resets the toolbar's customizations.
+		/// </summary>
 		protected internal override void OnClick()
 		{
 			this.toolbar.ResetState();
 		}
 
-		/// <summary>The manager's reset toolbar text.</summary>
+		/// <summary>
+		/// The manager's reset toolbar text.
+		/// </summary>
 		protected internal override string Text
 		{
 			get { return this.ToolbarsManager.ResetToolbarLiteral; }
@@ -624,7 +778,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region CustomizeMenuItem
 
-	/// <summary>The item that opens the customize dialog.</summary>
+	/// <summary>
+	/// The item that opens the customize dialog.
+	/// </summary>
 	internal class CustomizeMenuItem : SpecialCommandMenuItemBase
 	{
 		private bool isFirstInGroup;
@@ -638,13 +794,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.isFirstInGroup = isFirstInGroup;
 		}
 
-		/// <summary>Whether the item begins a group, as given when it was created.</summary>
+		/// <summary>
+		/// Whether the item begins a group, as given when it was created.
+		/// </summary>
 		protected internal override bool IsFirstInGroup
 		{
 			get { return this.isFirstInGroup; }
 		}
 
-		/// <summary>Opens the customize dialog, unless customizing already or the manager has no container to dock within.</summary>
+		/// <summary>
+		/// Opens the customize dialog, unless customizing already or the manager has no container to dock within.
+		/// </summary>
 		protected internal override void OnClick()
 		{
 			UltraToolbarsManager manager = this.ToolbarsManager;
@@ -653,7 +813,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				manager.Customize();
 		}
 
-		/// <summary>The manager's customize text.</summary>
+		/// <summary>
+		/// The manager's customize text.
+		/// </summary>
 		protected internal override string Text
 		{
 			get { return this.ToolbarsManager.CustomizeLiteral; }

@@ -3,7 +3,9 @@ using Infragistics.Shared;
 
 namespace Infragistics.Win.UltraWinToolbars
 {
-	/// <summary>The ordered menu items of a menu agent.</summary>
+	/// <summary>
+	/// The ordered menu items of a menu agent.
+	/// </summary>
 	internal class MenuItemsCollection : KeyedSubObjectsCollectionBase
 	{
 		private MenuAgentBase menuAgent;
@@ -13,7 +15,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.menuAgent = menuAgent;
 		}
 
-		/// <summary>Menu items may share keys (they usually have none).</summary>
+		/// <summary>
+		/// Menu items may share keys (they usually have none).
+		/// </summary>
 		public override bool AllowDuplicateKeys
 		{
 			get { return true; }

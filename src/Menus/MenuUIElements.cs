@@ -8,7 +8,9 @@ namespace Infragistics.Win.UltraWinToolbars
 {
 	#region IPopupElement
 
-	/// <summary>An element whose tool can drop its popup down.</summary>
+	/// <summary>
+	/// An element whose tool can drop its popup down.
+	/// </summary>
 	internal interface IPopupElement
 	{
 		void ShowDropdown( bool delay );
@@ -18,7 +20,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region PopupMenuControlUIElement
 
-	/// <summary>The top element of a popup window: draws the popup's background and border and holds the menu items area.</summary>
+	/// <summary>
+	/// The top element of a popup window: draws the popup's background and border and holds the menu items area.
+	/// </summary>
 	public class PopupMenuControlUIElement : ControlUIElementBase
 	{
 		internal PopupMenuControlUIElement( PopupControlBase popupControl ) : base( popupControl )
@@ -35,7 +39,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.PopupControl.MenuAgent; }
 		}
 
-		/// <summary>A single line border in the XP and Office 2003 styles, a raised one otherwise.</summary>
+		/// <summary>
+		/// A single line border in the XP and Office 2003 styles, a raised one otherwise.
+		/// </summary>
 		public override UIElementBorderStyle BorderStyle
 		{
 			get
@@ -69,14 +75,18 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Resolves the popup's appearance through its menu agent.</summary>
+		/// <summary>
+		/// Resolves the popup's appearance through its menu agent.
+		/// </summary>
 		protected override void InitAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps )
 		{
 			if ( this.MenuAgent.ToolbarsManager != null )
 				this.MenuAgent.ResolveMenuAppearance( ref appearance, ref requestedProps );
 		}
 
-		/// <summary>Positions the tear bar (for a menu that can be torn away) and the menu items area below it.</summary>
+		/// <summary>
+		/// Positions the tear bar (for a menu that can be torn away) and the menu items area below it.
+		/// </summary>
 		protected override void PositionChildElements()
 		{
 			PopupMenuItemAreaUIElement area = null;
@@ -118,7 +128,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.ChildElements.Add( area );
 		}
 
-		/// <summary>Draws the border; the part that touches an XP style toolbar tool is left open.</summary>
+		/// <summary>
+		/// Draws the border; the part that touches an XP style toolbar tool is left open.
+		/// </summary>
 		protected override void DrawBorders( ref UIElementDrawParams drawParams )
 		{
 			base.DrawBorders( ref drawParams );
@@ -152,7 +164,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				drawParams.Graphics.DrawLine( pen, left, y, right - 1, y );
 		}
 
-		/// <summary>Passes a mouse press made while customizing to the toolbars manager.</summary>
+		/// <summary>
+		/// Passes a mouse press made while customizing to the toolbars manager.
+		/// </summary>
 		protected override bool OnMouseDown( MouseEventArgs e, bool adjustableArea, ref UIElement captureMouseForElement )
 		{
 			UltraToolbarsManager manager = this.MenuAgent.ToolbarsManager;
@@ -171,7 +185,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region TearawayStripUIElement
 
-	/// <summary>The hatched tear bar at the top of a menu that can be torn away: dragging it floats the menu's tools as a toolbar.</summary>
+	/// <summary>
+	/// The hatched tear bar at the top of a menu that can be torn away: dragging it floats the menu's tools as a toolbar.
+	/// </summary>
 	public class TearawayStripUIElement : UIElement
 	{
 		internal TearawayStripUIElement( PopupMenuControlUIElement parent ) : base( parent )
@@ -188,13 +204,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.MenuAgent.PopupTool as TearawayToolBase; }
 		}
 
-		/// <summary>The four-way move cursor.</summary>
+		/// <summary>
+		/// The four-way move cursor.
+		/// </summary>
 		public override Cursor Cursor
 		{
 			get { return Cursors.SizeAll; }
 		}
 
-		/// <summary>Draws the hatched strip, highlighted under the mouse.</summary>
+		/// <summary>
+		/// Draws the hatched strip, highlighted under the mouse.
+		/// </summary>
 		protected override void DrawForeground( ref UIElementDrawParams drawParams )
 		{
 			Rectangle rect = this.Rect;
@@ -216,19 +236,25 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Redraws the highlight.</summary>
+		/// <summary>
+		/// Redraws the highlight.
+		/// </summary>
 		protected override void OnMouseEnter()
 		{
 			this.Invalidate();
 		}
 
-		/// <summary>Redraws without the highlight.</summary>
+		/// <summary>
+		/// Redraws without the highlight.
+		/// </summary>
 		protected override void OnMouseLeave()
 		{
 			this.Invalidate();
 		}
 
-		/// <summary>Begins the manager's tearaway drag; leaving the menu's bounds tears it away.</summary>
+		/// <summary>
+		/// Begins the manager's tearaway drag; leaving the menu's bounds tears it away.
+		/// </summary>
 		protected override bool OnMouseDown( MouseEventArgs e, bool adjustableArea, ref UIElement captureMouseForElement )
 		{
 			UltraToolbarsManager manager = this.MenuAgent.ToolbarsManager;
@@ -243,7 +269,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return true;
 		}
 
-		/// <summary>Moves the torn away toolbar.</summary>
+		/// <summary>
+		/// Moves the torn away toolbar.
+		/// </summary>
 		protected override void OnMouseMove( MouseEventArgs e )
 		{
 			UltraToolbarsManager manager = this.MenuAgent.ToolbarsManager;
@@ -252,7 +280,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				manager.OnDragTearawayMove();
 		}
 
-		/// <summary>Ends the tearaway drag.</summary>
+		/// <summary>
+		/// Ends the tearaway drag.
+		/// </summary>
 		protected override bool OnMouseUp( MouseEventArgs e )
 		{
 			UltraToolbarsManager manager = this.MenuAgent.ToolbarsManager;
@@ -270,7 +300,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region QuickCustomizePopupControlUIElement
 
-	/// <summary>The top element of a quick customize popup: its menu items go below the bumped tools.</summary>
+	/// <summary>
+	/// The top element of a quick customize popup: its menu items go below the bumped tools.
+	/// </summary>
 	public class QuickCustomizePopupControlUIElement : PopupMenuControlUIElement
 	{
 		internal QuickCustomizePopupControlUIElement( QuickCustomizePopupControl popupControl ) : base( popupControl )
@@ -292,7 +324,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region PopupMenuItemAreaUIElement
 
-	/// <summary>Stacks the visible menu items of a popup and draws the image column behind them.</summary>
+	/// <summary>
+	/// Stacks the visible menu items of a popup and draws the image column behind them.
+	/// </summary>
 	public class PopupMenuItemAreaUIElement : UIElement
 	{
 		private MenuAgentBase menuAgent;
@@ -314,13 +348,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.menuAgent; }
 		}
 
-		/// <summary>Resolves the popup's appearance through its menu agent.</summary>
+		/// <summary>
+		/// Resolves the popup's appearance through its menu agent.
+		/// </summary>
 		protected override void InitAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps )
 		{
 			this.menuAgent.ResolveMenuAppearance( ref appearance, ref requestedProps );
 		}
 
-		/// <summary>Creates or re-uses an element for each visible menu item and stacks them.</summary>
+		/// <summary>
+		/// Creates or re-uses an element for each visible menu item and stacks them.
+		/// </summary>
 		protected override void PositionChildElements()
 		{
 			this.ChildElements.Clear();
@@ -358,7 +396,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Fills the background and, in the XP and Office 2003 styles, the image column.</summary>
+		/// <summary>
+		/// Fills the background and, in the XP and Office 2003 styles, the image column.
+		/// </summary>
 		protected override void DrawBackColor( ref UIElementDrawParams drawParams )
 		{
 			base.DrawBackColor( ref drawParams );
@@ -394,7 +434,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region MenuExpandButtonUIElement
 
-	/// <summary>The expand button at the bottom of a short menu: a click shows the full menus.</summary>
+	/// <summary>
+	/// The expand button at the bottom of a short menu: a click shows the full menus.
+	/// </summary>
 	internal class MenuExpandButtonUIElement : UIElement
 	{
 		internal MenuExpandButtonUIElement( PopupMenuItemAreaUIElement parent ) : base( parent )
@@ -406,7 +448,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return ( (PopupMenuItemAreaUIElement)this.Parent ).MenuAgent; }
 		}
 
-		/// <summary>Draws the double chevron (the Office 2003 button image in that style), highlighted under the mouse.</summary>
+		/// <summary>
+		/// Draws the double chevron (the Office 2003 button image in that style), highlighted under the mouse.
+		/// </summary>
 		protected override void DrawForeground( ref UIElementDrawParams drawParams )
 		{
 			UltraToolbarsManager manager = this.MenuAgent.ToolbarsManager;
@@ -443,19 +487,25 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Redraws the highlight.</summary>
+		/// <summary>
+		/// Redraws the highlight.
+		/// </summary>
 		protected override void OnMouseEnter()
 		{
 			this.Invalidate();
 		}
 
-		/// <summary>Redraws without the highlight.</summary>
+		/// <summary>
+		/// Redraws without the highlight.
+		/// </summary>
 		protected override void OnMouseLeave()
 		{
 			this.Invalidate();
 		}
 
-		/// <summary>Shows the full menus.</summary>
+		/// <summary>
+		/// Shows the full menus.
+		/// </summary>
 		protected override void OnClick()
 		{
 			this.MenuAgent.ShowFullMenus();
@@ -466,7 +516,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region PopupMenuItemUIElement
 
-	/// <summary>Shows one menu item: separator, check mark, image, text, shortcut and submenu arrow; hot-tracks and clicks it.</summary>
+	/// <summary>
+	/// Shows one menu item: separator, check mark, image, text, shortcut and submenu arrow; hot-tracks and clicks it.
+	/// </summary>
 	public class PopupMenuItemUIElement : UIElement, IPopupElement
 	{
 		private MenuItemBase menuItem;
@@ -493,7 +545,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.menuItem.ToolbarsManager; }
 		}
 
-		/// <summary>False when the menu item is disabled.</summary>
+		/// <summary>
+		/// False when the menu item is disabled.
+		/// </summary>
 		public override bool Enabled
 		{
 			get { return this.menuItem.Enabled && base.Enabled; }
@@ -522,7 +576,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Methods
 
-		/// <summary>Returns the previous element, initialized for the item, when it is a plain menu item element of the parent; else a new one.</summary>
+		/// <summary>
+		/// Returns the previous element, initialized for the item, when it is a plain menu item element of the parent; else a new one.
+		/// </summary>
 		internal static PopupMenuItemUIElement GetElement( UIElement parentElement, UIElement previousElement, MenuItemBase menuItem )
 		{
 			PopupMenuItemUIElement element = previousElement as PopupMenuItemUIElement;
@@ -540,7 +596,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.PrimaryContext = menuItem.Tool != null ? (object)menuItem.Tool : menuItem;
 		}
 
-		/// <summary>Returns the menu item for a request of its type, else the context of this element or its ancestors.</summary>
+		/// <summary>
+		/// Returns the menu item for a request of its type, else the context of this element or its ancestors.
+		/// </summary>
 		public override object GetContext( Type type, bool checkParentElementContexts )
 		{
 			if ( this.menuItem != null && type.IsInstanceOfType( this.menuItem ) )
@@ -555,7 +613,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.menuItem.DropDown( delay, false, true );
 		}
 
-		/// <summary>Places the editor of an editor tool at the right of its caption.</summary>
+		/// <summary>
+		/// Places the editor of an editor tool at the right of its caption.
+		/// </summary>
 		protected override void PositionChildElements()
 		{
 			MenuAgentBase agent = this.MenuAgent;
@@ -580,13 +640,17 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Drawing
 
-		/// <summary>Resolves the menu item's appearance.</summary>
+		/// <summary>
+		/// Resolves the menu item's appearance.
+		/// </summary>
 		protected override void InitAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps )
 		{
 			this.menuItem.ResolveAppearance( ref appearance, ref requestedProps, this.menuItem.DrawAsActive );
 		}
 
-		/// <summary>Draws the separator and, when the item is active, its highlight.</summary>
+		/// <summary>
+		/// Draws the separator and, when the item is active, its highlight.
+		/// </summary>
 		protected override void DrawBackColor( ref UIElementDrawParams drawParams )
 		{
 			MenuAgentBase agent = this.MenuAgent;
@@ -643,12 +707,16 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Nothing: menu items draw no background image.</summary>
+		/// <summary>
+		/// Nothing: menu items draw no background image.
+		/// </summary>
 		protected override void DrawImageBackground( ref UIElementDrawParams drawParams )
 		{
 		}
 
-		/// <summary>Draws the add/remove check column, the check mark and the image.</summary>
+		/// <summary>
+		/// Draws the add/remove check column, the check mark and the image.
+		/// </summary>
 		protected override void DrawImage( ref UIElementDrawParams drawParams )
 		{
 			MenuAgentBase agent = this.MenuAgent;
@@ -729,7 +797,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				g.DrawLines( pen, check );
 		}
 
-		/// <summary>Draws the text, the shortcut and the submenu arrow.</summary>
+		/// <summary>
+		/// Draws the text, the shortcut and the submenu arrow.
+		/// </summary>
 		protected override void DrawForeground( ref UIElementDrawParams drawParams )
 		{
 			MenuAgentBase agent = this.MenuAgent;
@@ -796,7 +866,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Mouse
 
-		/// <summary>Activates the item and schedules its submenu to open.</summary>
+		/// <summary>
+		/// Activates the item and schedules its submenu to open.
+		/// </summary>
 		protected override void OnMouseEnter()
 		{
 			base.OnMouseEnter();
@@ -810,7 +882,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.menuItem.DropDown( true, false, true );
 		}
 
-		/// <summary>Deactivates the item unless its submenu is open or a tool is being edited.</summary>
+		/// <summary>
+		/// Deactivates the item unless its submenu is open or a tool is being edited.
+		/// </summary>
 		protected override void OnMouseLeave()
 		{
 			base.OnMouseLeave();
@@ -824,7 +898,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.menuItem.Deactivate();
 		}
 
-		/// <summary>Opens the submenu of a popup item at once; other items wait for the click.</summary>
+		/// <summary>
+		/// Opens the submenu of a popup item at once; other items wait for the click.
+		/// </summary>
 		protected override bool OnMouseDown( MouseEventArgs e, bool adjustableArea, ref UIElement captureMouseForElement )
 		{
 			if ( this.ToolbarsManager == null || this.ToolbarsManager.Customizing )
@@ -844,7 +920,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return false;
 		}
 
-		/// <summary>Runs the item: closes the menus and clicks its tool.</summary>
+		/// <summary>
+		/// Runs the item: closes the menus and clicks its tool.
+		/// </summary>
 		protected override void OnClick()
 		{
 			if ( this.MenuAgent == null || !this.MenuAgent.IsOpen || this.ToolbarsManager == null || this.ToolbarsManager.Customizing )

@@ -6,7 +6,9 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinToolbars
 {
-	/// <summary>Window helpers named after the Windows calls they stand for, done with managed WinForms calls (else the "nothing there" answer).</summary>
+	/// <summary>
+	/// Window helpers named after the Windows calls they stand for, done with managed WinForms calls (else the "nothing there" answer).
+	/// </summary>
 	internal static class NativeWindowMethods
 	{
 		#region Constants
@@ -142,7 +144,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return control.Parent.Handle;
 		}
 
-		/// <summary>The active form; with none, the owner of the popup under the pointer (a window manager that focuses the window under the pointer leaves no active form over a popup).</summary>
+		/// <summary>
+		/// The active form; with none, the owner of the popup under the pointer (a window manager that focuses the window under the pointer leaves no active form over a popup).
+		/// </summary>
 		internal static Form GetActiveFormApi()
 		{
 			Form active = Form.ActiveForm;
@@ -299,7 +303,9 @@ namespace Infragistics.Win.UltraWinToolbars
 		// Feeds the mouse messages of this thread to the installed hook procedures, as a WH_MOUSE hook would.
 		private class MouseHookFilter : IMessageFilter
 		{
-			/// <summary>Passes each mouse message to the installed hook procedures; true when one of them eats it.</summary>
+			/// <summary>
+			/// Passes each mouse message to the installed hook procedures; true when one of them eats it.
+			/// </summary>
 			public bool PreFilterMessage( ref Message m )
 			{
 				bool client = m.Msg >= WM_MOUSEMOVE && m.Msg <= WM_MOUSELAST;

@@ -6,7 +6,9 @@ namespace Infragistics.Win.UltraWinToolbars
 {
 	#region PopupControlBase
 
-	/// <summary>The content of a drop down: shown in its own borderless top-level window, under or beside its tool or at a point.</summary>
+	/// <summary>
+	/// The content of a drop down: shown in its own borderless top-level window, under or beside its tool or at a point.
+	/// </summary>
 	internal class PopupControlBase : Control
 	{
 		#region Members
@@ -103,7 +105,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Content
 
-		/// <summary>Creates the popup's main element; a popup menu element here.</summary>
+		/// <summary>
+		/// Creates the popup's main element; a popup menu element here.
+		/// </summary>
 		protected virtual ControlUIElementBase CreateControlElement()
 		{
 			return new PopupMenuControlUIElement( this );
@@ -373,7 +377,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Overrides
 
-		/// <summary>Draws the popup's main element.</summary>
+		/// <summary>
+		/// Draws the popup's main element.
+		/// </summary>
 		protected override void OnPaint( PaintEventArgs e )
 		{
 			ControlUIElementBase element = this.ControlElement;
@@ -382,7 +388,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				element.Draw( e.Graphics, e.ClipRectangle );
 		}
 
-		/// <summary>Gives the hosted control back, and disposes the hosted dock area and the host window.</summary>
+		/// <summary>
+		/// Gives the hosted control back, and disposes the hosted dock area and the host window.
+		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
 			if ( disposing )
@@ -450,13 +458,17 @@ namespace Infragistics.Win.UltraWinToolbars
 				}
 			}
 
-			/// <summary>True: showing the window does not activate it.</summary>
+			/// <summary>
+			/// True: showing the window does not activate it.
+			/// </summary>
 			protected override bool ShowWithoutActivation
 			{
 				get { return true; }
 			}
 
-			/// <summary>The creation parameters of a popup tool window that does not take the activation.</summary>
+			/// <summary>
+			/// The creation parameters of a popup tool window that does not take the activation.
+			/// </summary>
 			protected override CreateParams CreateParams
 			{
 				get
@@ -476,7 +488,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region QuickCustomizePopupControl
 
-	/// <summary>The popup of a quick customize button: the tools bumped off the toolbar above the add or remove buttons item.</summary>
+	/// <summary>
+	/// The popup of a quick customize button: the tools bumped off the toolbar above the add or remove buttons item.
+	/// </summary>
 	internal class QuickCustomizePopupControl : PopupControlBase
 	{
 		internal QuickCustomizePopupControl( QuickCustomizeAgent menuAgent ) : base( menuAgent )
@@ -488,7 +502,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.ControlElement as QuickCustomizePopupControlUIElement; }
 		}
 
-		/// <summary>Creates a quick customize popup element.</summary>
+		/// <summary>
+		/// Creates a quick customize popup element.
+		/// </summary>
 		protected override ControlUIElementBase CreateControlElement()
 		{
 			return new QuickCustomizePopupControlUIElement( this );
@@ -530,7 +546,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region AddRemoveButtonsPopupControl
 
-	/// <summary>The popup of the add or remove buttons menu.</summary>
+	/// <summary>
+	/// The popup of the add or remove buttons menu.
+	/// </summary>
 	internal class AddRemoveButtonsPopupControl : PopupControlBase
 	{
 		internal AddRemoveButtonsPopupControl( AddRemoveButtonsAgent menuAgent ) : base( menuAgent )

@@ -3,18 +3,24 @@ using System.ComponentModel;
 
 namespace Infragistics.Shared
 {
-	/// <summary>A description read from the string table by key when it is first asked for.</summary>
+	/// <summary>
+	/// A description read from the string table by key when it is first asked for.
+	/// </summary>
 	[AttributeUsage( AttributeTargets.All )]
 	public sealed class LocalizedDescriptionAttribute : DescriptionAttribute
 	{
 		private bool localized;
 
-		/// <summary>Creates the attribute for the string key.</summary>
+		/// <summary>
+		/// Creates the attribute for the string key.
+		/// </summary>
 		public LocalizedDescriptionAttribute( string key ) : base( key )
 		{
 		}
 
-		/// <summary>The localized description (the key itself if the table has no such string).</summary>
+		/// <summary>
+		/// The localized description (the key itself if the table has no such string).
+		/// </summary>
 		public override string Description
 		{
 			get
@@ -32,16 +38,22 @@ namespace Infragistics.Shared
 		}
 	}
 
-	/// <summary>A category read from the string table by key when it is first asked for.</summary>
+	/// <summary>
+	/// A category read from the string table by key when it is first asked for.
+	/// </summary>
 	[AttributeUsage( AttributeTargets.All )]
 	public sealed class LocalizedCategoryAttribute : CategoryAttribute
 	{
-		/// <summary>Creates the attribute for the string key.</summary>
+		/// <summary>
+		/// Creates the attribute for the string key.
+		/// </summary>
 		public LocalizedCategoryAttribute( string key ) : base( key )
 		{
 		}
 
-		/// <summary>Returns the localized name of the category, or null to keep the key.</summary>
+		/// <summary>
+		/// Returns the localized name of the category, or null to keep the key.
+		/// </summary>
 		protected override string GetLocalizedString( string value )
 		{
 			return SR.GetString( value );

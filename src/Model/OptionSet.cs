@@ -9,7 +9,9 @@ using Infragistics.Shared.Serialization;
 
 namespace Infragistics.Win.UltraWinToolbars
 {
-	/// <summary>A group of state button tools of which only one is checked at a time.</summary>
+	/// <summary>
+	/// A group of state button tools of which only one is checked at a time.
+	/// </summary>
 	[Serializable]
 	[TypeConverter( typeof( OptionSet.OptionSetConverter ) )]
 	public class OptionSet : KeyedSubObjectBase, ISerializable, IToolsCollectionOwner
@@ -19,13 +21,17 @@ namespace Infragistics.Win.UltraWinToolbars
 		private ToolsCollection tools;
 		private OptionSetsCollection collection;
 
-		/// <summary>Creates the option set; allowAllUp lets the checked tool be unchecked.</summary>
+		/// <summary>
+		/// Creates the option set; allowAllUp lets the checked tool be unchecked.
+		/// </summary>
 		public OptionSet( bool allowAllUp, string key ) : base( key )
 		{
 			this.allowAllUp = allowAllUp;
 		}
 
-		/// <summary>Reads the option set from serialized data.</summary>
+		/// <summary>
+		/// Reads the option set from serialized data.
+		/// </summary>
 		protected OptionSet( SerializationInfo info, StreamingContext context )
 		{
 			foreach ( SerializationEntry entry in info )
@@ -57,7 +63,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.SerializeTag( info );
 		}
 
-		/// <summary>Whether the checked tool may be unchecked, leaving no tool checked.</summary>
+		/// <summary>
+		/// Whether the checked tool may be unchecked, leaving no tool checked.
+		/// </summary>
 		[LocalizedCategory( "LC_Behavior" )]
 		public bool AllowAllUp
 		{
@@ -72,7 +80,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>The state button tools of the option set.</summary>
+		/// <summary>
+		/// The state button tools of the option set.
+		/// </summary>
 		[Browsable( false )]
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
 		public ToolsCollection Tools
@@ -97,16 +107,22 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.collection = collection;
 		}
 
-		/// <summary>Returns the key.</summary>
+		/// <summary>
+		/// Returns the key.
+		/// </summary>
 		public override string ToString()
 		{
 			return this.Key;
 		}
 
-		/// <summary>Converts an option set to an InstanceDescriptor over the constructor that takes allowAllUp and the key, for designer code.</summary>
+		/// <summary>
+		/// Converts an option set to an InstanceDescriptor over the constructor that takes allowAllUp and the key, for designer code.
+		/// </summary>
 		public class OptionSetConverter : ExpandableObjectConverter
 		{
-			/// <summary>Returns true for InstanceDescriptor.</summary>
+			/// <summary>
+			/// Returns true for InstanceDescriptor.
+			/// </summary>
 			public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
 			{
 				if ( destinationType == typeof( InstanceDescriptor ) )
@@ -115,7 +131,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				return base.CanConvertTo( context, destinationType );
 			}
 
-			/// <summary>Converts the option set to an InstanceDescriptor that creates it with its AllowAllUp and key.</summary>
+			/// <summary>
+			/// Converts the option set to an InstanceDescriptor that creates it with its AllowAllUp and key.
+			/// </summary>
 			public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
 			{
 				if ( destinationType == typeof( InstanceDescriptor ) )

@@ -1,223 +1,441 @@
 namespace Infragistics.Win.UltraWinToolbars
 {
-	/// <summary>Ids of the properties reported in property change notifications.</summary>
+	/// <summary>
+	/// Ids of the properties reported in property change notifications.
+	/// </summary>
 	public enum PropertyIds
 	{
-		/// <summary>The AllowMultipleInstances property.</summary>
+		/// <summary>
+		/// The AllowMultipleInstances property.
+		/// </summary>
 		AllowMultipleInstances,
-		/// <summary>The AllowTearaway property.</summary>
+		/// <summary>
+		/// The AllowTearaway property.
+		/// </summary>
 		AllowTearaway,
-		/// <summary>The AlwaysShowFullMenus property.</summary>
+		/// <summary>
+		/// The AlwaysShowFullMenus property.
+		/// </summary>
 		AlwaysShowFullMenus,
-		/// <summary>The Appearance property.</summary>
+		/// <summary>
+		/// The Appearance property.
+		/// </summary>
 		Appearance,
-		/// <summary>The Appearances property.</summary>
+		/// <summary>
+		/// The Appearances property.
+		/// </summary>
 		Appearances,
-		/// <summary>The Category property.</summary>
+		/// <summary>
+		/// The Category property.
+		/// </summary>
 		Category,
-		/// <summary>The CharacterCasing property.</summary>
+		/// <summary>
+		/// The CharacterCasing property.
+		/// </summary>
 		CharacterCasing,
-		/// <summary>The CustomizerCaption property.</summary>
+		/// <summary>
+		/// The CustomizerCaption property.
+		/// </summary>
 		CustomizerCaption,
-		/// <summary>The CustomizerDescription property.</summary>
+		/// <summary>
+		/// The CustomizerDescription property.
+		/// </summary>
 		CustomizerDescription,
-		/// <summary>The DisplayArrangeIconsCommand property.</summary>
+		/// <summary>
+		/// The DisplayArrangeIconsCommand property.
+		/// </summary>
 		DisplayArrangeIconsCommand,
-		/// <summary>The DisplayCascadeCommand property.</summary>
+		/// <summary>
+		/// The DisplayCascadeCommand property.
+		/// </summary>
 		DisplayCascadeCommand,
-		/// <summary>The DisplayCheckmark property.</summary>
+		/// <summary>
+		/// The DisplayCheckmark property.
+		/// </summary>
 		DisplayCheckmark,
-		/// <summary>The DisplayCloseWindowsCommand property.</summary>
+		/// <summary>
+		/// The DisplayCloseWindowsCommand property.
+		/// </summary>
 		DisplayCloseWindowsCommand,
-		/// <summary>The DisplayMinimizeCommand property.</summary>
+		/// <summary>
+		/// The DisplayMinimizeCommand property.
+		/// </summary>
 		DisplayMinimizeCommand,
-		/// <summary>The DisplayTileHorizontalCommand property.</summary>
+		/// <summary>
+		/// The DisplayTileHorizontalCommand property.
+		/// </summary>
 		DisplayTileHorizontalCommand,
-		/// <summary>The DisplayTileVerticalCommand property.</summary>
+		/// <summary>
+		/// The DisplayTileVerticalCommand property.
+		/// </summary>
 		DisplayTileVerticalCommand,
-		/// <summary>The DockAreaAppearance property.</summary>
+		/// <summary>
+		/// The DockAreaAppearance property.
+		/// </summary>
 		DockAreaAppearance,
-		/// <summary>The DockAreaVerticalAppearance property.</summary>
+		/// <summary>
+		/// The DockAreaVerticalAppearance property.
+		/// </summary>
 		DockAreaVerticalAppearance,
-		/// <summary>The DockWithinContainer property.</summary>
+		/// <summary>
+		/// The DockWithinContainer property.
+		/// </summary>
 		DockWithinContainer,
-		/// <summary>The DockedColumn property.</summary>
+		/// <summary>
+		/// The DockedColumn property.
+		/// </summary>
 		DockedColumn,
-		/// <summary>The DockedPosition property.</summary>
+		/// <summary>
+		/// The DockedPosition property.
+		/// </summary>
 		DockedPosition,
-		/// <summary>The DockedRow property.</summary>
+		/// <summary>
+		/// The DockedRow property.
+		/// </summary>
 		DockedRow,
-		/// <summary>The DropDownArrowStyle property.</summary>
+		/// <summary>
+		/// The DropDownArrowStyle property.
+		/// </summary>
 		DropDownArrowStyle,
-		/// <summary>The EditAppearance property.</summary>
+		/// <summary>
+		/// The EditAppearance property.
+		/// </summary>
 		EditAppearance,
-		/// <summary>The Enabled property.</summary>
+		/// <summary>
+		/// The Enabled property.
+		/// </summary>
 		Enabled,
-		/// <summary>The FloatingLocation property.</summary>
+		/// <summary>
+		/// The FloatingLocation property.
+		/// </summary>
 		FloatingLocation,
-		/// <summary>The FloatingSize property.</summary>
+		/// <summary>
+		/// The FloatingSize property.
+		/// </summary>
 		FloatingSize,
-		/// <summary>The FloatingToolbarFadeDelay property.</summary>
+		/// <summary>
+		/// The FloatingToolbarFadeDelay property.
+		/// </summary>
 		FloatingToolbarFadeDelay,
-		/// <summary>The GrabHandleStyle property.</summary>
+		/// <summary>
+		/// The GrabHandleStyle property.
+		/// </summary>
 		GrabHandleStyle,
-		/// <summary>The ImageListLarge property.</summary>
+		/// <summary>
+		/// The ImageListLarge property.
+		/// </summary>
 		ImageListLarge,
-		/// <summary>The ImageListSmall property.</summary>
+		/// <summary>
+		/// The ImageListSmall property.
+		/// </summary>
 		ImageListSmall,
-		/// <summary>The ImageSizeLarge property.</summary>
+		/// <summary>
+		/// The ImageSizeLarge property.
+		/// </summary>
 		ImageSizeLarge,
-		/// <summary>The ImageSizeSmall property.</summary>
+		/// <summary>
+		/// The ImageSizeSmall property.
+		/// </summary>
 		ImageSizeSmall,
-		/// <summary>The ImageTransparentColor property.</summary>
+		/// <summary>
+		/// The ImageTransparentColor property.
+		/// </summary>
 		ImageTransparentColor,
-		/// <summary>The InstanceProps property.</summary>
+		/// <summary>
+		/// The InstanceProps property.
+		/// </summary>
 		InstanceProps,
-		/// <summary>The IsMainMenuBar property.</summary>
+		/// <summary>
+		/// The IsMainMenuBar property.
+		/// </summary>
 		IsMainMenuBar,
-		/// <summary>The Key property.</summary>
+		/// <summary>
+		/// The Key property.
+		/// </summary>
 		Key,
-		/// <summary>The ListToolItem property.</summary>
+		/// <summary>
+		/// The ListToolItem property.
+		/// </summary>
 		ListToolItem,
-		/// <summary>The ListToolItems property.</summary>
+		/// <summary>
+		/// The ListToolItems property.
+		/// </summary>
 		ListToolItems,
-		/// <summary>The LockToolbars property.</summary>
+		/// <summary>
+		/// The LockToolbars property.
+		/// </summary>
 		LockToolbars,
-		/// <summary>The Locked property.</summary>
+		/// <summary>
+		/// The Locked property.
+		/// </summary>
 		Locked,
-		/// <summary>The MaxItemsToDisplay property.</summary>
+		/// <summary>
+		/// The MaxItemsToDisplay property.
+		/// </summary>
 		MaxItemsToDisplay,
-		/// <summary>The MaxLength property.</summary>
+		/// <summary>
+		/// The MaxLength property.
+		/// </summary>
 		MaxLength,
-		/// <summary>The MdiMergeable property.</summary>
+		/// <summary>
+		/// The MdiMergeable property.
+		/// </summary>
 		MdiMergeable,
-		/// <summary>The MenuAnimationStyle property.</summary>
+		/// <summary>
+		/// The MenuAnimationStyle property.
+		/// </summary>
 		MenuAnimationStyle,
-		/// <summary>The MenuSettings property.</summary>
+		/// <summary>
+		/// The MenuSettings property.
+		/// </summary>
 		MenuSettings,
-		/// <summary>The MergeOrder property.</summary>
+		/// <summary>
+		/// The MergeOrder property.
+		/// </summary>
 		MergeOrder,
-		/// <summary>The MergeType property.</summary>
+		/// <summary>
+		/// The MergeType property.
+		/// </summary>
 		MergeType,
-		/// <summary>The MergedTools property.</summary>
+		/// <summary>
+		/// The MergedTools property.
+		/// </summary>
 		MergedTools,
-		/// <summary>The MoreItemsText property.</summary>
+		/// <summary>
+		/// The MoreItemsText property.
+		/// </summary>
 		MoreItemsText,
-		/// <summary>The OptionSets property.</summary>
+		/// <summary>
+		/// The OptionSets property.
+		/// </summary>
 		OptionSets,
-		/// <summary>The PasswordChar property.</summary>
+		/// <summary>
+		/// The PasswordChar property.
+		/// </summary>
 		PasswordChar,
-		/// <summary>The PopupAppearance property.</summary>
+		/// <summary>
+		/// The PopupAppearance property.
+		/// </summary>
 		PopupAppearance,
-		/// <summary>The PopupStyle property.</summary>
+		/// <summary>
+		/// The PopupStyle property.
+		/// </summary>
 		PopupStyle,
-		/// <summary>The Priority property.</summary>
+		/// <summary>
+		/// The Priority property.
+		/// </summary>
 		Priority,
-		/// <summary>The ReplaceableColor property.</summary>
+		/// <summary>
+		/// The ReplaceableColor property.
+		/// </summary>
 		ReplaceableColor,
-		/// <summary>The SelectedColor property.</summary>
+		/// <summary>
+		/// The SelectedColor property.
+		/// </summary>
 		SelectedColor,
-		/// <summary>The SelectedText property.</summary>
+		/// <summary>
+		/// The SelectedText property.
+		/// </summary>
 		SelectedText,
-		/// <summary>The SelectionLength property.</summary>
+		/// <summary>
+		/// The SelectionLength property.
+		/// </summary>
 		SelectionLength,
-		/// <summary>The SelectionStart property.</summary>
+		/// <summary>
+		/// The SelectionStart property.
+		/// </summary>
 		SelectionStart,
-		/// <summary>The SharedProps property.</summary>
+		/// <summary>
+		/// The SharedProps property.
+		/// </summary>
 		SharedProps,
-		/// <summary>The Shortcut property.</summary>
+		/// <summary>
+		/// The Shortcut property.
+		/// </summary>
 		Shortcut,
-		/// <summary>The ShowFontNamesInFont property.</summary>
+		/// <summary>
+		/// The ShowFontNamesInFont property.
+		/// </summary>
 		ShowFontNamesInFont,
-		/// <summary>The ShowFullMenusDelay property.</summary>
+		/// <summary>
+		/// The ShowFullMenusDelay property.
+		/// </summary>
 		ShowFullMenusDelay,
-		/// <summary>The ShowInCustomizer property.</summary>
+		/// <summary>
+		/// The ShowInCustomizer property.
+		/// </summary>
 		ShowInCustomizer,
-		/// <summary>The ShowInToolbarList property.</summary>
+		/// <summary>
+		/// The ShowInToolbarList property.
+		/// </summary>
 		ShowInToolbarList,
-		/// <summary>The ShowMenuShadows property.</summary>
+		/// <summary>
+		/// The ShowMenuShadows property.
+		/// </summary>
 		ShowMenuShadows,
-		/// <summary>The ShowQuickCustomizeButton property.</summary>
+		/// <summary>
+		/// The ShowQuickCustomizeButton property.
+		/// </summary>
 		ShowQuickCustomizeButton,
-		/// <summary>The ShowShortcutsInToolTips property.</summary>
+		/// <summary>
+		/// The ShowShortcutsInToolTips property.
+		/// </summary>
 		ShowShortcutsInToolTips,
-		/// <summary>The ShowToolTips property.</summary>
+		/// <summary>
+		/// The ShowToolTips property.
+		/// </summary>
 		ShowToolTips,
-		/// <summary>The Spring property.</summary>
+		/// <summary>
+		/// The Spring property.
+		/// </summary>
 		Spring,
-		/// <summary>The Style property.</summary>
+		/// <summary>
+		/// The Style property.
+		/// </summary>
 		Style,
-		/// <summary>The Text property.</summary>
+		/// <summary>
+		/// The Text property.
+		/// </summary>
 		Text,
-		/// <summary>The Tool property.</summary>
+		/// <summary>
+		/// The Tool property.
+		/// </summary>
 		Tool,
-		/// <summary>The ToolTipText property.</summary>
+		/// <summary>
+		/// The ToolTipText property.
+		/// </summary>
 		ToolTipText,
-		/// <summary>The ToolbarSettings property.</summary>
+		/// <summary>
+		/// The ToolbarSettings property.
+		/// </summary>
 		ToolbarSettings,
-		/// <summary>The Toolbars property.</summary>
+		/// <summary>
+		/// The Toolbars property.
+		/// </summary>
 		Toolbars,
-		/// <summary>The Tools property.</summary>
+		/// <summary>
+		/// The Tools property.
+		/// </summary>
 		Tools,
-		/// <summary>The UseLargeImagesOnMenu property.</summary>
+		/// <summary>
+		/// The UseLargeImagesOnMenu property.
+		/// </summary>
 		UseLargeImagesOnMenu,
-		/// <summary>The UseLargeImagesOnToolbar property.</summary>
+		/// <summary>
+		/// The UseLargeImagesOnToolbar property.
+		/// </summary>
 		UseLargeImagesOnToolbar,
-		/// <summary>The Value property.</summary>
+		/// <summary>
+		/// The Value property.
+		/// </summary>
 		Value,
-		/// <summary>The VerticalDisplayStyle property.</summary>
+		/// <summary>
+		/// The VerticalDisplayStyle property.
+		/// </summary>
 		VerticalDisplayStyle,
-		/// <summary>The Visible property.</summary>
+		/// <summary>
+		/// The Visible property.
+		/// </summary>
 		Visible,
-		/// <summary>The Caption property.</summary>
+		/// <summary>
+		/// The Caption property.
+		/// </summary>
 		Caption,
-		/// <summary>The DisplayStyle property.</summary>
+		/// <summary>
+		/// The DisplayStyle property.
+		/// </summary>
 		DisplayStyle,
-		/// <summary>The Width property.</summary>
+		/// <summary>
+		/// The Width property.
+		/// </summary>
 		Width,
-		/// <summary>The MinWidth property.</summary>
+		/// <summary>
+		/// The MinWidth property.
+		/// </summary>
 		MinWidth,
-		/// <summary>The MaxWidth property.</summary>
+		/// <summary>
+		/// The MaxWidth property.
+		/// </summary>
 		MaxWidth,
-		/// <summary>The IsFirstInGroup property.</summary>
+		/// <summary>
+		/// The IsFirstInGroup property.
+		/// </summary>
 		IsFirstInGroup,
-		/// <summary>The RecentlyUsed property.</summary>
+		/// <summary>
+		/// The RecentlyUsed property.
+		/// </summary>
 		RecentlyUsed,
-		/// <summary>The Checked property.</summary>
+		/// <summary>
+		/// The Checked property.
+		/// </summary>
 		Checked,
-		/// <summary>The OptionSetKey property.</summary>
+		/// <summary>
+		/// The OptionSetKey property.
+		/// </summary>
 		OptionSetKey,
-		/// <summary>The AllowAllUp property.</summary>
+		/// <summary>
+		/// The AllowAllUp property.
+		/// </summary>
 		AllowAllUp,
-		/// <summary>The AllowCustomize property.</summary>
+		/// <summary>
+		/// The AllowCustomize property.
+		/// </summary>
 		AllowCustomize,
-		/// <summary>The AllowDockTop property.</summary>
+		/// <summary>
+		/// The AllowDockTop property.
+		/// </summary>
 		AllowDockTop,
-		/// <summary>The AllowDockBottom property.</summary>
+		/// <summary>
+		/// The AllowDockBottom property.
+		/// </summary>
 		AllowDockBottom,
-		/// <summary>The AllowDockLeft property.</summary>
+		/// <summary>
+		/// The AllowDockLeft property.
+		/// </summary>
 		AllowDockLeft,
-		/// <summary>The AllowDockRight property.</summary>
+		/// <summary>
+		/// The AllowDockRight property.
+		/// </summary>
 		AllowDockRight,
-		/// <summary>The AllowFloating property.</summary>
+		/// <summary>
+		/// The AllowFloating property.
+		/// </summary>
 		AllowFloating,
-		/// <summary>The AllowHiding property.</summary>
+		/// <summary>
+		/// The AllowHiding property.
+		/// </summary>
 		AllowHiding,
-		/// <summary>The FillEntireRow property.</summary>
+		/// <summary>
+		/// The FillEntireRow property.
+		/// </summary>
 		FillEntireRow,
-		/// <summary>The ToolDisplayStyle property.</summary>
+		/// <summary>
+		/// The ToolDisplayStyle property.
+		/// </summary>
 		ToolDisplayStyle,
-		/// <summary>The BorderStyleDocked property.</summary>
+		/// <summary>
+		/// The BorderStyleDocked property.
+		/// </summary>
 		BorderStyleDocked,
-		/// <summary>The PaddingTop property.</summary>
+		/// <summary>
+		/// The PaddingTop property.
+		/// </summary>
 		PaddingTop,
-		/// <summary>The PaddingBottom property.</summary>
+		/// <summary>
+		/// The PaddingBottom property.
+		/// </summary>
 		PaddingBottom,
-		/// <summary>The PaddingLeft property.</summary>
+		/// <summary>
+		/// The PaddingLeft property.
+		/// </summary>
 		PaddingLeft,
-		/// <summary>The PaddingRight property.</summary>
+		/// <summary>
+		/// The PaddingRight property.
+		/// </summary>
 		PaddingRight,
-		/// <summary>The ToolSpacing property.</summary>
+		/// <summary>
+		/// The ToolSpacing property.
+		/// </summary>
 		ToolSpacing,
 	}
 }

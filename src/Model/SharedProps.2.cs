@@ -5,7 +5,9 @@ namespace Infragistics.Win.UltraWinToolbars
 {
 	public sealed partial class SharedProps
 	{
-		/// <summary>Returns true if Spring is set.</summary>
+		/// <summary>
+		/// Returns true if Spring is set.
+		/// </summary>
 		[EditorBrowsable( EditorBrowsableState.Never )]
 		public bool ShouldSerializeSpring()
 		{

@@ -4,7 +4,9 @@ namespace Infragistics.Win.UltraWinToolbars
 {
 	public partial class TextBoxTool
 	{
-		/// <summary>Returns true when the Locked property should be serialized.</summary>
+		/// <summary>
+		/// Returns true when the Locked property should be serialized.
+		/// </summary>
 		protected internal bool ShouldSerializeLocked()
 		{
 			return this.IsRootTool && this.Locked;

@@ -8,7 +8,9 @@ namespace Infragistics.Win.UltraWinToolbars
 {
 	#region ToolAppearances
 
-	/// <summary>The appearances of a tool for one image size: normal, hot-tracked and pressed.</summary>
+	/// <summary>
+	/// The appearances of a tool for one image size: normal, hot-tracked and pressed.
+	/// </summary>
 	[Serializable]
 	[TypeConverter( typeof( ExpandableObjectConverter ) )]
 	public class ToolAppearances : SubObjectBase, ISerializable
@@ -18,12 +20,16 @@ namespace Infragistics.Win.UltraWinToolbars
 		private AppearanceHolder pressedAppearance;
 		private AppearancesCollection collection;
 
-		/// <summary>Creates an empty set of appearances.</summary>
+		/// <summary>
+		/// Creates an empty set of appearances.
+		/// </summary>
 		public ToolAppearances()
 		{
 		}
 
-		/// <summary>Reads the appearances from serialized data.</summary>
+		/// <summary>
+		/// Reads the appearances from serialized data.
+		/// </summary>
 		protected ToolAppearances( SerializationInfo info, StreamingContext context )
 		{
 			foreach ( SerializationEntry entry in info )
@@ -55,28 +61,36 @@ namespace Infragistics.Win.UltraWinToolbars
 				Utils.SerializeProperty( info, "PressedAppearance", this.pressedAppearance );
 		}
 
-		/// <summary>The appearance of the tool.</summary>
+		/// <summary>
+		/// The appearance of the tool.
+		/// </summary>
 		public AppearanceBase Appearance
 		{
 			get { return this.GetHolder( ref this.appearance ).Appearance; }
 			set { this.GetHolder( ref this.appearance ).Appearance = value; }
 		}
 
-		/// <summary>The appearance of the tool while the mouse is over it.</summary>
+		/// <summary>
+		/// The appearance of the tool while the mouse is over it.
+		/// </summary>
 		public AppearanceBase HotTrackAppearance
 		{
 			get { return this.GetHolder( ref this.hotTrackAppearance ).Appearance; }
 			set { this.GetHolder( ref this.hotTrackAppearance ).Appearance = value; }
 		}
 
-		/// <summary>The appearance of the tool while it is pressed.</summary>
+		/// <summary>
+		/// The appearance of the tool while it is pressed.
+		/// </summary>
 		public AppearanceBase PressedAppearance
 		{
 			get { return this.GetHolder( ref this.pressedAppearance ).Appearance; }
 			set { this.GetHolder( ref this.pressedAppearance ).Appearance = value; }
 		}
 
-		/// <summary>Returns true if any appearance is set.</summary>
+		/// <summary>
+		/// Returns true if any appearance is set.
+		/// </summary>
 		public bool ShouldSerialize()
 		{
 			return ( this.appearance != null && this.appearance.ShouldSerialize() )
@@ -84,7 +98,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				|| ( this.pressedAppearance != null && this.pressedAppearance.ShouldSerialize() );
 		}
 
-		/// <summary>Drops all appearances.</summary>
+		/// <summary>
+		/// Drops all appearances.
+		/// </summary>
 		public void Reset()
 		{
 			if ( this.appearance != null )
@@ -165,7 +181,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return holder;
 		}
 
-		/// <summary>Reports a change of one of the appearances.</summary>
+		/// <summary>
+		/// Reports a change of one of the appearances.
+		/// </summary>
 		protected override void OnSubObjectPropChanged( PropChangeInfo propChange )
 		{
 			this.NotifyPropChange( PropertyIds.Appearance, propChange );
@@ -176,7 +194,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ToolPropsBase
 
-	/// <summary>Base of the property objects of a tool: caption, display style, widths and appearances.</summary>
+	/// <summary>
+	/// Base of the property objects of a tool: caption, display style, widths and appearances.
+	/// </summary>
 	[Serializable]
 	public abstract class ToolPropsBase : SubObjectBase
 	{
@@ -188,12 +208,16 @@ namespace Infragistics.Win.UltraWinToolbars
 		private ToolAppearances appearancesSmall;
 		private ToolAppearances appearancesLarge;
 
-		/// <summary>Creates the properties with their defaults.</summary>
+		/// <summary>
+		/// Creates the properties with their defaults.
+		/// </summary>
 		protected ToolPropsBase()
 		{
 		}
 
-		/// <summary>Reads the common properties from serialized data.</summary>
+		/// <summary>
+		/// Reads the common properties from serialized data.
+		/// </summary>
 		protected ToolPropsBase( SerializationInfo info, StreamingContext context )
 		{
 			foreach ( SerializationEntry entry in info )
@@ -228,7 +252,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Writes the common properties that are set.</summary>
+		/// <summary>
+		/// Writes the common properties that are set.
+		/// </summary>
 		protected void GetObjectData( SerializationInfo info, StreamingContext context )
 		{
 			info.AssemblyName = "Infragistics.Win.UltraWinToolbars";
@@ -253,13 +279,19 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Abstract/virtual members
 
-		/// <summary>The tool the properties belong to.</summary>
+		/// <summary>
+		/// The tool the properties belong to.
+		/// </summary>
 		protected internal abstract ToolBase Tool { get; }
 
-		/// <summary>The toolbars manager of the tool.</summary>
+		/// <summary>
+		/// The toolbars manager of the tool.
+		/// </summary>
 		protected internal abstract UltraToolbarsManager ToolbarsManager { get; }
 
-		/// <summary>Binds the properties to the tool.</summary>
+		/// <summary>
+		/// Binds the properties to the tool.
+		/// </summary>
 		protected internal virtual void Initialize( ToolBase tool )
 		{
 			UltraToolbarsManager manager = tool == null ? null : tool.ToolbarsManager;
@@ -271,7 +303,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.appearancesLarge.Initialize( appearances );
 		}
 
-		/// <summary>Returns true if any property differs from its default.</summary>
+		/// <summary>
+		/// Returns true if any property differs from its default.
+		/// </summary>
 		protected internal virtual bool ShouldSerialize()
 		{
 			return this.ShouldSerializeCaption() || this.ShouldSerializeDisplayStyle() || this.ShouldSerializeWidth()
@@ -279,7 +313,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				|| this.ShouldSerializeAppearancesSmall() || this.ShouldSerializeAppearancesLarge();
 		}
 
-		/// <summary>Resets the properties to their defaults.</summary>
+		/// <summary>
+		/// Resets the properties to their defaults.
+		/// </summary>
 		public virtual void Reset()
 		{
 			this.ResetCaption();
@@ -296,7 +332,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Caption
 
-		/// <summary>The text shown for the tool.</summary>
+		/// <summary>
+		/// The text shown for the tool.
+		/// </summary>
 		[LocalizedCategory( "LC_Appearance" )]
 		[Localizable( true )]
 		public string Caption
@@ -316,13 +354,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns true if the caption is set.</summary>
+		/// <summary>
+		/// Returns true if the caption is set.
+		/// </summary>
 		public bool ShouldSerializeCaption()
 		{
 			return this.caption != null && this.caption.Length > 0;
 		}
 
-		/// <summary>Clears the caption.</summary>
+		/// <summary>
+		/// Clears the caption.
+		/// </summary>
 		public void ResetCaption()
 		{
 			this.Caption = string.Empty;
@@ -332,7 +374,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region DisplayStyle
 
-		/// <summary>Whether the tool shows its image, its text or both.</summary>
+		/// <summary>
+		/// Whether the tool shows its image, its text or both.
+		/// </summary>
 		[LocalizedCategory( "LC_Appearance" )]
 		public ToolDisplayStyle DisplayStyle
 		{
@@ -351,13 +395,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns true if the display style is set.</summary>
+		/// <summary>
+		/// Returns true if the display style is set.
+		/// </summary>
 		public bool ShouldSerializeDisplayStyle()
 		{
 			return this.displayStyle != ToolDisplayStyle.Default;
 		}
 
-		/// <summary>Resets the display style to Default.</summary>
+		/// <summary>
+		/// Resets the display style to Default.
+		/// </summary>
 		public void ResetDisplayStyle()
 		{
 			this.DisplayStyle = ToolDisplayStyle.Default;
@@ -367,7 +415,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Width, MinWidth, MaxWidth
 
-		/// <summary>The width of the tool in pixels (0 = the tool's own width).</summary>
+		/// <summary>
+		/// The width of the tool in pixels (0 = the tool's own width).
+		/// </summary>
 		[LocalizedCategory( "LC_Appearance" )]
 		public int Width
 		{
@@ -375,19 +425,25 @@ namespace Infragistics.Win.UltraWinToolbars
 			set { this.SetWidth( ref this.width, value, PropertyIds.Width ); }
 		}
 
-		/// <summary>Returns true if the width is set.</summary>
+		/// <summary>
+		/// Returns true if the width is set.
+		/// </summary>
 		public bool ShouldSerializeWidth()
 		{
 			return this.width > 0;
 		}
 
-		/// <summary>Clears the width.</summary>
+		/// <summary>
+		/// Clears the width.
+		/// </summary>
 		public void ResetWidth()
 		{
 			this.Width = 0;
 		}
 
-		/// <summary>The smallest width of the tool in pixels (0 = none).</summary>
+		/// <summary>
+		/// The smallest width of the tool in pixels (0 = none).
+		/// </summary>
 		[LocalizedCategory( "LC_Appearance" )]
 		public int MinWidth
 		{
@@ -395,19 +451,25 @@ namespace Infragistics.Win.UltraWinToolbars
 			set { this.SetWidth( ref this.minWidth, value, PropertyIds.MinWidth ); }
 		}
 
-		/// <summary>Returns true if the minimum width is set.</summary>
+		/// <summary>
+		/// Returns true if the minimum width is set.
+		/// </summary>
 		public bool ShouldSerializeMinWidth()
 		{
 			return this.minWidth > 0;
 		}
 
-		/// <summary>Clears the minimum width.</summary>
+		/// <summary>
+		/// Clears the minimum width.
+		/// </summary>
 		public void ResetMinWidth()
 		{
 			this.MinWidth = 0;
 		}
 
-		/// <summary>The largest width of the tool in pixels (0 = none).</summary>
+		/// <summary>
+		/// The largest width of the tool in pixels (0 = none).
+		/// </summary>
 		[LocalizedCategory( "LC_Appearance" )]
 		public int MaxWidth
 		{
@@ -415,13 +477,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			set { this.SetWidth( ref this.maxWidth, value, PropertyIds.MaxWidth ); }
 		}
 
-		/// <summary>Returns true if the maximum width is set.</summary>
+		/// <summary>
+		/// Returns true if the maximum width is set.
+		/// </summary>
 		public bool ShouldSerializeMaxWidth()
 		{
 			return this.maxWidth > 0;
 		}
 
-		/// <summary>Clears the maximum width.</summary>
+		/// <summary>
+		/// Clears the maximum width.
+		/// </summary>
 		public void ResetMaxWidth()
 		{
 			this.MaxWidth = 0;
@@ -444,7 +510,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Appearances
 
-		/// <summary>The appearances used with small images.</summary>
+		/// <summary>
+		/// The appearances used with small images.
+		/// </summary>
 		[LocalizedCategory( "LC_Appearance" )]
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Content )]
 		public ToolAppearances AppearancesSmall
@@ -458,20 +526,26 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns true if a small appearance is set.</summary>
+		/// <summary>
+		/// Returns true if a small appearance is set.
+		/// </summary>
 		public bool ShouldSerializeAppearancesSmall()
 		{
 			return this.appearancesSmall != null && this.appearancesSmall.ShouldSerialize();
 		}
 
-		/// <summary>Drops the small appearances.</summary>
+		/// <summary>
+		/// Drops the small appearances.
+		/// </summary>
 		public void ResetAppearancesSmall()
 		{
 			if ( this.appearancesSmall != null )
 				this.appearancesSmall.Reset();
 		}
 
-		/// <summary>The appearances used with large images.</summary>
+		/// <summary>
+		/// The appearances used with large images.
+		/// </summary>
 		[LocalizedCategory( "LC_Appearance" )]
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Content )]
 		public ToolAppearances AppearancesLarge
@@ -485,13 +559,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns true if a large appearance is set.</summary>
+		/// <summary>
+		/// Returns true if a large appearance is set.
+		/// </summary>
 		public bool ShouldSerializeAppearancesLarge()
 		{
 			return this.appearancesLarge != null && this.appearancesLarge.ShouldSerialize();
 		}
 
-		/// <summary>Drops the large appearances.</summary>
+		/// <summary>
+		/// Drops the large appearances.
+		/// </summary>
 		public void ResetAppearancesLarge()
 		{
 			if ( this.appearancesLarge != null )
@@ -545,7 +623,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			requestedProps = requestedProps & ~AppearancePropFlags.Image | flags;
 		}
 
-		/// <summary>Reports a change of the appearances.</summary>
+		/// <summary>
+		/// Reports a change of the appearances.
+		/// </summary>
 		protected override void OnSubObjectPropChanged( PropChangeInfo propChange )
 		{
 			this.NotifyPropChange( PropertyIds.Appearance, propChange );
@@ -555,7 +635,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Helpers
 
-		/// <summary>Throws if the tool may not be changed now (an inherited tool at design time).</summary>
+		/// <summary>
+		/// Throws if the tool may not be changed now (an inherited tool at design time).
+		/// </summary>
 		protected internal void VerifyCanBeModified()
 		{
 			ToolBase tool = this.Tool;
@@ -581,7 +663,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region InstanceProps
 
-	/// <summary>Properties of one instance of a tool (on one toolbar or menu).</summary>
+	/// <summary>
+	/// Properties of one instance of a tool (on one toolbar or menu).
+	/// </summary>
 	[Serializable]
 	[TypeConverter( typeof( ExpandableObjectConverter ) )]
 	public sealed class InstanceProps : ToolPropsBase, ISerializable
@@ -592,7 +676,9 @@ namespace Infragistics.Win.UltraWinToolbars
 		private bool recentlyUsed = true;
 		private bool spring;
 
-		/// <summary>Creates the instance properties of the tool.</summary>
+		/// <summary>
+		/// Creates the instance properties of the tool.
+		/// </summary>
 		public InstanceProps( ToolBase tool )
 		{
 			this.tool = tool;
@@ -634,26 +720,34 @@ namespace Infragistics.Win.UltraWinToolbars
 				Utils.SerializeProperty( info, "Spring", this.spring );
 		}
 
-		/// <summary>The tool the properties belong to.</summary>
+		/// <summary>
+		/// The tool the properties belong to.
+		/// </summary>
 		protected internal override ToolBase Tool
 		{
 			get { return this.tool; }
 		}
 
-		/// <summary>The toolbars manager of the tool.</summary>
+		/// <summary>
+		/// The toolbars manager of the tool.
+		/// </summary>
 		protected internal override UltraToolbarsManager ToolbarsManager
 		{
 			get { return this.tool == null ? null : this.tool.ToolbarsManager; }
 		}
 
-		/// <summary>Binds the properties to the tool.</summary>
+		/// <summary>
+		/// Binds the properties to the tool.
+		/// </summary>
 		protected internal override void Initialize( ToolBase tool )
 		{
 			this.tool = tool;
 			base.Initialize( tool );
 		}
 
-		/// <summary>Whether this instance is shown (Default follows the shared Visible).</summary>
+		/// <summary>
+		/// Whether this instance is shown (Default follows the shared Visible).
+		/// </summary>
 		[LocalizedCategory( "LC_Appearance" )]
 		public DefaultableBoolean Visible
 		{
@@ -669,13 +763,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns true if Visible is set.</summary>
+		/// <summary>
+		/// Returns true if Visible is set.
+		/// </summary>
 		public bool ShouldSerializeVisible()
 		{
 			return this.visible != DefaultableBoolean.Default;
 		}
 
-		/// <summary>Whether a separator is drawn before this instance.</summary>
+		/// <summary>
+		/// Whether a separator is drawn before this instance.
+		/// </summary>
 		[LocalizedCategory( "LC_Appearance" )]
 		public bool IsFirstInGroup
 		{
@@ -691,13 +789,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns true if IsFirstInGroup is set.</summary>
+		/// <summary>
+		/// Returns true if IsFirstInGroup is set.
+		/// </summary>
 		public bool ShouldSerializeIsFirstInGroup()
 		{
 			return this.isFirstInGroup;
 		}
 
-		/// <summary>Whether the instance counts as recently used (always shown on short menus).</summary>
+		/// <summary>
+		/// Whether the instance counts as recently used (always shown on short menus).
+		/// </summary>
 		[LocalizedCategory( "LC_Behavior" )]
 		public bool RecentlyUsed
 		{
@@ -712,13 +814,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns true if RecentlyUsed is cleared.</summary>
+		/// <summary>
+		/// Returns true if RecentlyUsed is cleared.
+		/// </summary>
 		public bool ShouldSerializeRecentlyUsed()
 		{
 			return !this.recentlyUsed;
 		}
 
-		/// <summary>Whether this instance fills the unused space of its toolbar.</summary>
+		/// <summary>
+		/// Whether this instance fills the unused space of its toolbar.
+		/// </summary>
 		[LocalizedCategory( "LC_Behavior" )]
 		public bool Spring
 		{
@@ -734,20 +840,26 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns true if Spring is set.</summary>
+		/// <summary>
+		/// Returns true if Spring is set.
+		/// </summary>
 		public bool ShouldSerializeSpring()
 		{
 			return this.spring;
 		}
 
-		/// <summary>Returns true if any property differs from its default.</summary>
+		/// <summary>
+		/// Returns true if any property differs from its default.
+		/// </summary>
 		protected internal override bool ShouldSerialize()
 		{
 			return base.ShouldSerialize() || this.ShouldSerializeVisible() || this.ShouldSerializeIsFirstInGroup()
 				|| this.ShouldSerializeRecentlyUsed() || this.ShouldSerializeSpring();
 		}
 
-		/// <summary>Resets the properties to their defaults.</summary>
+		/// <summary>
+		/// Resets the properties to their defaults.
+		/// </summary>
 		public override void Reset()
 		{
 			base.Reset();

@@ -3,7 +3,9 @@ using System.Collections;
 
 namespace Infragistics.Win.UltraWinToolbars
 {
-	/// <summary>Identifies a tool type; one shared instance per type, so ids compare by reference.</summary>
+	/// <summary>
+	/// Identifies a tool type; one shared instance per type, so ids compare by reference.
+	/// </summary>
 	public sealed class ToolTypeID
 	{
 		private static Hashtable idsByName = new Hashtable();
@@ -18,19 +20,25 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.index = index;
 		}
 
-		/// <summary>The order in which the type was first seen; used to sort tools with the same key.</summary>
+		/// <summary>
+		/// The order in which the type was first seen; used to sort tools with the same key.
+		/// </summary>
 		public int Index
 		{
 			get { return this.index; }
 		}
 
-		/// <summary>The full name of the tool type.</summary>
+		/// <summary>
+		/// The full name of the tool type.
+		/// </summary>
 		public override string ToString()
 		{
 			return this.type.FullName;
 		}
 
-		/// <summary>Returns the id of the tool type.</summary>
+		/// <summary>
+		/// Returns the id of the tool type.
+		/// </summary>
 		public static ToolTypeID GetToolTypeIDFromType( Type type )
 		{
 			if ( type == null )
@@ -49,7 +57,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns the id of the tool type with the full name (as ToString gives it), or null if no such type is found.</summary>
+		/// <summary>
+		/// Returns the id of the tool type with the full name (as ToString gives it), or null if no such type is found.
+		/// </summary>
 		public static ToolTypeID GetToolTypeIDFromString( string typeName )
 		{
 			if ( typeName == null || typeName.Length == 0 )

@@ -13,18 +13,24 @@ namespace Infragistics.Win.UltraWinToolbars
 {
 	#region KeyedToolConverter
 
-	/// <summary>Base of the tool converters: converts a tool to an InstanceDescriptor over its class's constructor that takes the key.</summary>
+	/// <summary>
+	/// Base of the tool converters: converts a tool to an InstanceDescriptor over its class's constructor that takes the key.
+	/// </summary>
 	public abstract class KeyedToolConverter : ExpandableObjectConverter
 	{
 		private Type toolType;
 
-		/// <summary>Creates the converter for the tool class.</summary>
+		/// <summary>
+		/// Creates the converter for the tool class.
+		/// </summary>
 		protected KeyedToolConverter( Type toolType )
 		{
 			this.toolType = toolType;
 		}
 
-		/// <summary>Returns true for InstanceDescriptor.</summary>
+		/// <summary>
+		/// Returns true for InstanceDescriptor.
+		/// </summary>
 		public override bool CanConvertTo( ITypeDescriptorContext context, Type destinationType )
 		{
 			if ( destinationType == typeof( InstanceDescriptor ) )
@@ -33,7 +39,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return base.CanConvertTo( context, destinationType );
 		}
 
-		/// <summary>Converts the tool to an InstanceDescriptor that creates it with its key.</summary>
+		/// <summary>
+		/// Converts the tool to an InstanceDescriptor that creates it with its key.
+		/// </summary>
 		public override object ConvertTo( ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType )
 		{
 			if ( destinationType == typeof( InstanceDescriptor ) )
@@ -51,17 +59,23 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ButtonTool
 
-	/// <summary>A tool that is clicked like a button.</summary>
+	/// <summary>
+	/// A tool that is clicked like a button.
+	/// </summary>
 	[Serializable]
 	[TypeConverter( typeof( ButtonTool.ButtonToolConverter ) )]
 	public class ButtonTool : ToolBase, ISerializable
 	{
-		/// <summary>Creates a button tool with the key.</summary>
+		/// <summary>
+		/// Creates a button tool with the key.
+		/// </summary>
 		public ButtonTool( string key ) : base( key )
 		{
 		}
 
-		/// <summary>Creates the tool from serialized data.</summary>
+		/// <summary>
+		/// Creates the tool from serialized data.
+		/// </summary>
 		protected ButtonTool( SerializationInfo info, StreamingContext context ) : base( info, context )
 		{
 		}
@@ -71,13 +85,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.GetObjectData( info, context );
 		}
 
-		/// <summary>Button tools may set their display style.</summary>
+		/// <summary>
+		/// Button tools may set their display style.
+		/// </summary>
 		protected internal override bool CanSetDisplayStyle
 		{
 			get { return true; }
 		}
 
-		/// <summary>Returns a copy of the tool.</summary>
+		/// <summary>
+		/// Returns a copy of the tool.
+		/// </summary>
 		protected internal override ToolBase Clone( bool cloneNewInstance )
 		{
 			ButtonTool clone = new ButtonTool( this.Key );
@@ -85,19 +103,25 @@ namespace Infragistics.Win.UltraWinToolbars
 			return clone;
 		}
 
-		/// <summary>Returns the size of the button (image, caption and padding).</summary>
+		/// <summary>
+		/// Returns the size of the button (image, caption and padding).
+		/// </summary>
 		protected internal override Size CalculateLogicalSizeOfToolInstance()
 		{
 			return ButtonTool.CalculateLogicalSizeOfToolInstanceHelper( this );
 		}
 
-		/// <summary>Returns the element type of the tool on toolbars.</summary>
+		/// <summary>
+		/// Returns the element type of the tool on toolbars.
+		/// </summary>
 		protected internal override Type GetToolbarUIElementType()
 		{
 			return typeof( ButtonToolUIElement );
 		}
 
-		/// <summary>Returns (reusing the previous one when it fits) the element of the tool on a toolbar.</summary>
+		/// <summary>
+		/// Returns (reusing the previous one when it fits) the element of the tool on a toolbar.
+		/// </summary>
 		protected override UIElement GetToolbarUIElement( ToolBase tool, UIElement parentElement, UIElement previousElement, bool drawAsActive, bool drawAsPressed )
 		{
 			return ButtonTool.GetButtonElement( tool, parentElement, previousElement );
@@ -152,10 +176,14 @@ namespace Infragistics.Win.UltraWinToolbars
 			return new Size( width, height );
 		}
 
-		/// <summary>Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		/// <summary>
+		/// Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.
+		/// </summary>
 		public class ButtonToolConverter : KeyedToolConverter
 		{
-			/// <summary>Creates the converter for ButtonTool.</summary>
+			/// <summary>
+			/// Creates the converter for ButtonTool.
+			/// </summary>
 			public ButtonToolConverter() : base( typeof( ButtonTool ) )
 			{
 			}
@@ -166,19 +194,25 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region StateButtonTool
 
-	/// <summary>A button that stays checked or unchecked; in an option set only one tool is checked at a time.</summary>
+	/// <summary>
+	/// A button that stays checked or unchecked; in an option set only one tool is checked at a time.
+	/// </summary>
 	[Serializable]
 	[TypeConverter( typeof( StateButtonTool.StateButtonToolConverter ) )]
 	public class StateButtonTool : ButtonTool
 	{
 		private StateButtonToolExtraSharedProps serializedProps;
 
-		/// <summary>Creates a state button tool with the key.</summary>
+		/// <summary>
+		/// Creates a state button tool with the key.
+		/// </summary>
 		public StateButtonTool( string key ) : base( key )
 		{
 		}
 
-		/// <summary>Creates the tool from serialized data.</summary>
+		/// <summary>
+		/// Creates the tool from serialized data.
+		/// </summary>
 		protected StateButtonTool( SerializationInfo info, StreamingContext context ) : base( info, context )
 		{
 			foreach ( SerializationEntry entry in info )
@@ -195,7 +229,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Writes the tool's data.</summary>
+		/// <summary>
+		/// Writes the tool's data.
+		/// </summary>
 		protected override void GetObjectData( SerializationInfo info, StreamingContext context )
 		{
 			base.GetObjectData( info, context );
@@ -228,13 +264,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>One more extra shared props object than the base.</summary>
+		/// <summary>
+		/// One more extra shared props object than the base.
+		/// </summary>
 		protected override int ExtraSharedPropsCount
 		{
 			get { return base.ExtraSharedPropsCount + 1; }
 		}
 
-		/// <summary>Whether the tool is checked; checking it unchecks the other tools of its option set.</summary>
+		/// <summary>
+		/// Whether the tool is checked; checking it unchecks the other tools of its option set.
+		/// </summary>
 		[LocalizedCategory( "LC_Behavior" )]
 		public bool Checked
 		{
@@ -282,7 +322,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>The key of the manager's option set the tool belongs to (empty for none).</summary>
+		/// <summary>
+		/// The key of the manager's option set the tool belongs to (empty for none).
+		/// </summary>
 		[LocalizedCategory( "LC_Behavior" )]
 		public string OptionSetKey
 		{
@@ -335,13 +377,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>The tool looks pressed while it is checked.</summary>
+		/// <summary>
+		/// The tool looks pressed while it is checked.
+		/// </summary>
 		protected internal override bool IsPressed
 		{
 			get { return this.Checked; }
 		}
 
-		/// <summary>Toggles the tool (within its option set's rules) and raises ToolClick.</summary>
+		/// <summary>
+		/// Toggles the tool (within its option set's rules) and raises ToolClick.
+		/// </summary>
 		protected internal override void OnToolClick()
 		{
 			if ( !this.IsMdiMergeTool )
@@ -350,7 +396,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			base.OnToolClick();
 		}
 
-		/// <summary>Takes over the serialized state once the tool has its shared props, and joins the option set its key names.</summary>
+		/// <summary>
+		/// Takes over the serialized state once the tool has its shared props, and joins the option set its key names.
+		/// </summary>
 		protected internal override void Initialize( ToolsCollectionBase parentCollection )
 		{
 			base.Initialize( parentCollection );
@@ -368,7 +416,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				manager.OptionSets[ index ].Tools.Add( this );
 		}
 
-		/// <summary>Copies the state of the source tool.</summary>
+		/// <summary>
+		/// Copies the state of the source tool.
+		/// </summary>
 		protected internal override void InitializeFrom( ToolBase sourceTool, bool cloneNewInstance )
 		{
 			base.InitializeFrom( sourceTool, cloneNewInstance );
@@ -380,7 +430,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns a copy of the tool.</summary>
+		/// <summary>
+		/// Returns a copy of the tool.
+		/// </summary>
 		protected internal override ToolBase Clone( bool cloneNewInstance )
 		{
 			StateButtonTool clone = new StateButtonTool( this.Key );
@@ -388,7 +440,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return clone;
 		}
 
-		/// <summary>Resets the tool and unchecks it.</summary>
+		/// <summary>
+		/// Resets the tool and unchecks it.
+		/// </summary>
 		public override void Reset()
 		{
 			base.Reset();
@@ -401,10 +455,14 @@ namespace Infragistics.Win.UltraWinToolbars
 			internal string optionSetKey = string.Empty;
 		}
 
-		/// <summary>Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		/// <summary>
+		/// Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.
+		/// </summary>
 		public class StateButtonToolConverter : KeyedToolConverter
 		{
-			/// <summary>Creates the converter for StateButtonTool.</summary>
+			/// <summary>
+			/// Creates the converter for StateButtonTool.
+			/// </summary>
 			public StateButtonToolConverter() : base( typeof( StateButtonTool ) )
 			{
 			}
@@ -415,17 +473,23 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region LabelTool
 
-	/// <summary>A tool that shows a caption (and image) and cannot be clicked.</summary>
+	/// <summary>
+	/// A tool that shows a caption (and image) and cannot be clicked.
+	/// </summary>
 	[Serializable]
 	[TypeConverter( typeof( LabelTool.LabelToolConverter ) )]
 	public class LabelTool : ToolBase, ISerializable
 	{
-		/// <summary>Creates a label tool with the key.</summary>
+		/// <summary>
+		/// Creates a label tool with the key.
+		/// </summary>
 		public LabelTool( string key ) : base( key )
 		{
 		}
 
-		/// <summary>Creates the tool from serialized data.</summary>
+		/// <summary>
+		/// Creates the tool from serialized data.
+		/// </summary>
 		protected LabelTool( SerializationInfo info, StreamingContext context ) : base( info, context )
 		{
 		}
@@ -435,48 +499,64 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.GetObjectData( info, context );
 		}
 
-		/// <summary>Labels cannot be activated.</summary>
+		/// <summary>
+		/// Labels cannot be activated.
+		/// </summary>
 		public override bool CanActivate
 		{
 			get { return false; }
 		}
 
-		/// <summary>Labels may set their display style.</summary>
+		/// <summary>
+		/// Labels may set their display style.
+		/// </summary>
 		protected internal override bool CanSetDisplayStyle
 		{
 			get { return true; }
 		}
 
-		/// <summary>Labels show their caption on toolbars.</summary>
+		/// <summary>
+		/// Labels show their caption on toolbars.
+		/// </summary>
 		protected internal override bool DefaultInstanceDisplaysTextOnToolbars
 		{
 			get { return true; }
 		}
 
-		/// <summary>Labels show no image unless the display style asks for it.</summary>
+		/// <summary>
+		/// Labels show no image unless the display style asks for it.
+		/// </summary>
 		protected internal override bool DefaultInstanceDisplaysImageOnToolbars
 		{
 			get { return false; }
 		}
 
-		/// <summary>Labels are never drawn hot-tracked.</summary>
+		/// <summary>
+		/// Labels are never drawn hot-tracked.
+		/// </summary>
 		protected internal override bool DrawAsActive
 		{
 			get { return false; }
 		}
 
-		/// <summary>Labels take no click.</summary>
+		/// <summary>
+		/// Labels take no click.
+		/// </summary>
 		protected internal override void OnToolClick()
 		{
 		}
 
-		/// <summary>Returns the size of the label.</summary>
+		/// <summary>
+		/// Returns the size of the label.
+		/// </summary>
 		protected internal override Size CalculateLogicalSizeOfToolInstance()
 		{
 			return ButtonTool.CalculateLogicalSizeOfToolInstanceHelper( this );
 		}
 
-		/// <summary>Returns a copy of the tool.</summary>
+		/// <summary>
+		/// Returns a copy of the tool.
+		/// </summary>
 		protected internal override ToolBase Clone( bool cloneNewInstance )
 		{
 			LabelTool clone = new LabelTool( this.Key );
@@ -484,22 +564,30 @@ namespace Infragistics.Win.UltraWinToolbars
 			return clone;
 		}
 
-		/// <summary>Returns the element type of the tool on toolbars.</summary>
+		/// <summary>
+		/// Returns the element type of the tool on toolbars.
+		/// </summary>
 		protected internal override Type GetToolbarUIElementType()
 		{
 			return typeof( ButtonToolUIElement );
 		}
 
-		/// <summary>Returns the element of the tool on a toolbar.</summary>
+		/// <summary>
+		/// Returns the element of the tool on a toolbar.
+		/// </summary>
 		protected override UIElement GetToolbarUIElement( ToolBase tool, UIElement parentElement, UIElement previousElement, bool drawAsActive, bool drawAsPressed )
 		{
 			return ButtonTool.GetButtonElement( tool, parentElement, previousElement );
 		}
 
-		/// <summary>Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		/// <summary>
+		/// Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.
+		/// </summary>
 		public class LabelToolConverter : KeyedToolConverter
 		{
-			/// <summary>Creates the converter for LabelTool.</summary>
+			/// <summary>
+			/// Creates the converter for LabelTool.
+			/// </summary>
 			public LabelToolConverter() : base( typeof( LabelTool ) )
 			{
 			}
@@ -510,19 +598,25 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ComboBoxTool
 
-	/// <summary>A text box tool with a dropdown list of values.</summary>
+	/// <summary>
+	/// A text box tool with a dropdown list of values.
+	/// </summary>
 	[Serializable]
 	[TypeConverter( typeof( ComboBoxTool.ComboBoxToolConverter ) )]
 	public class ComboBoxTool : TextBoxTool
 	{
 		private ComboBoxToolExtraSharedProps serializedProps;
 
-		/// <summary>Creates a combo box tool with the key.</summary>
+		/// <summary>
+		/// Creates a combo box tool with the key.
+		/// </summary>
 		public ComboBoxTool( string key ) : base( key )
 		{
 		}
 
-		/// <summary>Creates the tool from serialized data.</summary>
+		/// <summary>
+		/// Creates the tool from serialized data.
+		/// </summary>
 		protected ComboBoxTool( SerializationInfo info, StreamingContext context ) : base( info, context )
 		{
 			object[] values = null;
@@ -558,7 +652,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Writes the tool's data.</summary>
+		/// <summary>
+		/// Writes the tool's data.
+		/// </summary>
 		protected override void GetObjectData( SerializationInfo info, StreamingContext context )
 		{
 			base.GetObjectData( info, context );
@@ -612,13 +708,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>One more extra shared props object than the base.</summary>
+		/// <summary>
+		/// One more extra shared props object than the base.
+		/// </summary>
 		protected override int ExtraSharedPropsCount
 		{
 			get { return base.ExtraSharedPropsCount + 1; }
 		}
 
-		/// <summary>Whether text may be typed (DropDown) or must be picked from the list (DropDownList).</summary>
+		/// <summary>
+		/// Whether text may be typed (DropDown) or must be picked from the list (DropDownList).
+		/// </summary>
 		[LocalizedCategory( "LC_Behavior" )]
 		public DropDownStyle DropDownStyle
 		{
@@ -626,7 +726,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			set { this.ComboProps.dropDownStyle = value; }
 		}
 
-		/// <summary>Whether typed text is completed from the list.</summary>
+		/// <summary>
+		/// Whether typed text is completed from the list.
+		/// </summary>
 		[LocalizedCategory( "LC_Behavior" )]
 		public bool AutoComplete
 		{
@@ -634,7 +736,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			set { this.ComboProps.autoComplete = value; }
 		}
 
-		/// <summary>The items of the dropdown list.</summary>
+		/// <summary>
+		/// The items of the dropdown list.
+		/// </summary>
 		[LocalizedCategory( "LC_Data" )]
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Content )]
 		public ValueList ValueList
@@ -648,7 +752,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>The selected value; setting it also sets the text to the matching item's text; raises ToolValueChanged.</summary>
+		/// <summary>
+		/// The selected value; setting it also sets the text to the matching item's text; raises ToolValueChanged.
+		/// </summary>
 		[LocalizedCategory( "LC_Data" )]
 		[Browsable( false )]
 		public object Value
@@ -679,7 +785,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>The index of the list item holding Value (-1 for none); setting it picks that item.</summary>
+		/// <summary>
+		/// The index of the list item holding Value (-1 for none); setting it picks that item.
+		/// </summary>
 		[Browsable( false )]
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
 		public int SelectedIndex
@@ -698,14 +806,18 @@ namespace Infragistics.Win.UltraWinToolbars
 			set { this.Value = value < 0 ? null : ( (IValueList)this.ValueList ).GetValue( value ); }
 		}
 
-		/// <summary>The edited value of a combo is its Value.</summary>
+		/// <summary>
+		/// The edited value of a combo is its Value.
+		/// </summary>
 		protected internal override object EditValue
 		{
 			get { return this.Value; }
 			set { this.Value = value; }
 		}
 
-		/// <summary>The combo editor of the manager.</summary>
+		/// <summary>
+		/// The combo editor of the manager.
+		/// </summary>
 		protected internal override EmbeddableEditorBase Editor
 		{
 			get
@@ -721,7 +833,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Takes over the serialized state once the tool has its shared props.</summary>
+		/// <summary>
+		/// Takes over the serialized state once the tool has its shared props.
+		/// </summary>
 		protected internal override void Initialize( ToolsCollectionBase parentCollection )
 		{
 			base.Initialize( parentCollection );
@@ -736,7 +850,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Copies the state of the source tool.</summary>
+		/// <summary>
+		/// Copies the state of the source tool.
+		/// </summary>
 		protected internal override void InitializeFrom( ToolBase sourceTool, bool cloneNewInstance )
 		{
 			base.InitializeFrom( sourceTool, cloneNewInstance );
@@ -753,7 +869,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns a copy of the tool.</summary>
+		/// <summary>
+		/// Returns a copy of the tool.
+		/// </summary>
 		protected internal override ToolBase Clone( bool cloneNewInstance )
 		{
 			ComboBoxTool clone = new ComboBoxTool( this.Key );
@@ -769,10 +887,14 @@ namespace Infragistics.Win.UltraWinToolbars
 			internal ValueList valueList;
 		}
 
-		/// <summary>Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		/// <summary>
+		/// Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.
+		/// </summary>
 		public class ComboBoxToolConverter : KeyedToolConverter
 		{
-			/// <summary>Creates the converter for ComboBoxTool.</summary>
+			/// <summary>
+			/// Creates the converter for ComboBoxTool.
+			/// </summary>
 			public ComboBoxToolConverter() : base( typeof( ComboBoxTool ) )
 			{
 			}
@@ -783,17 +905,23 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region FontListTool
 
-	/// <summary>A combo box tool that lists the installed fonts, with the recently used ones first.</summary>
+	/// <summary>
+	/// A combo box tool that lists the installed fonts, with the recently used ones first.
+	/// </summary>
 	[Serializable]
 	[TypeConverter( typeof( FontListTool.FontListToolConverter ) )]
 	public class FontListTool : ComboBoxTool
 	{
-		/// <summary>The recently used items of a font list tool.</summary>
+		/// <summary>
+		/// The recently used items of a font list tool.
+		/// </summary>
 		public class MruList
 		{
 			private object[] all = new object[ 0 ];
 
-			/// <summary>The recently used items, most recent first.</summary>
+			/// <summary>
+			/// The recently used items, most recent first.
+			/// </summary>
 			public object[] All
 			{
 				get { return this.all; }
@@ -803,17 +931,23 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		private MruList mruItems = new MruList();
 
-		/// <summary>Creates a font list tool with the key.</summary>
+		/// <summary>
+		/// Creates a font list tool with the key.
+		/// </summary>
 		public FontListTool( string key ) : base( key )
 		{
 		}
 
-		/// <summary>Creates the tool from serialized data.</summary>
+		/// <summary>
+		/// Creates the tool from serialized data.
+		/// </summary>
 		protected FontListTool( SerializationInfo info, StreamingContext context ) : base( info, context )
 		{
 		}
 
-		/// <summary>The recently used fonts.</summary>
+		/// <summary>
+		/// The recently used fonts.
+		/// </summary>
 		[Browsable( false )]
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
 		public MruList MruItems
@@ -825,7 +959,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>The font name editor of the manager.</summary>
+		/// <summary>
+		/// The font name editor of the manager.
+		/// </summary>
 		protected internal override EmbeddableEditorBase Editor
 		{
 			get
@@ -841,7 +977,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns a copy of the tool.</summary>
+		/// <summary>
+		/// Returns a copy of the tool.
+		/// </summary>
 		protected internal override ToolBase Clone( bool cloneNewInstance )
 		{
 			FontListTool clone = new FontListTool( this.Key );
@@ -849,10 +987,14 @@ namespace Infragistics.Win.UltraWinToolbars
 			return clone;
 		}
 
-		/// <summary>Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		/// <summary>
+		/// Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.
+		/// </summary>
 		public class FontListToolConverter : KeyedToolConverter
 		{
-			/// <summary>Creates the converter for FontListTool.</summary>
+			/// <summary>
+			/// Creates the converter for FontListTool.
+			/// </summary>
 			public FontListToolConverter() : base( typeof( FontListTool ) )
 			{
 			}
@@ -863,19 +1005,25 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ControlContainerTool
 
-	/// <summary>A tool that hosts a control (only one instance shows the control at a time).</summary>
+	/// <summary>
+	/// A tool that hosts a control (only one instance shows the control at a time).
+	/// </summary>
 	[Serializable]
 	[TypeConverter( typeof( ControlContainerTool.ControlContainerToolConverter ) )]
 	public class ControlContainerTool : ToolBase, ISerializable
 	{
 		private string serializedControlName;
 
-		/// <summary>Creates a control container tool with the key.</summary>
+		/// <summary>
+		/// Creates a control container tool with the key.
+		/// </summary>
 		public ControlContainerTool( string key ) : base( key )
 		{
 		}
 
-		/// <summary>Creates the tool from serialized data.</summary>
+		/// <summary>
+		/// Creates the tool from serialized data.
+		/// </summary>
 		protected ControlContainerTool( SerializationInfo info, StreamingContext context ) : base( info, context )
 		{
 			foreach ( SerializationEntry entry in info )
@@ -904,13 +1052,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>One more extra shared props object than the base.</summary>
+		/// <summary>
+		/// One more extra shared props object than the base.
+		/// </summary>
 		protected override int ExtraSharedPropsCount
 		{
 			get { return base.ExtraSharedPropsCount + 1; }
 		}
 
-		/// <summary>The hosted control.</summary>
+		/// <summary>
+		/// The hosted control.
+		/// </summary>
 		[LocalizedCategory( "LC_Behavior" )]
 		public override Control Control
 		{
@@ -929,37 +1081,49 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Control container tools host a control.</summary>
+		/// <summary>
+		/// Control container tools host a control.
+		/// </summary>
 		public override bool IsControlContainer
 		{
 			get { return true; }
 		}
 
-		/// <summary>All instances share the one control.</summary>
+		/// <summary>
+		/// All instances share the one control.
+		/// </summary>
 		protected internal override bool IsContainedControlShared
 		{
 			get { return true; }
 		}
 
-		/// <summary>The width of the tool can be set.</summary>
+		/// <summary>
+		/// The width of the tool can be set.
+		/// </summary>
 		protected internal override bool CanSetToolWidth
 		{
 			get { return true; }
 		}
 
-		/// <summary>The instance that currently shows the control.</summary>
+		/// <summary>
+		/// The instance that currently shows the control.
+		/// </summary>
 		protected internal override ToolBase ToolWithContainedControl
 		{
 			get { return this.ExtraSharedProps.toolWithControl; }
 		}
 
-		/// <summary>Sets the instance that shows the control.</summary>
+		/// <summary>
+		/// Sets the instance that shows the control.
+		/// </summary>
 		protected internal override void InternalSetToolWithContainedControl( ToolBase tool )
 		{
 			this.ExtraSharedProps.toolWithControl = tool;
 		}
 
-		/// <summary>The size of the control, or the default size.</summary>
+		/// <summary>
+		/// The size of the control, or the default size.
+		/// </summary>
 		protected internal override Size CalculateLogicalSizeOfToolInstance()
 		{
 			Control control = this.Control;
@@ -973,7 +1137,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return size;
 		}
 
-		/// <summary>Finds the control by its serialized name.</summary>
+		/// <summary>
+		/// Finds the control by its serialized name.
+		/// </summary>
 		protected internal override void Initialize( ToolsCollectionBase parentCollection )
 		{
 			base.Initialize( parentCollection );
@@ -988,7 +1154,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Copies the control of the source tool.</summary>
+		/// <summary>
+		/// Copies the control of the source tool.
+		/// </summary>
 		protected internal override void InitializeFrom( ToolBase sourceTool, bool cloneNewInstance )
 		{
 			base.InitializeFrom( sourceTool, cloneNewInstance );
@@ -997,7 +1165,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.ExtraSharedProps.control = sourceTool.Control;
 		}
 
-		/// <summary>Returns a copy of the tool.</summary>
+		/// <summary>
+		/// Returns a copy of the tool.
+		/// </summary>
 		protected internal override ToolBase Clone( bool cloneNewInstance )
 		{
 			ControlContainerTool clone = new ControlContainerTool( this.Key );
@@ -1005,13 +1175,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			return clone;
 		}
 
-		/// <summary>Returns the element type of the tool on toolbars.</summary>
+		/// <summary>
+		/// Returns the element type of the tool on toolbars.
+		/// </summary>
 		protected internal override Type GetToolbarUIElementType()
 		{
 			return typeof( ControlContainerUIElement );
 		}
 
-		/// <summary>Returns the element that keeps the control over the tool (only for the instance that shows the control).</summary>
+		/// <summary>
+		/// Returns the element that keeps the control over the tool (only for the instance that shows the control).
+		/// </summary>
 		protected override UIElement GetToolbarUIElement( ToolBase tool, UIElement parentElement, UIElement previousElement, bool drawAsActive, bool drawAsPressed )
 		{
 			Control control = tool == this.ToolWithContainedControl ? this.Control : null;
@@ -1031,10 +1205,14 @@ namespace Infragistics.Win.UltraWinToolbars
 			internal ToolBase toolWithControl;
 		}
 
-		/// <summary>Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		/// <summary>
+		/// Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.
+		/// </summary>
 		public class ControlContainerToolConverter : KeyedToolConverter
 		{
-			/// <summary>Creates the converter for ControlContainerTool.</summary>
+			/// <summary>
+			/// Creates the converter for ControlContainerTool.
+			/// </summary>
 			public ControlContainerToolConverter() : base( typeof( ControlContainerTool ) )
 			{
 			}
@@ -1045,17 +1223,23 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region PopupControlContainerTool
 
-	/// <summary>A popup tool that drops down a control.</summary>
+	/// <summary>
+	/// A popup tool that drops down a control.
+	/// </summary>
 	[Serializable]
 	[TypeConverter( typeof( PopupControlContainerTool.PopupControlContainerToolConverter ) )]
 	public class PopupControlContainerTool : PopupControlContainerToolBase, ISerializable
 	{
-		/// <summary>Creates a popup control container tool with the key.</summary>
+		/// <summary>
+		/// Creates a popup control container tool with the key.
+		/// </summary>
 		public PopupControlContainerTool( string key ) : base( key )
 		{
 		}
 
-		/// <summary>Creates the tool from serialized data.</summary>
+		/// <summary>
+		/// Creates the tool from serialized data.
+		/// </summary>
 		protected PopupControlContainerTool( SerializationInfo info, StreamingContext context ) : base( info, context )
 		{
 		}
@@ -1076,13 +1260,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>One more extra shared props object than the base.</summary>
+		/// <summary>
+		/// One more extra shared props object than the base.
+		/// </summary>
 		protected override int ExtraSharedPropsCount
 		{
 			get { return base.ExtraSharedPropsCount + 1; }
 		}
 
-		/// <summary>The control that drops down.</summary>
+		/// <summary>
+		/// The control that drops down.
+		/// </summary>
 		[LocalizedCategory( "LC_Behavior" )]
 		public override Control Control
 		{
@@ -1090,7 +1278,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			set { this.ExtraSharedProps.control = value; }
 		}
 
-		/// <summary>The instance whose dropdown currently shows the control.</summary>
+		/// <summary>
+		/// The instance whose dropdown currently shows the control.
+		/// </summary>
 		protected internal override ToolBase ToolWithContainedControl
 		{
 			get
@@ -1100,7 +1290,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Copies the control of the source tool.</summary>
+		/// <summary>
+		/// Copies the control of the source tool.
+		/// </summary>
 		protected internal override void InitializeFrom( ToolBase sourceTool, bool cloneNewInstance )
 		{
 			base.InitializeFrom( sourceTool, cloneNewInstance );
@@ -1109,7 +1301,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.ExtraSharedProps.control = sourceTool.Control;
 		}
 
-		/// <summary>Returns a copy of the tool.</summary>
+		/// <summary>
+		/// Returns a copy of the tool.
+		/// </summary>
 		protected internal override ToolBase Clone( bool cloneNewInstance )
 		{
 			PopupControlContainerTool clone = new PopupControlContainerTool( this.Key );
@@ -1122,10 +1316,14 @@ namespace Infragistics.Win.UltraWinToolbars
 			internal Control control;
 		}
 
-		/// <summary>Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.</summary>
+		/// <summary>
+		/// Converts the tool to an InstanceDescriptor over the constructor that takes the key, for designer code.
+		/// </summary>
 		public class PopupControlContainerToolConverter : KeyedToolConverter
 		{
-			/// <summary>Creates the converter for PopupControlContainerTool.</summary>
+			/// <summary>
+			/// Creates the converter for PopupControlContainerTool.
+			/// </summary>
 			public PopupControlContainerToolConverter() : base( typeof( PopupControlContainerTool ) )
 			{
 			}
@@ -1136,7 +1334,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region SystemActionTool
 
-	/// <summary>A window command (close, minimize, restore) for the active MDI child, on the main menu bar or in the system menu.</summary>
+	/// <summary>
+	/// A window command (close, minimize, restore) for the active MDI child, on the main menu bar or in the system menu.
+	/// </summary>
 	public class SystemActionTool : ToolBase
 	{
 		private static string cachedCloseWindowTooltip;
@@ -1146,7 +1346,9 @@ namespace Infragistics.Win.UltraWinToolbars
 		private bool onMenu;
 		private string caption;
 
-		/// <summary>Creates the tool for the window command (a SysCommands value).</summary>
+		/// <summary>
+		/// Creates the tool for the window command (a SysCommands value).
+		/// </summary>
 		public SystemActionTool( string key, UltraToolbar toolbar, int command, bool onMenu, string caption ) : base( key )
 		{
 			this.toolbar = toolbar;
@@ -1215,13 +1417,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>System tools have no shortcut tooltip of their own.</summary>
+		/// <summary>
+		/// System tools have no shortcut tooltip of their own.
+		/// </summary>
 		public override bool ShouldDisplayToolTip
 		{
 			get { return !this.onMenu; }
 		}
 
-		/// <summary>Performs the window command.</summary>
+		/// <summary>
+		/// Performs the window command.
+		/// </summary>
 		protected internal override void OnToolClick()
 		{
 			Form form = this.TargetForm;
@@ -1242,13 +1448,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Performs the window command, as a click does.</summary>
+		/// <summary>
+		/// Performs the window command, as a click does.
+		/// </summary>
 		protected internal override void OnShortcutKeyPressed()
 		{
 			this.OnToolClick();
 		}
 
-		/// <summary>Returns a copy of the tool.</summary>
+		/// <summary>
+		/// Returns a copy of the tool.
+		/// </summary>
 		protected internal override ToolBase Clone( bool cloneNewInstance )
 		{
 			SystemActionTool clone = new SystemActionTool( this.Key, this.toolbar, this.command, this.onMenu, this.caption );
@@ -1256,13 +1466,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			return clone;
 		}
 
-		/// <summary>Returns the element type of the tool on toolbars.</summary>
+		/// <summary>
+		/// Returns the element type of the tool on toolbars.
+		/// </summary>
 		protected internal override Type GetToolbarUIElementType()
 		{
 			return typeof( ButtonToolUIElement );
 		}
 
-		/// <summary>Returns the element of the tool on a toolbar.</summary>
+		/// <summary>
+		/// Returns the element of the tool on a toolbar.
+		/// </summary>
 		protected override UIElement GetToolbarUIElement( ToolBase tool, UIElement parentElement, UIElement previousElement, bool drawAsActive, bool drawAsPressed )
 		{
 			return ButtonTool.GetButtonElement( tool, parentElement, previousElement );
@@ -1273,13 +1487,17 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region SystemMenuTool
 
-	/// <summary>The window's system menu, shown at the start of the main menu bar while an MDI child is maximized.</summary>
+	/// <summary>
+	/// The window's system menu, shown at the start of the main menu bar while an MDI child is maximized.
+	/// </summary>
 	public class SystemMenuTool : PopupMenuTool
 	{
 		private UltraToolbar toolbar;
 		private IntPtr handle;
 
-		/// <summary>Creates the system menu of the toolbar for the native menu handle.</summary>
+		/// <summary>
+		/// Creates the system menu of the toolbar for the native menu handle.
+		/// </summary>
 		public SystemMenuTool( UltraToolbar toolbar, IntPtr handle ) : base( "SystemMenu" )
 		{
 			this.toolbar = toolbar;
@@ -1297,7 +1515,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			get { return this.handle; }
 		}
 
-		/// <summary>The system menu shows the window's icon on the menu bar.</summary>
+		/// <summary>
+		/// The system menu shows the window's icon on the menu bar.
+		/// </summary>
 		protected internal override bool DefaultInstanceDisplaysImageOnToolbars
 		{
 			get { return true; }

@@ -10,32 +10,42 @@ namespace Infragistics.Win.UltraWinToolbars
 {
 	#region ToolsCollectionBase
 
-	/// <summary>Base for the collections of tools; the owner decides the rules (keys, cloning, read-only).</summary>
+	/// <summary>
+	/// Base for the collections of tools; the owner decides the rules (keys, cloning, read-only).
+	/// </summary>
 	[Serializable]
 	public abstract class ToolsCollectionBase : KeyedSubObjectsCollectionBase, ISerializable
 	{
 		#region MergeToolData
 
-		/// <summary>Kept in the Tag of a tool that stands in a parent's collection for a merged MDI child tool.</summary>
+		/// <summary>
+		/// Kept in the Tag of a tool that stands in a parent's collection for a merged MDI child tool.
+		/// </summary>
 		public class MergeToolData
 		{
 			private ToolBase parentTool;
 			private ToolBase childTool;
 
-			/// <summary>Creates the data; parentTool is the parent's tool replaced by the child tool, or null if the child tool was added.</summary>
+			/// <summary>
+			/// Creates the data; parentTool is the parent's tool replaced by the child tool, or null if the child tool was added.
+			/// </summary>
 			public MergeToolData( ToolBase parentTool, ToolBase childTool )
 			{
 				this.parentTool = parentTool;
 				this.childTool = childTool;
 			}
 
-			/// <summary>The parent's tool the child tool replaces, or null.</summary>
+			/// <summary>
+			/// The parent's tool the child tool replaces, or null.
+			/// </summary>
 			public ToolBase ParentTool
 			{
 				get { return this.parentTool; }
 			}
 
-			/// <summary>The MDI child's tool.</summary>
+			/// <summary>
+			/// The MDI child's tool.
+			/// </summary>
 			public ToolBase ChildTool
 			{
 				get { return this.childTool; }
@@ -48,13 +58,17 @@ namespace Infragistics.Win.UltraWinToolbars
 		private int version;
 		private ArrayList deserializedTools;
 
-		/// <summary>Creates a collection for the owner.</summary>
+		/// <summary>
+		/// Creates a collection for the owner.
+		/// </summary>
 		protected ToolsCollectionBase( IToolsCollectionOwner owner )
 		{
 			this.owner = owner;
 		}
 
-		/// <summary>Creates a collection from serialized data; the tools are added when the collection is initialized.</summary>
+		/// <summary>
+		/// Creates a collection from serialized data; the tools are added when the collection is initialized.
+		/// </summary>
 		protected ToolsCollectionBase( SerializationInfo info, StreamingContext context )
 		{
 			foreach ( SerializationEntry entry in info )
@@ -91,7 +105,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Properties
 
-		/// <summary>Returns the first tool with the key; throws if there is none.</summary>
+		/// <summary>
+		/// Returns the first tool with the key; throws if there is none.
+		/// </summary>
 		public ToolBase this[ string key ]
 		{
 			get
@@ -104,7 +120,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Returns the tool at the index.</summary>
+		/// <summary>
+		/// Returns the tool at the index.
+		/// </summary>
 		public ToolBase this[ int index ]
 		{
 			get
@@ -116,60 +134,78 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>The object that owns the collection (toolbars manager, toolbar, popup menu, shared props).</summary>
+		/// <summary>
+		/// The object that owns the collection (toolbars manager, toolbar, popup menu, shared props).
+		/// </summary>
 		[Browsable( false )]
 		public object Owner
 		{
 			get { return this.owner == null ? null : this.owner.Object; }
 		}
 
-		/// <summary>True if a popup menu tool owns the collection.</summary>
+		/// <summary>
+		/// True if a popup menu tool owns the collection.
+		/// </summary>
 		[Browsable( false )]
 		public bool OwnerIsPopupMenu
 		{
 			get { return this.Owner is PopupMenuTool; }
 		}
 
-		/// <summary>True if a toolbar owns the collection.</summary>
+		/// <summary>
+		/// True if a toolbar owns the collection.
+		/// </summary>
 		[Browsable( false )]
 		public bool OwnerIsToolbar
 		{
 			get { return this.Owner is UltraToolbar; }
 		}
 
-		/// <summary>True if a toolbars manager owns the collection.</summary>
+		/// <summary>
+		/// True if a toolbars manager owns the collection.
+		/// </summary>
 		[Browsable( false )]
 		public bool OwnerIsToolbarsManager
 		{
 			get { return this.Owner is UltraToolbarsManager; }
 		}
 
-		/// <summary>The toolbars manager of the owner.</summary>
+		/// <summary>
+		/// The toolbars manager of the owner.
+		/// </summary>
 		[Browsable( false )]
 		public UltraToolbarsManager ToolbarsManager
 		{
 			get { return this.owner == null ? null : this.owner.ToolbarsManager; }
 		}
 
-		/// <summary>True if two tools may have the same key (as the owner decides).</summary>
+		/// <summary>
+		/// True if two tools may have the same key (as the owner decides).
+		/// </summary>
 		public override bool AllowDuplicateKeys
 		{
 			get { return this.owner != null && this.owner.AllowDuplicateKeysInCollection( this ); }
 		}
 
-		/// <summary>True if tools may have an empty key (as the owner decides).</summary>
+		/// <summary>
+		/// True if tools may have an empty key (as the owner decides).
+		/// </summary>
 		public override bool AllowEmptyKeys
 		{
 			get { return this.owner != null && this.owner.AllowEmptyKeysInCollection( this ); }
 		}
 
-		/// <summary>True if the collection refuses changes (as the owner decides).</summary>
+		/// <summary>
+		/// True if the collection refuses changes (as the owner decides).
+		/// </summary>
 		public override bool IsReadOnly
 		{
 			get { return this.owner != null && this.owner.CollectionIsReadOnly( this ); }
 		}
 
-		/// <summary>A number that changes whenever the tools change.</summary>
+		/// <summary>
+		/// A number that changes whenever the tools change.
+		/// </summary>
 		[Browsable( false )]
 		public int Version
 		{
@@ -196,19 +232,25 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.version++;
 		}
 
-		/// <summary>Returns true if the tool is in the collection.</summary>
+		/// <summary>
+		/// Returns true if the tool is in the collection.
+		/// </summary>
 		public bool Contains( ToolBase tool )
 		{
 			return this.IndexOf( tool ) >= 0;
 		}
 
-		/// <summary>Returns the index of the tool, or -1.</summary>
+		/// <summary>
+		/// Returns the index of the tool, or -1.
+		/// </summary>
 		public int IndexOf( ToolBase tool )
 		{
 			return base.IndexOf( (object)tool );
 		}
 
-		/// <summary>Removes the tool.</summary>
+		/// <summary>
+		/// Removes the tool.
+		/// </summary>
 		public void Remove( ToolBase tool )
 		{
 			if ( tool == null )
@@ -217,13 +259,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.RemoveHelper( tool, false );
 		}
 
-		/// <summary>Removes the tool at the index.</summary>
+		/// <summary>
+		/// Removes the tool at the index.
+		/// </summary>
 		public void RemoveAt( int index )
 		{
 			this.RemoveHelper( this[ index ], false );
 		}
 
-		/// <summary>Removes all tools.</summary>
+		/// <summary>
+		/// Removes all tools.
+		/// </summary>
 		public void Clear()
 		{
 			this.ClearHelper( false );
@@ -284,7 +330,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			return null;
 		}
 
-		/// <summary>Returns an enumerator over a snapshot of the tools.</summary>
+		/// <summary>
+		/// Returns an enumerator over a snapshot of the tools.
+		/// </summary>
 		public ToolEnumerator GetEnumerator()
 		{
 			return new ToolEnumerator( this );
@@ -336,7 +384,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Adds the tool (an instance of it where the owner wants instances) at the index; -1 adds at the end. Returns the index.</summary>
+		/// <summary>
+		/// Adds the tool (an instance of it where the owner wants instances) at the index; -1 adds at the end. Returns the index.
+		/// </summary>
 		internal int AddHelper( ToolBase tool, bool applyOwnerRules, int index )
 		{
 			if ( tool == null )
@@ -432,13 +482,17 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.NotifyPropChange( PropertyIds.Tools );
 		}
 
-		/// <summary>Inserts the tool (an instance of it where the owner wants instances) at the index and returns the index used.</summary>
+		/// <summary>
+		/// Inserts the tool (an instance of it where the owner wants instances) at the index and returns the index used.
+		/// </summary>
 		internal int InternalInsertAt( ToolBase tool, int index, bool raw )
 		{
 			return this.AddHelper( tool, !raw, index );
 		}
 
-		/// <summary>Moves the tool to the index.</summary>
+		/// <summary>
+		/// Moves the tool to the index.
+		/// </summary>
 		internal void ChangeIndexOf( ToolBase tool, int newIndex )
 		{
 			int oldIndex = this.IndexOf( tool );
@@ -498,7 +552,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		#region Base Class Overrides
 
-		/// <summary>Reports a change of one of the tools as a change of the Tools.</summary>
+		/// <summary>
+		/// Reports a change of one of the tools as a change of the Tools.
+		/// </summary>
 		protected override void OnSubObjectPropChanged( PropChangeInfo propChange )
 		{
 			this.NotifyPropChange( PropertyIds.Tools, propChange );
@@ -511,23 +567,31 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ToolsCollection
 
-	/// <summary>The tools of a toolbar, a popup menu, an option set, or the instances sharing one SharedProps.</summary>
+	/// <summary>
+	/// The tools of a toolbar, a popup menu, an option set, or the instances sharing one SharedProps.
+	/// </summary>
 	[Serializable]
 	public class ToolsCollection : ToolsCollectionBase
 	{
 		private ArrayList unmergedTools;
 
-		/// <summary>Creates the collection for the owner.</summary>
+		/// <summary>
+		/// Creates the collection for the owner.
+		/// </summary>
 		public ToolsCollection( IToolsCollectionOwner owner ) : base( owner )
 		{
 		}
 
-		/// <summary>Creates the collection from serialized data.</summary>
+		/// <summary>
+		/// Creates the collection from serialized data.
+		/// </summary>
 		protected ToolsCollection( SerializationInfo info, StreamingContext context ) : base( info, context )
 		{
 		}
 
-		/// <summary>Returns the first tool with the key; throws if there is none.</summary>
+		/// <summary>
+		/// Returns the first tool with the key; throws if there is none.
+		/// </summary>
 		public ToolBase this[ string key ]
 		{
 			get
@@ -540,13 +604,17 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 		}
 
-		/// <summary>Adds the tool (as an instance, for toolbars and menus); returns its index.</summary>
+		/// <summary>
+		/// Adds the tool (as an instance, for toolbars and menus); returns its index.
+		/// </summary>
 		public int Add( ToolBase tool )
 		{
 			return this.AddHelper( tool, true, -1 );
 		}
 
-		/// <summary>Adds an instance of the manager's tool with the key; returns the new instance.</summary>
+		/// <summary>
+		/// Adds an instance of the manager's tool with the key; returns the new instance.
+		/// </summary>
 		public ToolBase AddTool( string key )
 		{
 			UltraToolbarsManager manager = this.ToolbarsManager;
@@ -557,27 +625,35 @@ namespace Infragistics.Win.UltraWinToolbars
 			return this[ index ];
 		}
 
-		/// <summary>Adds instances of the manager's tools with the keys.</summary>
+		/// <summary>
+		/// Adds instances of the manager's tools with the keys.
+		/// </summary>
 		public void AddToolRange( string[] keys )
 		{
 			foreach ( string key in keys )
 				this.AddTool( key );
 		}
 
-		/// <summary>Adds the tools (as instances, for toolbars and menus).</summary>
+		/// <summary>
+		/// Adds the tools (as instances, for toolbars and menus).
+		/// </summary>
 		public void AddRange( ToolBase[] tools )
 		{
 			foreach ( ToolBase tool in tools )
 				this.Add( tool );
 		}
 
-		/// <summary>Inserts the tool (as an instance, for toolbars and menus) at the index.</summary>
+		/// <summary>
+		/// Inserts the tool (as an instance, for toolbars and menus) at the index.
+		/// </summary>
 		public void Insert( int index, ToolBase tool )
 		{
 			this.AddHelper( tool, true, index );
 		}
 
-		/// <summary>All tools as an array.</summary>
+		/// <summary>
+		/// All tools as an array.
+		/// </summary>
 		[Browsable( false )]
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
 		public override object[] All
@@ -786,21 +862,29 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region RootToolsCollection
 
-	/// <summary>The tools of a toolbars manager: one root tool per key.</summary>
+	/// <summary>
+	/// The tools of a toolbars manager: one root tool per key.
+	/// </summary>
 	[Serializable]
 	public class RootToolsCollection : ToolsCollectionBase
 	{
-		/// <summary>Creates the collection of the manager.</summary>
+		/// <summary>
+		/// Creates the collection of the manager.
+		/// </summary>
 		public RootToolsCollection( UltraToolbarsManager manager ) : base( manager )
 		{
 		}
 
-		/// <summary>Creates the collection from serialized data.</summary>
+		/// <summary>
+		/// Creates the collection from serialized data.
+		/// </summary>
 		protected RootToolsCollection( SerializationInfo info, StreamingContext context ) : base( info, context )
 		{
 		}
 
-		/// <summary>Adds the tool as a root tool; returns its index.</summary>
+		/// <summary>
+		/// Adds the tool as a root tool; returns its index.
+		/// </summary>
 		public int Add( ToolBase tool )
 		{
 			if ( tool != null && this.Exists( tool.Key ) )
@@ -809,14 +893,18 @@ namespace Infragistics.Win.UltraWinToolbars
 			return this.AddHelper( tool, true, -1 );
 		}
 
-		/// <summary>Adds the tools as root tools.</summary>
+		/// <summary>
+		/// Adds the tools as root tools.
+		/// </summary>
 		public void AddRange( ToolBase[] tools )
 		{
 			foreach ( ToolBase tool in tools )
 				this.Add( tool );
 		}
 
-		/// <summary>All tools as an array.</summary>
+		/// <summary>
+		/// All tools as an array.
+		/// </summary>
 		[Browsable( false )]
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
 		public override object[] All
@@ -846,21 +934,29 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region MergedToolsCollection
 
-	/// <summary>The stand-in tools a toolbars manager keeps for the tools of a merged MDI child.</summary>
+	/// <summary>
+	/// The stand-in tools a toolbars manager keeps for the tools of a merged MDI child.
+	/// </summary>
 	[Serializable]
 	public class MergedToolsCollection : ToolsCollectionBase
 	{
-		/// <summary>Creates the collection of the owner.</summary>
+		/// <summary>
+		/// Creates the collection of the owner.
+		/// </summary>
 		public MergedToolsCollection( IToolsCollectionOwner owner ) : base( owner )
 		{
 		}
 
-		/// <summary>Creates the collection from serialized data.</summary>
+		/// <summary>
+		/// Creates the collection from serialized data.
+		/// </summary>
 		protected MergedToolsCollection( SerializationInfo info, StreamingContext context ) : base( info, context )
 		{
 		}
 
-		/// <summary>Returns the tool with the (lower-cased) key and tool type, or null.</summary>
+		/// <summary>
+		/// Returns the tool with the (lower-cased) key and tool type, or null.
+		/// </summary>
 		public ToolBase this[ string keyLowercase, ToolTypeID toolTypeID ]
 		{
 			get
@@ -886,15 +982,21 @@ namespace Infragistics.Win.UltraWinToolbars
 
 	#region ToolEnumerator
 
-	/// <summary>Enumerates a snapshot of a tools collection.</summary>
+	/// <summary>
+	/// Enumerates a snapshot of a tools collection.
+	/// </summary>
 	public class ToolEnumerator : DisposableObjectEnumeratorBase
 	{
-		/// <summary>Creates the enumerator over the tools.</summary>
+		/// <summary>
+		/// Creates the enumerator over the tools.
+		/// </summary>
 		public ToolEnumerator( ToolsCollectionBase tools ) : base( tools )
 		{
 		}
 
-		/// <summary>The current tool.</summary>
+		/// <summary>
+		/// The current tool.
+		/// </summary>
 		public ToolBase Current
 		{
 			get { return (ToolBase)( (IEnumerator)this ).Current; }

@@ -5,7 +5,9 @@ namespace Infragistics.Win.UltraWinToolbars
 {
 	public partial class UltraToolbar
 	{
-		/// <summary>Returns true when the IsMainMenuBar property should be serialized.</summary>
+		/// <summary>
+		/// Returns true when the IsMainMenuBar property should be serialized.
+		/// </summary>
 		protected bool ShouldSerializeIsMainMenuBar()
 		{
 			return this.isMainMenuBar;

@@ -6,69 +6,123 @@ using Infragistics.Shared.Serialization;
 
 namespace Infragistics.Win.UltraWinToolbars
 {
-	/// <summary>The root object of a saved toolbars configuration: writes the manager's settings and reads them back into its fields.</summary>
+	/// <summary>
+	/// The root object of a saved toolbars configuration: writes the manager's settings and reads them back into its fields.
+	/// </summary>
 	[Serializable]
 	public class UltraToolbarsStreamer : ISerializable
 	{
-		/// <summary>The manager's Appearance.</summary>
+		/// <summary>
+		/// The manager's Appearance.
+		/// </summary>
 		public AppearanceHolder appearanceHolder;
-		/// <summary>The manager's Appearances.</summary>
+		/// <summary>
+		/// The manager's Appearances.
+		/// </summary>
 		public AppearancesCollection appearances;
-		/// <summary>The manager's DockAreaAppearance.</summary>
+		/// <summary>
+		/// The manager's DockAreaAppearance.
+		/// </summary>
 		public AppearanceHolder dockAreaAppearanceHolder;
-		/// <summary>The manager's DockAreaVerticalAppearance.</summary>
+		/// <summary>
+		/// The manager's DockAreaVerticalAppearance.
+		/// </summary>
 		public AppearanceHolder dockAreaVerticalAppearanceHolder;
-		/// <summary>The manager's AlwaysShowFullMenus.</summary>
+		/// <summary>
+		/// The manager's AlwaysShowFullMenus.
+		/// </summary>
 		public bool alwaysShowFullMenus;
-		/// <summary>The manager's FloatingToolbarFadeDelay.</summary>
+		/// <summary>
+		/// The manager's FloatingToolbarFadeDelay.
+		/// </summary>
 		public int floatingToolbarFadeDelay = 0;
-		/// <summary>The manager's ImageTransparentColor.</summary>
+		/// <summary>
+		/// The manager's ImageTransparentColor.
+		/// </summary>
 		public Color imageTransparentColor = Color.Transparent;
-		/// <summary>The manager's LockToolbars.</summary>
+		/// <summary>
+		/// The manager's LockToolbars.
+		/// </summary>
 		public bool lockToolbars;
-		/// <summary>The manager's MdiMergeable.</summary>
+		/// <summary>
+		/// The manager's MdiMergeable.
+		/// </summary>
 		public bool mdiMergeable = true;
-		/// <summary>The manager's MenuAnimationStyle.</summary>
+		/// <summary>
+		/// The manager's MenuAnimationStyle.
+		/// </summary>
 		public MenuAnimationStyle menuAnimationStyle = MenuAnimationStyle.None;
-		/// <summary>The manager's MenuSettings.</summary>
+		/// <summary>
+		/// The manager's MenuSettings.
+		/// </summary>
 		public MenuSettings menuSettings;
-		/// <summary>The manager's MergedTools.</summary>
+		/// <summary>
+		/// The manager's MergedTools.
+		/// </summary>
 		public MergedToolsCollection mergedTools;
-		/// <summary>The manager's OptionSets.</summary>
+		/// <summary>
+		/// The manager's OptionSets.
+		/// </summary>
 		public OptionSetsCollection optionSets;
-		/// <summary>The manager's ShowFontNamesInFont.</summary>
+		/// <summary>
+		/// The manager's ShowFontNamesInFont.
+		/// </summary>
 		public bool showFontNamesInFont = true;
-		/// <summary>The manager's ShowFullMenusDelay.</summary>
+		/// <summary>
+		/// The manager's ShowFullMenusDelay.
+		/// </summary>
 		public int showFullMenusDelay = 5000;
-		/// <summary>The manager's ShowMenuShadows.</summary>
+		/// <summary>
+		/// The manager's ShowMenuShadows.
+		/// </summary>
 		public DefaultableBoolean showMenuShadows = DefaultableBoolean.Default;
-		/// <summary>The manager's ShowQuickCustomizeButton.</summary>
+		/// <summary>
+		/// The manager's ShowQuickCustomizeButton.
+		/// </summary>
 		public bool showQuickCustomizeButton = true;
-		/// <summary>The manager's ShowShortcutsInToolTips.</summary>
+		/// <summary>
+		/// The manager's ShowShortcutsInToolTips.
+		/// </summary>
 		public bool showShortcutsInToolTips;
-		/// <summary>The manager's ShowToolTips.</summary>
+		/// <summary>
+		/// The manager's ShowToolTips.
+		/// </summary>
 		public bool showToolTips = true;
-		/// <summary>The manager's Style.</summary>
+		/// <summary>
+		/// The manager's Style.
+		/// </summary>
 		public ToolbarStyle style = ToolbarStyle.OfficeXP;
-		/// <summary>The manager's Toolbars.</summary>
+		/// <summary>
+		/// The manager's Toolbars.
+		/// </summary>
 		public ToolbarsCollection toolbars;
-		/// <summary>The manager's Tools.</summary>
+		/// <summary>
+		/// The manager's Tools.
+		/// </summary>
 		public RootToolsCollection tools;
-		/// <summary>The manager's UseLargeImagesOnMenu.</summary>
+		/// <summary>
+		/// The manager's UseLargeImagesOnMenu.
+		/// </summary>
 		public bool useLargeImagesOnMenu;
-		/// <summary>The manager's UseLargeImagesOnToolbar.</summary>
+		/// <summary>
+		/// The manager's UseLargeImagesOnToolbar.
+		/// </summary>
 		public bool useLargeImagesOnToolbar;
 
 		[NonSerialized]
 		private UltraToolbarsManager manager;
 
-		/// <summary>Creates the streamer that writes the manager.</summary>
+		/// <summary>
+		/// Creates the streamer that writes the manager.
+		/// </summary>
 		public UltraToolbarsStreamer( UltraToolbarsManager manager )
 		{
 			this.manager = manager;
 		}
 
-		/// <summary>Reads a saved configuration into the fields.</summary>
+		/// <summary>
+		/// Reads a saved configuration into the fields.
+		/// </summary>
 		protected UltraToolbarsStreamer( SerializationInfo info, StreamingContext context )
 		{
 			foreach ( SerializationEntry entry in info )
@@ -160,15 +214,21 @@ namespace Infragistics.Win.UltraWinToolbars
 
 namespace Infragistics.Win.UltraWinToolbars.Serialization
 {
-	/// <summary>Maps the type names of a saved configuration to the types of this library, whatever assembly name was recorded.</summary>
+	/// <summary>
+	/// Maps the type names of a saved configuration to the types of this library, whatever assembly name was recorded.
+	/// </summary>
 	public class Binder : SerializationBinder
 	{
-		/// <summary>Creates the binder.</summary>
+		/// <summary>
+		/// Creates the binder.
+		/// </summary>
 		public Binder()
 		{
 		}
 
-		/// <summary>Returns the type with the name from this assembly, else from the named or any loaded assembly; null lets the formatter decide.</summary>
+		/// <summary>
+		/// Returns the type with the name from this assembly, else from the named or any loaded assembly; null lets the formatter decide.
+		/// </summary>
 		public override Type BindToType( string assemblyName, string typeName )
 		{
 			Type type = typeof( Binder ).Assembly.GetType( typeName, false );

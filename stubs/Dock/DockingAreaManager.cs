@@ -5,17 +5,23 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinDock
 {
-	/// <summary>Implemented by controls that are docking areas of a container.</summary>
+	/// <summary>
+	/// Implemented by controls that are docking areas of a container.
+	/// </summary>
 	public interface IDockingArea
 	{
 	}
 
-	/// <summary>Keeps the docking areas of registered parents docked outside their other docked controls.</summary>
+	/// <summary>
+	/// Keeps the docking areas of registered parents docked outside their other docked controls.
+	/// </summary>
 	public static class DockingAreaManager
 	{
 		private static readonly Hashtable registrations = new Hashtable();
 
-		/// <summary>Registers a parent of docking areas (counted; one Unregister per Register).</summary>
+		/// <summary>
+		/// Registers a parent of docking areas (counted; one Unregister per Register).
+		/// </summary>
 		public static void RegisterDockingAreaParent( Control parent )
 		{
 			if ( parent == null )
@@ -30,7 +36,9 @@ namespace Infragistics.Win.UltraWinDock
 			DockingAreaManager.KeepDockingAreasOutermost( parent );
 		}
 
-		/// <summary>Undoes one registration of the parent.</summary>
+		/// <summary>
+		/// Undoes one registration of the parent.
+		/// </summary>
 		public static void UnregisterDockingAreaParent( Control parent )
 		{
 			if ( parent == null )
@@ -51,7 +59,9 @@ namespace Infragistics.Win.UltraWinDock
 			parent.ControlAdded -= new ControlEventHandler( DockingAreaManager.OnControlAdded );
 		}
 
-		/// <summary>Returns the docking priority of the control: 1 for a docking area, 0 for any other control.</summary>
+		/// <summary>
+		/// Returns the docking priority of the control: 1 for a docking area, 0 for any other control.
+		/// </summary>
 		public static int GetPriorityLevel( Control control )
 		{
 			return control is IDockingArea ? 1 : 0;

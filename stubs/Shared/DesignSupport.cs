@@ -9,21 +9,29 @@ using System.Windows.Forms.Design;
 
 namespace Infragistics.Shared
 {
-	/// <summary>The property grid used on the component's editor pages.</summary>
+	/// <summary>
+	/// The property grid used on the component's editor pages.
+	/// </summary>
 	public class UltraPropPagePropertyGrid : PropertyGrid
 	{
 	}
 
-	/// <summary>Editor of the About property: shows a box with the component's name and version.</summary>
+	/// <summary>
+	/// Editor of the About property: shows a box with the component's name and version.
+	/// </summary>
 	public class AboutDialogEditor : UITypeEditor
 	{
-		/// <summary>Returns Modal.</summary>
+		/// <summary>
+		/// Returns Modal.
+		/// </summary>
 		public override UITypeEditorEditStyle GetEditStyle( ITypeDescriptorContext context )
 		{
 			return UITypeEditorEditStyle.Modal;
 		}
 
-		/// <summary>Shows the About box and returns the value unchanged.</summary>
+		/// <summary>
+		/// Shows the About box and returns the value unchanged.
+		/// </summary>
 		public override object EditValue( ITypeDescriptorContext context, IServiceProvider provider, object value )
 		{
 			Type type = context != null && context.Instance != null ? context.Instance.GetType() : typeof( AboutDialogEditor );

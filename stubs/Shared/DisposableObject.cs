@@ -5,13 +5,17 @@ using System.ComponentModel;
 
 namespace Infragistics.Shared
 {
-	/// <summary>Base for objects that are disposed once and report it.</summary>
+	/// <summary>
+	/// Base for objects that are disposed once and report it.
+	/// </summary>
 	[Serializable]
 	public abstract class DisposableObject : IDisposable
 	{
 		private bool disposed;
 
-		/// <summary>Releases the object; OnDispose runs only on the first call.</summary>
+		/// <summary>
+		/// Releases the object; OnDispose runs only on the first call.
+		/// </summary>
 		public void Dispose()
 		{
 			if ( this.disposed )
@@ -22,12 +26,16 @@ namespace Infragistics.Shared
 			GC.SuppressFinalize( this );
 		}
 
-		/// <summary>Called once when the object is disposed.</summary>
+		/// <summary>
+		/// Called once when the object is disposed.
+		/// </summary>
 		protected virtual void OnDispose()
 		{
 		}
 
-		/// <summary>Returns true once the object has been disposed.</summary>
+		/// <summary>
+		/// Returns true once the object has been disposed.
+		/// </summary>
 		[Browsable( false )]
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
 		public bool Disposed
@@ -35,7 +43,9 @@ namespace Infragistics.Shared
 			get { return this.disposed; }
 		}
 
-		/// <summary>Returns true if the type's assembly is signed with the same public key as this library.</summary>
+		/// <summary>
+		/// Returns true if the type's assembly is signed with the same public key as this library.
+		/// </summary>
 		public static bool HasSamePublicKey( Type type )
 		{
 			if ( type == null )
@@ -57,13 +67,17 @@ namespace Infragistics.Shared
 		}
 	}
 
-	/// <summary>Enumerator over a snapshot of a collection, so the collection may change while it is enumerated.</summary>
+	/// <summary>
+	/// Enumerator over a snapshot of a collection, so the collection may change while it is enumerated.
+	/// </summary>
 	public abstract class DisposableObjectEnumeratorBase : IEnumerator, IDisposable
 	{
 		private object[] items;
 		private int position = -1;
 
-		/// <summary>Takes a snapshot of the items of the collection.</summary>
+		/// <summary>
+		/// Takes a snapshot of the items of the collection.
+		/// </summary>
 		protected DisposableObjectEnumeratorBase( ICollection collection )
 		{
 			this.items = new object[ collection == null ? 0 : collection.Count ];
@@ -72,7 +86,9 @@ namespace Infragistics.Shared
 				collection.CopyTo( this.items, 0 );
 		}
 
-		/// <summary>Advances to the next item; returns false past the end.</summary>
+		/// <summary>
+		/// Advances to the next item; returns false past the end.
+		/// </summary>
 		public bool MoveNext()
 		{
 			if ( this.items == null )
@@ -84,7 +100,9 @@ namespace Infragistics.Shared
 			return this.position < this.items.Length;
 		}
 
-		/// <summary>Moves before the first item.</summary>
+		/// <summary>
+		/// Moves before the first item.
+		/// </summary>
 		public void Reset()
 		{
 			this.position = -1;
@@ -101,7 +119,9 @@ namespace Infragistics.Shared
 			}
 		}
 
-		/// <summary>Releases the snapshot.</summary>
+		/// <summary>
+		/// Releases the snapshot.
+		/// </summary>
 		public void Dispose()
 		{
 			this.items = null;

@@ -5,27 +5,41 @@ using System.Globalization;
 
 namespace Infragistics.Shared
 {
-	/// <summary>An object with a key that can be kept in a KeyedSubObjectsCollectionBase.</summary>
+	/// <summary>
+	/// An object with a key that can be kept in a KeyedSubObjectsCollectionBase.
+	/// </summary>
 	public interface IKeyedSubObject
 	{
-		/// <summary>The key of the object.</summary>
+		/// <summary>
+		/// The key of the object.
+		/// </summary>
 		string Key { get; set; }
 
-		/// <summary>Called by a collection after it has added the object.</summary>
+		/// <summary>
+		/// Called by a collection after it has added the object.
+		/// </summary>
 		void OnAddedToCollection( KeyedSubObjectsCollectionBase collection );
 
-		/// <summary>Called by a collection after it has removed the object.</summary>
+		/// <summary>
+		/// Called by a collection after it has removed the object.
+		/// </summary>
 		void OnRemovedFromCollection( KeyedSubObjectsCollectionBase collection );
 	}
 
-	/// <summary>A keyed object that also gives its key lower-cased and interned, so keys compare by reference.</summary>
+	/// <summary>
+	/// A keyed object that also gives its key lower-cased and interned, so keys compare by reference.
+	/// </summary>
 	public interface IKeyedSubObjectEx : IKeyedSubObject
 	{
-		/// <summary>The key lower-cased with the current culture and interned.</summary>
+		/// <summary>
+		/// The key lower-cased with the current culture and interned.
+		/// </summary>
 		string KeyLowercaseInterned { get; }
 	}
 
-	/// <summary>Base for sub-objects with a case-insensitive key.</summary>
+	/// <summary>
+	/// Base for sub-objects with a case-insensitive key.
+	/// </summary>
 	[Serializable]
 	public abstract class KeyedSubObjectBase : SubObjectBase, IKeyedSubObjectEx
 	{
@@ -35,18 +49,24 @@ namespace Infragistics.Shared
 		[NonSerialized]
 		private KeyedSubObjectsCollectionBase primaryCollection;
 
-		/// <summary>Creates an object without a key.</summary>
+		/// <summary>
+		/// Creates an object without a key.
+		/// </summary>
 		protected KeyedSubObjectBase()
 		{
 		}
 
-		/// <summary>Creates an object with the given key.</summary>
+		/// <summary>
+		/// Creates an object with the given key.
+		/// </summary>
 		protected KeyedSubObjectBase( string key )
 		{
 			this.key = key;
 		}
 
-		/// <summary>The key; unique (ignoring case) within the primary collection unless it allows duplicates.</summary>
+		/// <summary>
+		/// The key; unique (ignoring case) within the primary collection unless it allows duplicates.
+		/// </summary>
 		public virtual string Key
 		{
 			get { return this.key == null ? string.Empty : this.key; }
@@ -62,19 +82,25 @@ namespace Infragistics.Shared
 			}
 		}
 
-		/// <summary>Returns true if the key should be persisted.</summary>
+		/// <summary>
+		/// Returns true if the key should be persisted.
+		/// </summary>
 		public virtual bool ShouldSerializeKey()
 		{
 			return this.Key.Length > 0;
 		}
 
-		/// <summary>Clears the key.</summary>
+		/// <summary>
+		/// Clears the key.
+		/// </summary>
 		public virtual void ResetKey()
 		{
 			this.Key = string.Empty;
 		}
 
-		/// <summary>The collection that owns the object (the first one it was added to).</summary>
+		/// <summary>
+		/// The collection that owns the object (the first one it was added to).
+		/// </summary>
 		[Browsable( false )]
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
 		protected KeyedSubObjectsCollectionBase PrimaryCollection
@@ -83,14 +109,18 @@ namespace Infragistics.Shared
 			set { this.primaryCollection = value; }
 		}
 
-		/// <summary>Called after a collection has added the object; the first collection becomes the primary one.</summary>
+		/// <summary>
+		/// Called after a collection has added the object; the first collection becomes the primary one.
+		/// </summary>
 		protected virtual void OnAddedToCollection( KeyedSubObjectsCollectionBase collection )
 		{
 			if ( this.primaryCollection == null )
 				this.primaryCollection = collection;
 		}
 
-		/// <summary>Called after a collection has removed the object; clears the primary collection if it was that one.</summary>
+		/// <summary>
+		/// Called after a collection has removed the object; clears the primary collection if it was that one.
+		/// </summary>
 		protected virtual void OnRemovedFromCollection( KeyedSubObjectsCollectionBase collection )
 		{
 			if ( this.primaryCollection == collection )

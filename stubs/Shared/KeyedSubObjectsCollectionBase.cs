@@ -7,42 +7,56 @@ using System.Globalization;
 
 namespace Infragistics.Shared
 {
-	/// <summary>Base for ordered collections of keyed sub-objects; keys are compared ignoring case.</summary>
+	/// <summary>
+	/// Base for ordered collections of keyed sub-objects; keys are compared ignoring case.
+	/// </summary>
 	[Serializable]
 	public abstract class KeyedSubObjectsCollectionBase : SubObjectBase, ICollection
 	{
 		private ArrayList list;
 
-		/// <summary>Creates an empty collection.</summary>
+		/// <summary>
+		/// Creates an empty collection.
+		/// </summary>
 		protected KeyedSubObjectsCollectionBase()
 		{
 		}
 
-		/// <summary>The capacity the item list starts with.</summary>
+		/// <summary>
+		/// The capacity the item list starts with.
+		/// </summary>
 		protected virtual int InitialCapacity
 		{
 			get { return 10; }
 		}
 
-		/// <summary>True if two items may have the same (non-empty) key.</summary>
+		/// <summary>
+		/// True if two items may have the same (non-empty) key.
+		/// </summary>
 		public virtual bool AllowDuplicateKeys
 		{
 			get { return false; }
 		}
 
-		/// <summary>True if items may have an empty key.</summary>
+		/// <summary>
+		/// True if items may have an empty key.
+		/// </summary>
 		public virtual bool AllowEmptyKeys
 		{
 			get { return true; }
 		}
 
-		/// <summary>True if the collection is read-only.</summary>
+		/// <summary>
+		/// True if the collection is read-only.
+		/// </summary>
 		public virtual bool IsReadOnly
 		{
 			get { return false; }
 		}
 
-		/// <summary>All items as an array; setting it replaces the items.</summary>
+		/// <summary>
+		/// All items as an array; setting it replaces the items.
+		/// </summary>
 		[Browsable( false )]
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
 		public virtual object[] All
@@ -60,7 +74,9 @@ namespace Infragistics.Shared
 			}
 		}
 
-		/// <summary>The list that holds the items.</summary>
+		/// <summary>
+		/// The list that holds the items.
+		/// </summary>
 		protected ArrayList List
 		{
 			get
@@ -72,20 +88,26 @@ namespace Infragistics.Shared
 			}
 		}
 
-		/// <summary>The number of items.</summary>
+		/// <summary>
+		/// The number of items.
+		/// </summary>
 		[Browsable( false )]
 		public int Count
 		{
 			get { return this.list == null ? 0 : this.list.Count; }
 		}
 
-		/// <summary>Returns the item at the index.</summary>
+		/// <summary>
+		/// Returns the item at the index.
+		/// </summary>
 		public object GetItem( int index )
 		{
 			return this.List[ index ];
 		}
 
-		/// <summary>Returns the item with the key (ignoring case); throws KeyNotFoundException if there is none.</summary>
+		/// <summary>
+		/// Returns the item with the key (ignoring case); throws KeyNotFoundException if there is none.
+		/// </summary>
 		public object GetItem( string key )
 		{
 			int index = this.IndexOf( key );
@@ -96,13 +118,17 @@ namespace Infragistics.Shared
 			return this.List[ index ];
 		}
 
-		/// <summary>Returns true if an item has the key (ignoring case).</summary>
+		/// <summary>
+		/// Returns true if an item has the key (ignoring case).
+		/// </summary>
 		public bool Exists( string key )
 		{
 			return this.IndexOf( key ) >= 0;
 		}
 
-		/// <summary>Returns the index of the first item with the key (ignoring case), or -1.</summary>
+		/// <summary>
+		/// Returns the index of the first item with the key (ignoring case), or -1.
+		/// </summary>
 		public int IndexOf( string key )
 		{
 			if ( key == null || key.Length == 0 || this.list == null )
@@ -119,33 +145,43 @@ namespace Infragistics.Shared
 			return -1;
 		}
 
-		/// <summary>Returns the index of the item, or -1.</summary>
+		/// <summary>
+		/// Returns the index of the item, or -1.
+		/// </summary>
 		public int IndexOf( object item )
 		{
 			return this.list == null ? -1 : this.list.IndexOf( item );
 		}
 
-		/// <summary>Returns true if the item is in the collection.</summary>
+		/// <summary>
+		/// Returns true if the item is in the collection.
+		/// </summary>
 		public bool Contains( object item )
 		{
 			return this.IndexOf( item ) >= 0;
 		}
 
-		/// <summary>Throws an ArgumentException if an item already has the key.</summary>
+		/// <summary>
+		/// Throws an ArgumentException if an item already has the key.
+		/// </summary>
 		protected void ValidateKeyDoesNotExist( string key )
 		{
 			if ( this.Exists( key ) )
 				throw new ArgumentException( "An item with key '" + key + "' already exists in the collection.", "key" );
 		}
 
-		/// <summary>Adds the item at the end; returns its index.</summary>
+		/// <summary>
+		/// Adds the item at the end; returns its index.
+		/// </summary>
 		protected int InternalAdd( IKeyedSubObject item )
 		{
 			this.InternalInsert( this.Count, item );
 			return this.Count - 1;
 		}
 
-		/// <summary>Inserts the item at the index.</summary>
+		/// <summary>
+		/// Inserts the item at the index.
+		/// </summary>
 		protected void InternalInsert( int index, IKeyedSubObject item )
 		{
 			if ( item == null )
@@ -156,7 +192,9 @@ namespace Infragistics.Shared
 			item.OnAddedToCollection( this );
 		}
 
-		/// <summary>Removes the item if it is in the collection.</summary>
+		/// <summary>
+		/// Removes the item if it is in the collection.
+		/// </summary>
 		protected void InternalRemove( IKeyedSubObject item )
 		{
 			int index = this.IndexOf( (object)item );
@@ -168,7 +206,9 @@ namespace Infragistics.Shared
 			item.OnRemovedFromCollection( this );
 		}
 
-		/// <summary>Removes all items.</summary>
+		/// <summary>
+		/// Removes all items.
+		/// </summary>
 		protected void InternalClear()
 		{
 			if ( this.list == null )
@@ -218,20 +258,26 @@ namespace Infragistics.Shared
 			return string.Compare( a, b, true, CultureInfo.CurrentCulture ) == 0;
 		}
 
-		/// <summary>Copies the items to the array, starting at the index.</summary>
+		/// <summary>
+		/// Copies the items to the array, starting at the index.
+		/// </summary>
 		public void CopyTo( Array array, int index )
 		{
 			this.List.CopyTo( array, index );
 		}
 
-		/// <summary>The object to lock on to synchronize access.</summary>
+		/// <summary>
+		/// The object to lock on to synchronize access.
+		/// </summary>
 		[Browsable( false )]
 		public object SyncRoot
 		{
 			get { return this.List.SyncRoot; }
 		}
 
-		/// <summary>Returns false: access is not synchronized.</summary>
+		/// <summary>
+		/// Returns false: access is not synchronized.
+		/// </summary>
 		[Browsable( false )]
 		public bool IsSynchronized
 		{

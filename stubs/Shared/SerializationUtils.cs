@@ -6,10 +6,14 @@ using System.Runtime.Serialization;
 
 namespace Infragistics.Shared.Serialization
 {
-	/// <summary>Writes properties to a SerializationInfo and reads them back, converting to the requested type.</summary>
+	/// <summary>
+	/// Writes properties to a SerializationInfo and reads them back, converting to the requested type.
+	/// </summary>
 	public static class Utils
 	{
-		/// <summary>Adds the value under the name, recorded with its own type (enum values by name).</summary>
+		/// <summary>
+		/// Adds the value under the name, recorded with its own type (enum values by name).
+		/// </summary>
 		public static void SerializeProperty( SerializationInfo info, string name, object value )
 		{
 			// Mono's SOAP reader returns enum members of ISerializable objects as 0, so enums go as their names.
@@ -19,7 +23,9 @@ namespace Infragistics.Shared.Serialization
 				info.AddValue( name, value, value == null ? typeof( object ) : value.GetType() );
 		}
 
-		/// <summary>Adds a value of any type under the name; values that cannot be serialized are left out.</summary>
+		/// <summary>
+		/// Adds a value of any type under the name; values that cannot be serialized are left out.
+		/// </summary>
 		public static void SerializeObjectProperty( SerializationInfo info, string name, object value )
 		{
 			if ( value != null && !value.GetType().IsSerializable )
@@ -29,21 +35,27 @@ namespace Infragistics.Shared.Serialization
 			info.AddValue( name, new object[] { value } );
 		}
 
-		/// <summary>Returns the entry's value as it was stored.</summary>
+		/// <summary>
+		/// Returns the entry's value as it was stored.
+		/// </summary>
 		public static object DeserializeObjectProperty( SerializationEntry entry )
 		{
 			object[] wrapper = entry.Value as object[];
 			return wrapper != null && wrapper.Length == 1 ? wrapper[ 0 ] : entry.Value;
 		}
 
-		/// <summary>Returns the entry's value converted to the type, or the default value if it cannot be.</summary>
+		/// <summary>
+		/// Returns the entry's value converted to the type, or the default value if it cannot be.
+		/// </summary>
 		public static object DeserializeProperty( SerializationEntry entry, Type type, object defaultValue )
 		{
 			bool valueIsRetrievable;
 			return Utils.DeserializeProperty( entry, type, defaultValue, out valueIsRetrievable );
 		}
 
-		/// <summary>Returns the entry's value converted to the type; valueIsRetrievable is false (and the default returned) if it cannot be.</summary>
+		/// <summary>
+		/// Returns the entry's value converted to the type; valueIsRetrievable is false (and the default returned) if it cannot be.
+		/// </summary>
 		public static object DeserializeProperty( SerializationEntry entry, Type type, object defaultValue, out bool valueIsRetrievable )
 		{
 			object value = entry.Value;

@@ -4,17 +4,25 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinTabs
 {
-	/// <summary>A component that shows a form's MDI children as tabs.</summary>
+	/// <summary>
+	/// A component that shows a form's MDI children as tabs.
+	/// </summary>
 	public interface ITabbedMdiManager
 	{
-		/// <summary>Whether the tabbed MDI manager is enabled.</summary>
+		/// <summary>
+		/// Whether the tabbed MDI manager is enabled.
+		/// </summary>
 		bool Enabled { get; }
 	}
 
-	/// <summary>Finds the tabbed MDI manager of an MDI parent form.</summary>
+	/// <summary>
+	/// Finds the tabbed MDI manager of an MDI parent form.
+	/// </summary>
 	public static class MdiParentManager
 	{
-		/// <summary>Returns the form's tabbed MDI manager; always null, as no tabbed MDI manager exists here.</summary>
+		/// <summary>
+		/// Returns the form's tabbed MDI manager; always null, as no tabbed MDI manager exists here.
+		/// </summary>
 		public static ITabbedMdiManager GetTabbedMdiManager( Form mdiParent )
 		{
 			return null;

@@ -7,30 +7,44 @@ using Infragistics.Shared;
 
 namespace Infragistics.Win
 {
-	/// <summary>Base of appearance objects: a keyed set of look properties that can be merged into an AppearanceData.</summary>
+	/// <summary>
+	/// Base of appearance objects: a keyed set of look properties that can be merged into an AppearanceData.
+	/// </summary>
 	[Serializable]
 	public abstract class AppearanceBase : KeyedSubObjectBase
 	{
-		/// <summary>Creates an appearance without a key.</summary>
+		/// <summary>
+		/// Creates an appearance without a key.
+		/// </summary>
 		protected AppearanceBase()
 		{
 		}
 
-		/// <summary>Creates an appearance with the key.</summary>
+		/// <summary>
+		/// Creates an appearance with the key.
+		/// </summary>
 		protected AppearanceBase( string key ) : base( key )
 		{
 		}
 
-		/// <summary>The image: an Image, or an index or key into the owner's image list.</summary>
+		/// <summary>
+		/// The image: an Image, or an index or key into the owner's image list.
+		/// </summary>
 		public abstract object Image { get; set; }
 
-		/// <summary>The back colour (Color.Empty when not set).</summary>
+		/// <summary>
+		/// The back colour (Color.Empty when not set).
+		/// </summary>
 		public abstract Color BackColor { get; set; }
 
-		/// <summary>The text colour (Color.Empty when not set).</summary>
+		/// <summary>
+		/// The text colour (Color.Empty when not set).
+		/// </summary>
 		public abstract Color ForeColor { get; set; }
 
-		/// <summary>Copies the set properties that are still requested into the data and clears their flags.</summary>
+		/// <summary>
+		/// Copies the set properties that are still requested into the data and clears their flags.
+		/// </summary>
 		public abstract void MergeData( ref AppearanceData appearance, ref AppearancePropFlags requestedProps );
 
 		internal bool IsInCollection
@@ -44,7 +58,9 @@ namespace Infragistics.Win
 		}
 	}
 
-	/// <summary>Font settings of an appearance; unset values defer to the base font.</summary>
+	/// <summary>
+	/// Font settings of an appearance; unset values defer to the base font.
+	/// </summary>
 	[Serializable]
 	public class FontData : SubObjectBase
 	{
@@ -55,7 +71,9 @@ namespace Infragistics.Win
 		private DefaultableBoolean underline;
 		private DefaultableBoolean strikeout;
 
-		/// <summary>The font name (null or empty for the base font's).</summary>
+		/// <summary>
+		/// The font name (null or empty for the base font's).
+		/// </summary>
 		[DefaultValue( null )]
 		public string Name
 		{
@@ -63,7 +81,9 @@ namespace Infragistics.Win
 			set { this.name = value; this.NotifyPropChange( AppearancePropFlags.FontName ); }
 		}
 
-		/// <summary>The size in points (0 for the base font's).</summary>
+		/// <summary>
+		/// The size in points (0 for the base font's).
+		/// </summary>
 		[DefaultValue( 0f )]
 		public float SizeInPoints
 		{
@@ -71,7 +91,9 @@ namespace Infragistics.Win
 			set { this.sizeInPoints = value; this.NotifyPropChange( AppearancePropFlags.FontSize ); }
 		}
 
-		/// <summary>Bold.</summary>
+		/// <summary>
+		/// Bold.
+		/// </summary>
 		[DefaultValue( DefaultableBoolean.Default )]
 		public DefaultableBoolean Bold
 		{
@@ -79,7 +101,9 @@ namespace Infragistics.Win
 			set { this.bold = value; this.NotifyPropChange( AppearancePropFlags.FontBold ); }
 		}
 
-		/// <summary>Italic.</summary>
+		/// <summary>
+		/// Italic.
+		/// </summary>
 		[DefaultValue( DefaultableBoolean.Default )]
 		public DefaultableBoolean Italic
 		{
@@ -87,7 +111,9 @@ namespace Infragistics.Win
 			set { this.italic = value; this.NotifyPropChange( AppearancePropFlags.FontItalic ); }
 		}
 
-		/// <summary>Underline.</summary>
+		/// <summary>
+		/// Underline.
+		/// </summary>
 		[DefaultValue( DefaultableBoolean.Default )]
 		public DefaultableBoolean Underline
 		{
@@ -95,7 +121,9 @@ namespace Infragistics.Win
 			set { this.underline = value; this.NotifyPropChange( AppearancePropFlags.FontUnderline ); }
 		}
 
-		/// <summary>Strikeout.</summary>
+		/// <summary>
+		/// Strikeout.
+		/// </summary>
 		[DefaultValue( DefaultableBoolean.Default )]
 		public DefaultableBoolean Strikeout
 		{
@@ -144,7 +172,9 @@ namespace Infragistics.Win
 		}
 	}
 
-	/// <summary>An appearance: look properties that are either set or defer to the next layer.</summary>
+	/// <summary>
+	/// An appearance: look properties that are either set or defer to the next layer.
+	/// </summary>
 	[Serializable]
 	public class Appearance : AppearanceBase
 	{
@@ -166,122 +196,158 @@ namespace Infragistics.Win
 		private VAlign textVAlign;
 		private FontData fontData;
 
-		/// <summary>Creates an appearance without a key.</summary>
+		/// <summary>
+		/// Creates an appearance without a key.
+		/// </summary>
 		public Appearance()
 		{
 		}
 
-		/// <summary>Creates an appearance with the key.</summary>
+		/// <summary>
+		/// Creates an appearance with the key.
+		/// </summary>
 		public Appearance( string key ) : base( key )
 		{
 		}
 
-		/// <summary>The back colour.</summary>
+		/// <summary>
+		/// The back colour.
+		/// </summary>
 		public override Color BackColor
 		{
 			get { return this.backColor; }
 			set { this.backColor = value; this.OnPropSet( AppearancePropFlags.BackColor, !value.IsEmpty ); }
 		}
 
-		/// <summary>The second gradient colour.</summary>
+		/// <summary>
+		/// The second gradient colour.
+		/// </summary>
 		public Color BackColor2
 		{
 			get { return this.backColor2; }
 			set { this.backColor2 = value; this.OnPropSet( AppearancePropFlags.BackColor2, !value.IsEmpty ); }
 		}
 
-		/// <summary>The gradient direction.</summary>
+		/// <summary>
+		/// The gradient direction.
+		/// </summary>
 		public GradientStyle BackGradientStyle
 		{
 			get { return this.backGradientStyle; }
 			set { this.backGradientStyle = value; this.OnPropSet( AppearancePropFlags.BackGradientStyle, true ); }
 		}
 
-		/// <summary>The rectangle the gradient spans.</summary>
+		/// <summary>
+		/// The rectangle the gradient spans.
+		/// </summary>
 		public GradientAlignment BackGradientAlignment
 		{
 			get { return this.backGradientAlignment; }
 			set { this.backGradientAlignment = value; this.OnPropSet( AppearancePropFlags.BackGradientAlignment, true ); }
 		}
 
-		/// <summary>The hatch drawn over the background.</summary>
+		/// <summary>
+		/// The hatch drawn over the background.
+		/// </summary>
 		public BackHatchStyle BackHatchStyle
 		{
 			get { return this.backHatchStyle; }
 			set { this.backHatchStyle = value; this.OnPropSet( AppearancePropFlags.BackHatchStyle, true ); }
 		}
 
-		/// <summary>The border colour.</summary>
+		/// <summary>
+		/// The border colour.
+		/// </summary>
 		public Color BorderColor
 		{
 			get { return this.borderColor; }
 			set { this.borderColor = value; this.OnPropSet( AppearancePropFlags.BorderColor, !value.IsEmpty ); }
 		}
 
-		/// <summary>The base colour of 3D borders.</summary>
+		/// <summary>
+		/// The base colour of 3D borders.
+		/// </summary>
 		public Color BorderColor3DBase
 		{
 			get { return this.borderColor3DBase; }
 			set { this.borderColor3DBase = value; this.OnPropSet( AppearancePropFlags.BorderColor3DBase, !value.IsEmpty ); }
 		}
 
-		/// <summary>The text colour.</summary>
+		/// <summary>
+		/// The text colour.
+		/// </summary>
 		public override Color ForeColor
 		{
 			get { return this.foreColor; }
 			set { this.foreColor = value; this.OnPropSet( AppearancePropFlags.ForeColor, !value.IsEmpty ); }
 		}
 
-		/// <summary>The text colour when disabled.</summary>
+		/// <summary>
+		/// The text colour when disabled.
+		/// </summary>
 		public Color ForeColorDisabled
 		{
 			get { return this.foreColorDisabled; }
 			set { this.foreColorDisabled = value; this.OnPropSet( AppearancePropFlags.ForeColorDisabled, !value.IsEmpty ); }
 		}
 
-		/// <summary>The image: an Image, or an index or key into the owner's image list.</summary>
+		/// <summary>
+		/// The image: an Image, or an index or key into the owner's image list.
+		/// </summary>
 		public override object Image
 		{
 			get { return this.image; }
 			set { this.image = value; this.OnPropSet( AppearancePropFlags.Image, value != null ); }
 		}
 
-		/// <summary>The background image.</summary>
+		/// <summary>
+		/// The background image.
+		/// </summary>
 		public Image ImageBackground
 		{
 			get { return this.imageBackground; }
 			set { this.imageBackground = value; this.OnPropSet( AppearancePropFlags.ImageBackground, value != null ); }
 		}
 
-		/// <summary>Horizontal image alignment.</summary>
+		/// <summary>
+		/// Horizontal image alignment.
+		/// </summary>
 		public HAlign ImageHAlign
 		{
 			get { return this.imageHAlign; }
 			set { this.imageHAlign = value; this.OnPropSet( AppearancePropFlags.ImageHAlign, true ); }
 		}
 
-		/// <summary>Vertical image alignment.</summary>
+		/// <summary>
+		/// Vertical image alignment.
+		/// </summary>
 		public VAlign ImageVAlign
 		{
 			get { return this.imageVAlign; }
 			set { this.imageVAlign = value; this.OnPropSet( AppearancePropFlags.ImageVAlign, true ); }
 		}
 
-		/// <summary>Horizontal text alignment.</summary>
+		/// <summary>
+		/// Horizontal text alignment.
+		/// </summary>
 		public HAlign TextHAlign
 		{
 			get { return this.textHAlign; }
 			set { this.textHAlign = value; this.OnPropSet( AppearancePropFlags.TextHAlign, true ); }
 		}
 
-		/// <summary>Vertical text alignment.</summary>
+		/// <summary>
+		/// Vertical text alignment.
+		/// </summary>
 		public VAlign TextVAlign
 		{
 			get { return this.textVAlign; }
 			set { this.textVAlign = value; this.OnPropSet( AppearancePropFlags.TextVAlign, true ); }
 		}
 
-		/// <summary>The font settings.</summary>
+		/// <summary>
+		/// The font settings.
+		/// </summary>
 		[DesignerSerializationVisibility( DesignerSerializationVisibility.Content )]
 		public FontData FontData
 		{
@@ -296,7 +362,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Copies the set properties that are still requested into the data and clears their flags.</summary>
+		/// <summary>
+		/// Copies the set properties that are still requested into the data and clears their flags.
+		/// </summary>
 		public override void MergeData( ref AppearanceData appearance, ref AppearancePropFlags requestedProps )
 		{
 			AppearancePropFlags props = this.setProps & requestedProps;
@@ -336,7 +404,9 @@ namespace Infragistics.Win
 				this.fontData.MergeInto( ref appearance, ref requestedProps );
 		}
 
-		/// <summary>Clears every property.</summary>
+		/// <summary>
+		/// Clears every property.
+		/// </summary>
 		public void Reset()
 		{
 			this.setProps = AppearancePropFlags.Empty;
@@ -355,7 +425,9 @@ namespace Infragistics.Win
 			this.NotifyPropChange( AppearancePropFlags.AllRenderingProps );
 		}
 
-		/// <summary>Returns true if any property is set.</summary>
+		/// <summary>
+		/// Returns true if any property is set.
+		/// </summary>
 		public bool ShouldSerialize()
 		{
 			return this.setProps != AppearancePropFlags.Empty || ( this.fontData != null && this.fontData.SetProps != AppearancePropFlags.Empty );
@@ -392,7 +464,9 @@ namespace Infragistics.Win
 				this.fontData.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 		}
 
-		/// <summary>Passes changes of the font data on as a change of this appearance.</summary>
+		/// <summary>
+		/// Passes changes of the font data on as a change of this appearance.
+		/// </summary>
 		protected override void OnSubObjectPropChanged( PropChangeInfo propChange )
 		{
 			this.NotifyPropChange( propChange.PropId, propChange );

@@ -5,7 +5,9 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-	/// <summary>A set of resolved appearance values; remembers which properties have been set.</summary>
+	/// <summary>
+	/// A set of resolved appearance values; remembers which properties have been set.
+	/// </summary>
 	public struct AppearanceData
 	{
 		private AppearancePropFlags setProps;
@@ -31,118 +33,152 @@ namespace Infragistics.Win
 		private DefaultableBoolean fontUnderline;
 		private DefaultableBoolean fontStrikeout;
 
-		/// <summary>The back colour.</summary>
+		/// <summary>
+		/// The back colour.
+		/// </summary>
 		public Color BackColor
 		{
 			get { return this.backColor; }
 			set { this.backColor = value; this.setProps |= AppearancePropFlags.BackColor; }
 		}
 
-		/// <summary>The second gradient colour.</summary>
+		/// <summary>
+		/// The second gradient colour.
+		/// </summary>
 		public Color BackColor2
 		{
 			get { return this.backColor2; }
 			set { this.backColor2 = value; this.setProps |= AppearancePropFlags.BackColor2; }
 		}
 
-		/// <summary>The gradient direction.</summary>
+		/// <summary>
+		/// The gradient direction.
+		/// </summary>
 		public GradientStyle BackGradientStyle
 		{
 			get { return this.backGradientStyle; }
 			set { this.backGradientStyle = value; this.setProps |= AppearancePropFlags.BackGradientStyle; }
 		}
 
-		/// <summary>The rectangle the gradient spans.</summary>
+		/// <summary>
+		/// The rectangle the gradient spans.
+		/// </summary>
 		public GradientAlignment BackGradientAlignment
 		{
 			get { return this.backGradientAlignment; }
 			set { this.backGradientAlignment = value; this.setProps |= AppearancePropFlags.BackGradientAlignment; }
 		}
 
-		/// <summary>The hatch drawn over the background.</summary>
+		/// <summary>
+		/// The hatch drawn over the background.
+		/// </summary>
 		public BackHatchStyle BackHatchStyle
 		{
 			get { return this.backHatchStyle; }
 			set { this.backHatchStyle = value; this.setProps |= AppearancePropFlags.BackHatchStyle; }
 		}
 
-		/// <summary>The border colour.</summary>
+		/// <summary>
+		/// The border colour.
+		/// </summary>
 		public Color BorderColor
 		{
 			get { return this.borderColor; }
 			set { this.borderColor = value; this.setProps |= AppearancePropFlags.BorderColor; }
 		}
 
-		/// <summary>The base colour of 3D borders.</summary>
+		/// <summary>
+		/// The base colour of 3D borders.
+		/// </summary>
 		public Color BorderColor3DBase
 		{
 			get { return this.borderColor3DBase; }
 			set { this.borderColor3DBase = value; this.setProps |= AppearancePropFlags.BorderColor3DBase; }
 		}
 
-		/// <summary>The text colour.</summary>
+		/// <summary>
+		/// The text colour.
+		/// </summary>
 		public Color ForeColor
 		{
 			get { return this.foreColor; }
 			set { this.foreColor = value; this.setProps |= AppearancePropFlags.ForeColor; }
 		}
 
-		/// <summary>The text colour when disabled.</summary>
+		/// <summary>
+		/// The text colour when disabled.
+		/// </summary>
 		public Color ForeColorDisabled
 		{
 			get { return this.foreColorDisabled; }
 			set { this.foreColorDisabled = value; this.setProps |= AppearancePropFlags.ForeColorDisabled; }
 		}
 
-		/// <summary>The image: an Image, or an index or key into an image list.</summary>
+		/// <summary>
+		/// The image: an Image, or an index or key into an image list.
+		/// </summary>
 		public object Image
 		{
 			get { return this.image; }
 			set { this.image = value; this.setProps |= AppearancePropFlags.Image; }
 		}
 
-		/// <summary>The background image.</summary>
+		/// <summary>
+		/// The background image.
+		/// </summary>
 		public Image ImageBackground
 		{
 			get { return this.imageBackground; }
 			set { this.imageBackground = value; this.setProps |= AppearancePropFlags.ImageBackground; }
 		}
 
-		/// <summary>Horizontal image alignment.</summary>
+		/// <summary>
+		/// Horizontal image alignment.
+		/// </summary>
 		public HAlign ImageHAlign
 		{
 			get { return this.imageHAlign; }
 			set { this.imageHAlign = value; this.setProps |= AppearancePropFlags.ImageHAlign; }
 		}
 
-		/// <summary>Vertical image alignment.</summary>
+		/// <summary>
+		/// Vertical image alignment.
+		/// </summary>
 		public VAlign ImageVAlign
 		{
 			get { return this.imageVAlign; }
 			set { this.imageVAlign = value; this.setProps |= AppearancePropFlags.ImageVAlign; }
 		}
 
-		/// <summary>Horizontal text alignment.</summary>
+		/// <summary>
+		/// Horizontal text alignment.
+		/// </summary>
 		public HAlign TextHAlign
 		{
 			get { return this.textHAlign; }
 			set { this.textHAlign = value; this.setProps |= AppearancePropFlags.TextHAlign; }
 		}
 
-		/// <summary>Vertical text alignment.</summary>
+		/// <summary>
+		/// Vertical text alignment.
+		/// </summary>
 		public VAlign TextVAlign
 		{
 			get { return this.textVAlign; }
 			set { this.textVAlign = value; this.setProps |= AppearancePropFlags.TextVAlign; }
 		}
 
-		/// <summary>Whether any of the given properties has been set.</summary>
+		/// <summary>
+		/// Whether any of the given properties has been set.
+		/// </summary>
 		public bool HasPropertyBeenSet( AppearancePropFlags props )
 		{
 			return ( this.setProps & props ) != 0;
 		}
 
-		/// <summary>Creates the font of this appearance based on baseFont; null when no font property is set.</summary>
+		/// <summary>
+		/// Creates the font of this appearance based on baseFont; null when no font property is set.
+		/// </summary>
 		public Font CreateFont( Font baseFont )
 		{
 			if ( !this.HasPropertyBeenSet( AppearancePropFlags.FontData ) )
@@ -160,7 +196,9 @@ namespace Infragistics.Win
 			return new Font( name, size, style, GraphicsUnit.Point );
 		}
 
-		/// <summary>Returns the image: the Image itself, or the image list's image at the index or key.</summary>
+		/// <summary>
+		/// Returns the image: the Image itself, or the image list's image at the index or key.
+		/// </summary>
 		public Image GetImage( ImageList imageList )
 		{
 			Image img = this.image as Image;

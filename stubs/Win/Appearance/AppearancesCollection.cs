@@ -6,32 +6,42 @@ using Infragistics.Shared;
 
 namespace Infragistics.Win
 {
-	/// <summary>Keyed appearances shared by a component's objects.</summary>
+	/// <summary>
+	/// Keyed appearances shared by a component's objects.
+	/// </summary>
 	[Serializable]
 	public class AppearancesCollection : KeyedSubObjectsCollectionBase
 	{
 		[NonSerialized]
 		private IComponent owner;
 
-		/// <summary>Creates the collection of the component.</summary>
+		/// <summary>
+		/// Creates the collection of the component.
+		/// </summary>
 		public AppearancesCollection( IComponent owner )
 		{
 			this.owner = owner;
 		}
 
-		/// <summary>The appearance at the index.</summary>
+		/// <summary>
+		/// The appearance at the index.
+		/// </summary>
 		public AppearanceBase this[int index]
 		{
 			get { return (AppearanceBase)this.GetItem( index ); }
 		}
 
-		/// <summary>The appearance with the key.</summary>
+		/// <summary>
+		/// The appearance with the key.
+		/// </summary>
 		public AppearanceBase this[string key]
 		{
 			get { return (AppearanceBase)this.GetItem( key ); }
 		}
 
-		/// <summary>Creates, adds and returns an appearance with the key.</summary>
+		/// <summary>
+		/// Creates, adds and returns an appearance with the key.
+		/// </summary>
 		public Appearance Add( string key )
 		{
 			Appearance appearance = new Appearance( key );
@@ -39,7 +49,9 @@ namespace Infragistics.Win
 			return appearance;
 		}
 
-		/// <summary>Adds the appearance; returns its index.</summary>
+		/// <summary>
+		/// Adds the appearance; returns its index.
+		/// </summary>
 		public int Add( AppearanceBase appearance )
 		{
 			int index = this.InternalAdd( appearance );
@@ -48,7 +60,9 @@ namespace Infragistics.Win
 			return index;
 		}
 
-		/// <summary>Removes the appearance.</summary>
+		/// <summary>
+		/// Removes the appearance.
+		/// </summary>
 		public void Remove( AppearanceBase appearance )
 		{
 			appearance.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
@@ -56,7 +70,9 @@ namespace Infragistics.Win
 			this.NotifyPropChange( AppearancePropFlags.AllRenderingProps );
 		}
 
-		/// <summary>Removes every appearance.</summary>
+		/// <summary>
+		/// Removes every appearance.
+		/// </summary>
 		public void Clear()
 		{
 			foreach ( AppearanceBase appearance in this.All )
@@ -65,7 +81,9 @@ namespace Infragistics.Win
 			this.NotifyPropChange( AppearancePropFlags.AllRenderingProps );
 		}
 
-		/// <summary>Re-attaches the appearances to the collection (e.g. after deserialization) for the component that provides their image lists.</summary>
+		/// <summary>
+		/// Re-attaches the appearances to the collection (e.g. after deserialization) for the component that provides their image lists.
+		/// </summary>
 		public void Initialize( object imageListProvider )
 		{
 			foreach ( AppearanceBase appearance in this.All )
@@ -76,14 +94,18 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Passes a change of an appearance on as a change of the collection.</summary>
+		/// <summary>
+		/// Passes a change of an appearance on as a change of the collection.
+		/// </summary>
 		protected override void OnSubObjectPropChanged( PropChangeInfo propChange )
 		{
 			this.NotifyPropChange( propChange.PropId, propChange );
 		}
 	}
 
-	/// <summary>Refers to an appearance: one of an AppearancesCollection (kept by key when serialized) or one of its own, created on first use.</summary>
+	/// <summary>
+	/// Refers to an appearance: one of an AppearancesCollection (kept by key when serialized) or one of its own, created on first use.
+	/// </summary>
 	[Serializable]
 	public class AppearanceHolder : ISerializable
 	{
@@ -94,16 +116,22 @@ namespace Infragistics.Win
 		[NonSerialized]
 		private SubObjectPropChangeEventHandler appearanceChangedHandler;
 
-		/// <summary>Raised when a property of the held appearance changes (with the appearance as the source).</summary>
+		/// <summary>
+		/// Raised when a property of the held appearance changes (with the appearance as the source).
+		/// </summary>
 		[field: NonSerialized]
 		public event SubObjectPropChangeEventHandler SubObjectPropChanged;
 
-		/// <summary>Creates an empty holder.</summary>
+		/// <summary>
+		/// Creates an empty holder.
+		/// </summary>
 		public AppearanceHolder()
 		{
 		}
 
-		/// <summary>Reads the holder: the key of a collection appearance or an appearance of its own.</summary>
+		/// <summary>
+		/// Reads the holder: the key of a collection appearance or an appearance of its own.
+		/// </summary>
 		protected AppearanceHolder( SerializationInfo info, StreamingContext context )
 		{
 			foreach ( SerializationEntry entry in info )
@@ -115,7 +143,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Writes the key of a collection appearance, or the appearance of its own.</summary>
+		/// <summary>
+		/// Writes the key of a collection appearance, or the appearance of its own.
+		/// </summary>
 		public virtual void GetObjectData( SerializationInfo info, StreamingContext context )
 		{
 			if ( this.appearance != null && this.appearance.IsInCollection )
@@ -126,7 +156,9 @@ namespace Infragistics.Win
 				info.AddValue( "Key", this.appearanceKey );
 		}
 
-		/// <summary>The collection that keyed appearances are looked up in.</summary>
+		/// <summary>
+		/// The collection that keyed appearances are looked up in.
+		/// </summary>
 		public AppearancesCollection Collection
 		{
 			get { return this.collection; }
@@ -137,7 +169,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>The held appearance; an appearance of its own is created when there is none.</summary>
+		/// <summary>
+		/// The held appearance; an appearance of its own is created when there is none.
+		/// </summary>
 		public AppearanceBase Appearance
 		{
 			get
@@ -155,13 +189,17 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>True if the holder holds (or refers by key to) an appearance.</summary>
+		/// <summary>
+		/// True if the holder holds (or refers by key to) an appearance.
+		/// </summary>
 		public bool HasAppearance
 		{
 			get { return this.appearance != null || this.appearanceKey != null; }
 		}
 
-		/// <summary>The held appearance (the source of its change notifications), or null.</summary>
+		/// <summary>
+		/// The held appearance (the source of its change notifications), or null.
+		/// </summary>
 		public object RootAppearance
 		{
 			get
@@ -171,7 +209,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Returns true if the holder refers to a collection appearance or holds one with set properties.</summary>
+		/// <summary>
+		/// Returns true if the holder refers to a collection appearance or holds one with set properties.
+		/// </summary>
 		public bool ShouldSerialize()
 		{
 			if ( this.appearanceKey != null || ( this.appearance != null && this.appearance.IsInCollection ) )
@@ -180,14 +220,18 @@ namespace Infragistics.Win
 			return own != null ? own.ShouldSerialize() : this.appearance != null;
 		}
 
-		/// <summary>Drops the held appearance.</summary>
+		/// <summary>
+		/// Drops the held appearance.
+		/// </summary>
 		public void Reset()
 		{
 			this.appearanceKey = null;
 			this.SetAppearance( null );
 		}
 
-		/// <summary>Returns a holder with the same collection appearance, or a copy of the appearance of its own.</summary>
+		/// <summary>
+		/// Returns a holder with the same collection appearance, or a copy of the appearance of its own.
+		/// </summary>
 		public AppearanceHolder Clone()
 		{
 			AppearanceHolder clone = new AppearanceHolder();

@@ -4,7 +4,9 @@ using System.ComponentModel.Design;
 
 namespace Infragistics.Win.Design
 {
-	/// <summary>Designer base of manager components.</summary>
+	/// <summary>
+	/// Designer base of manager components.
+	/// </summary>
 	public class UltraComponentManagerDesigner : ComponentDesigner
 	{
 	}

@@ -3,10 +3,14 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-	/// <summary>An editor that edits the value's text in a TextBox laid over the element.</summary>
+	/// <summary>
+	/// An editor that edits the value's text in a TextBox laid over the element.
+	/// </summary>
 	public class EditorWithText : EmbeddableEditorBase
 	{
-		/// <summary>Creates the editor.</summary>
+		/// <summary>
+		/// Creates the editor.
+		/// </summary>
 		public EditorWithText()
 		{
 		}
@@ -16,7 +20,9 @@ namespace Infragistics.Win
 			get { return (TextBox)this.EditControl; }
 		}
 
-		/// <summary>Start of the selected text.</summary>
+		/// <summary>
+		/// Start of the selected text.
+		/// </summary>
 		public override int SelectionStart
 		{
 			get { return this.IsInEditMode ? this.TextBox.SelectionStart : 0; }
@@ -27,7 +33,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Length of the selected text.</summary>
+		/// <summary>
+		/// Length of the selected text.
+		/// </summary>
 		public override int SelectionLength
 		{
 			get { return this.IsInEditMode ? this.TextBox.SelectionLength : 0; }
@@ -38,7 +46,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>The selected text; setting it replaces the selection.</summary>
+		/// <summary>
+		/// The selected text; setting it replaces the selection.
+		/// </summary>
 		public override string SelectedText
 		{
 			get { return this.IsInEditMode ? this.TextBox.SelectedText : string.Empty; }
@@ -49,7 +59,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Creates a borderless single-line TextBox.</summary>
+		/// <summary>
+		/// Creates a borderless single-line TextBox.
+		/// </summary>
 		protected override Control CreateEditControl()
 		{
 			TextBox textBox = new TextBox();
@@ -58,7 +70,9 @@ namespace Infragistics.Win
 			return textBox;
 		}
 
-		/// <summary>Applies the owner's max length, password char, casing and read-only setting.</summary>
+		/// <summary>
+		/// Applies the owner's max length, password char, casing and read-only setting.
+		/// </summary>
 		protected override void InitializeEditControl(EmbeddableEditorOwnerBase owner, object ownerContext, object value)
 		{
 			TextBox textBox = this.TextBox;

@@ -7,7 +7,9 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-	/// <summary>An editor shared by many elements: it draws their values and edits one of them at a time with a control laid over the element.</summary>
+	/// <summary>
+	/// An editor shared by many elements: it draws their values and edits one of them at a time with a control laid over the element.
+	/// </summary>
 	public abstract class EmbeddableEditorBase : IDisposable
 	{
 		private EmbeddableUIElementBase elementBeingEdited;
@@ -20,84 +22,122 @@ namespace Infragistics.Win
 		private Font editFont;
 		private string lastText;
 
-		/// <summary>Raised before edit mode starts; ElementBeingEdited is already set. Cancel to stay out of edit mode.</summary>
+		/// <summary>
+		/// Raised before edit mode starts; ElementBeingEdited is already set. Cancel to stay out of edit mode.
+		/// </summary>
 		public event CancelEventHandler BeforeEnterEditMode;
 
-		/// <summary>Raised after edit mode started.</summary>
+		/// <summary>
+		/// Raised after edit mode started.
+		/// </summary>
 		public event EventHandler AfterEnterEditMode;
 
-		/// <summary>Raised after edit mode ended.</summary>
+		/// <summary>
+		/// Raised after edit mode ended.
+		/// </summary>
 		public event EventHandler AfterExitEditMode;
 
-		/// <summary>Raised when a key goes down in the editor.</summary>
+		/// <summary>
+		/// Raised when a key goes down in the editor.
+		/// </summary>
 		public event KeyEventHandler KeyDown;
 
-		/// <summary>Raised when a character is typed in the editor.</summary>
+		/// <summary>
+		/// Raised when a character is typed in the editor.
+		/// </summary>
 		public event KeyPressEventHandler KeyPress;
 
-		/// <summary>Raised when a key goes up in the editor.</summary>
+		/// <summary>
+		/// Raised when a key goes up in the editor.
+		/// </summary>
 		public event KeyEventHandler KeyUp;
 
-		/// <summary>Raised when the edited value changes.</summary>
+		/// <summary>
+		/// Raised when the edited value changes.
+		/// </summary>
 		public event EventHandler ValueChanged;
 
-		/// <summary>Raised before the list drops down. Cancel to keep it closed.</summary>
+		/// <summary>
+		/// Raised before the list drops down. Cancel to keep it closed.
+		/// </summary>
 		public event CancelEventHandler BeforeDropDown;
 
-		/// <summary>Raised after the list dropped down.</summary>
+		/// <summary>
+		/// Raised after the list dropped down.
+		/// </summary>
 		public event EventHandler AfterDropDown;
 
-		/// <summary>Raised after the list closed.</summary>
+		/// <summary>
+		/// Raised after the list closed.
+		/// </summary>
 		public event EventHandler AfterCloseUp;
 
-		/// <summary>Raised when the selected list item changes.</summary>
+		/// <summary>
+		/// Raised when the selected list item changes.
+		/// </summary>
 		public event EventHandler SelectionChanged;
 
 		#region Properties
 
-		/// <summary>Whether the editor is editing an element.</summary>
+		/// <summary>
+		/// Whether the editor is editing an element.
+		/// </summary>
 		public bool IsInEditMode
 		{
 			get { return this.isInEditMode; }
 		}
 
-		/// <summary>The element being edited (set from BeforeEnterEditMode until after AfterExitEditMode).</summary>
+		/// <summary>
+		/// The element being edited (set from BeforeEnterEditMode until after AfterExitEditMode).
+		/// </summary>
 		public EmbeddableUIElementBase ElementBeingEdited
 		{
 			get { return this.elementBeingEdited; }
 		}
 
-		/// <summary>Whether the edit control can take the focus.</summary>
+		/// <summary>
+		/// Whether the edit control can take the focus.
+		/// </summary>
 		public bool CanFocus
 		{
 			get { return this.isInEditMode && this.editControl.CanFocus; }
 		}
 
-		/// <summary>Whether the edit control has the focus.</summary>
+		/// <summary>
+		/// Whether the edit control has the focus.
+		/// </summary>
 		public bool Focused
 		{
 			get { return this.isInEditMode && this.editControl.ContainsFocus; }
 		}
 
-		/// <summary>Whether the editor has a drop-down list.</summary>
+		/// <summary>
+		/// Whether the editor has a drop-down list.
+		/// </summary>
 		public virtual bool SupportsDropDown
 		{
 			get { return false; }
 		}
 
-		/// <summary>Whether the list is dropped down.</summary>
+		/// <summary>
+		/// Whether the list is dropped down.
+		/// </summary>
 		public virtual bool IsDroppedDown
 		{
 			get { return false; }
 		}
 
-		/// <summary>The text being edited.</summary>
+		/// <summary>
+		/// The text being edited.
+		/// </summary>
 		public string CurrentEditText
 		{
 			get { return this.isInEditMode ? this.editControl.Text : string.Empty; }
 		}
 
-		/// <summary>The edited text converted to the owner's data type (null when not in edit mode).</summary>
+		/// <summary>
+		/// The edited text converted to the owner's data type (null when not in edit mode).
+		/// </summary>
 		public object Value
 		{
 			get
@@ -110,34 +150,48 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Start of the selected text.</summary>
+		/// <summary>
+		/// Start of the selected text.
+		/// </summary>
 		public abstract int SelectionStart { get; set; }
 
-		/// <summary>Length of the selected text.</summary>
+		/// <summary>
+		/// Length of the selected text.
+		/// </summary>
 		public abstract int SelectionLength { get; set; }
 
-		/// <summary>The selected text; setting it replaces the selection.</summary>
+		/// <summary>
+		/// The selected text; setting it replaces the selection.
+		/// </summary>
 		public abstract string SelectedText { get; set; }
 
-		/// <summary>The control laid over the element in edit mode (null before the first edit).</summary>
+		/// <summary>
+		/// The control laid over the element in edit mode (null before the first edit).
+		/// </summary>
 		protected Control EditControl
 		{
 			get { return this.editControl; }
 		}
 
-		/// <summary>The owner of the element being edited.</summary>
+		/// <summary>
+		/// The owner of the element being edited.
+		/// </summary>
 		protected EmbeddableEditorOwnerBase EditOwner
 		{
 			get { return this.elementBeingEdited == null ? null : this.elementBeingEdited.Owner; }
 		}
 
-		/// <summary>The owner context of the element being edited.</summary>
+		/// <summary>
+		/// The owner context of the element being edited.
+		/// </summary>
 		protected object EditOwnerContext
 		{
 			get { return this.elementBeingEdited == null ? null : this.elementBeingEdited.OwnerContext; }
 		}
 
-		/// <summary>True while the editor itself changes the edit control (no ValueChanged/SelectionChanged then).</summary>
+		/// <summary>
+		/// True while the editor itself changes the edit control (no ValueChanged/SelectionChanged then).
+		/// </summary>
 		protected bool Initializing
 		{
 			get { return this.initializing; }
@@ -148,7 +202,9 @@ namespace Infragistics.Win
 
 		#region Public methods
 
-		/// <summary>Returns the element that shows an owner context's value with this editor: the previous one when it fits, else a new one.</summary>
+		/// <summary>
+		/// Returns the element that shows an owner context's value with this editor: the previous one when it fits, else a new one.
+		/// </summary>
 		public virtual EmbeddableUIElementBase GetEmbeddableElement(UIElement parent, EmbeddableEditorOwnerBase owner, object ownerContext, EmbeddableUIElementBase previousElement)
 		{
 			EmbeddableUIElementBase element = previousElement;
@@ -161,7 +217,9 @@ namespace Infragistics.Win
 			return element;
 		}
 
-		/// <summary>Whether the editor handles the key itself rather than letting the owner use it.</summary>
+		/// <summary>
+		/// Whether the editor handles the key itself rather than letting the owner use it.
+		/// </summary>
 		public virtual bool IsInputKey(Keys keyData)
 		{
 			if (!this.isInEditMode)
@@ -183,7 +241,9 @@ namespace Infragistics.Win
 			return false;
 		}
 
-		/// <summary>Starts editing the element: lays the edit control over it and focuses it.</summary>
+		/// <summary>
+		/// Starts editing the element: lays the edit control over it and focuses it.
+		/// </summary>
 		public void EnterEditMode(EmbeddableUIElementBase element)
 		{
 			if (element == null || element.Owner == null || element.Disposed)
@@ -273,7 +333,9 @@ namespace Infragistics.Win
 				this.AfterEnterEditMode(this, EventArgs.Empty);
 		}
 
-		/// <summary>Ends editing; when applying without forceExit, a text that does not convert to the owner's data type keeps the editor in edit mode. A cancel (not applying, unforced or on Escape) first puts back the value edit mode started with or Enter last accepted.</summary>
+		/// <summary>
+		/// Ends editing; when applying without forceExit, a text that does not convert to the owner's data type keeps the editor in edit mode. A cancel (not applying, unforced or on Escape) first puts back the value edit mode started with or Enter last accepted.
+		/// </summary>
 		public void ExitEditMode(bool forceExit, bool applyChanges)
 		{
 			if (!this.isInEditMode)
@@ -326,17 +388,23 @@ namespace Infragistics.Win
 				this.elementBeingEdited = null;
 		}
 
-		/// <summary>Drops the list down (editors with a list).</summary>
+		/// <summary>
+		/// Drops the list down (editors with a list).
+		/// </summary>
 		public virtual void DropDown()
 		{
 		}
 
-		/// <summary>Closes the list (editors with a list).</summary>
+		/// <summary>
+		/// Closes the list (editors with a list).
+		/// </summary>
 		public virtual void CloseUp()
 		{
 		}
 
-		/// <summary>Ends edit mode and frees the edit control.</summary>
+		/// <summary>
+		/// Ends edit mode and frees the edit control.
+		/// </summary>
 		public void Dispose()
 		{
 			this.ExitEditMode(true, false);
@@ -360,32 +428,44 @@ namespace Infragistics.Win
 
 		#region Protected and internal methods
 
-		/// <summary>Frees what a derived editor holds.</summary>
+		/// <summary>
+		/// Frees what a derived editor holds.
+		/// </summary>
 		protected virtual void OnDispose()
 		{
 		}
 
-		/// <summary>Called while still in edit mode, just before edit mode ends.</summary>
+		/// <summary>
+		/// Called while still in edit mode, just before edit mode ends.
+		/// </summary>
 		protected virtual void OnExitingEditMode(bool applyChanges)
 		{
 		}
 
-		/// <summary>Creates the control that edits the text.</summary>
+		/// <summary>
+		/// Creates the control that edits the text.
+		/// </summary>
 		protected abstract Control CreateEditControl();
 
-		/// <summary>Sets up the edit control for the owner context and shows the value.</summary>
+		/// <summary>
+		/// Sets up the edit control for the owner context and shows the value.
+		/// </summary>
 		protected virtual void InitializeEditControl(EmbeddableEditorOwnerBase owner, object ownerContext, object value)
 		{
 			this.SetEditText(value);
 		}
 
-		/// <summary>Puts the text of a value in the edit control.</summary>
+		/// <summary>
+		/// Puts the text of a value in the edit control.
+		/// </summary>
 		protected virtual void SetEditText(object value)
 		{
 			this.editControl.Text = this.GetDisplayText(this.EditOwner, this.EditOwnerContext, value);
 		}
 
-		/// <summary>Bounds of the edit control in its host, for the element.</summary>
+		/// <summary>
+		/// Bounds of the edit control in its host, for the element.
+		/// </summary>
 		protected virtual Rectangle GetEditControlBounds(EmbeddableUIElementBase element)
 		{
 			Rectangle rect = element.TextRect;
@@ -403,7 +483,9 @@ namespace Infragistics.Win
 				this.editControl.Bounds = this.GetEditControlBounds(this.elementBeingEdited);
 		}
 
-		/// <summary>Text shown for a value of an owner context.</summary>
+		/// <summary>
+		/// Text shown for a value of an owner context.
+		/// </summary>
 		protected internal virtual string GetDisplayText(EmbeddableEditorOwnerBase owner, object ownerContext, object value)
 		{
 			if (value == null || value is DBNull)
@@ -423,7 +505,9 @@ namespace Infragistics.Win
 			return Convert.ToString(value, provider != null ? provider : CultureInfo.CurrentCulture);
 		}
 
-		/// <summary>Converts text to the owner's data type; returns false when it cannot.</summary>
+		/// <summary>
+		/// Converts text to the owner's data type; returns false when it cannot.
+		/// </summary>
 		protected virtual bool TryConvertText(string text, out object value)
 		{
 			EmbeddableEditorOwnerBase owner = this.EditOwner;
@@ -453,7 +537,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Resolves the owner's appearance of the value area.</summary>
+		/// <summary>
+		/// Resolves the owner's appearance of the value area.
+		/// </summary>
 		protected internal AppearanceData ResolveAppearance(EmbeddableEditorOwnerBase owner, object ownerContext)
 		{
 			AppearanceData appearance = new AppearanceData();
@@ -462,7 +548,9 @@ namespace Infragistics.Win
 			return appearance;
 		}
 
-		/// <summary>Handles a key the editor's own key handlers did not; returns whether it was used.</summary>
+		/// <summary>
+		/// Handles a key the editor's own key handlers did not; returns whether it was used.
+		/// </summary>
 		protected virtual bool ProcessKey(Keys keyData)
 		{
 			return false;
@@ -479,7 +567,9 @@ namespace Infragistics.Win
 				this.ProcessForwardedKey(e.KeyData);
 		}
 
-		/// <summary>Does what the edit control would do for a key the owner forwarded while the control had no focus.</summary>
+		/// <summary>
+		/// Does what the edit control would do for a key the owner forwarded while the control had no focus.
+		/// </summary>
 		protected virtual void ProcessForwardedKey(Keys keyData)
 		{
 			int start = this.SelectionStart;
@@ -530,21 +620,27 @@ namespace Infragistics.Win
 				this.OnEditControlKeyUp(this.editControl, e);
 		}
 
-		/// <summary>Raises KeyDown.</summary>
+		/// <summary>
+		/// Raises KeyDown.
+		/// </summary>
 		protected virtual void OnKeyDown(KeyEventArgs e)
 		{
 			if (this.KeyDown != null)
 				this.KeyDown(this, e);
 		}
 
-		/// <summary>Raises ValueChanged.</summary>
+		/// <summary>
+		/// Raises ValueChanged.
+		/// </summary>
 		protected virtual void OnValueChanged()
 		{
 			if (this.ValueChanged != null)
 				this.ValueChanged(this, EventArgs.Empty);
 		}
 
-		/// <summary>Raises BeforeDropDown; returns false when a handler cancelled.</summary>
+		/// <summary>
+		/// Raises BeforeDropDown; returns false when a handler cancelled.
+		/// </summary>
 		protected bool OnBeforeDropDown()
 		{
 			CancelEventArgs args = new CancelEventArgs();
@@ -555,28 +651,36 @@ namespace Infragistics.Win
 			return !args.Cancel;
 		}
 
-		/// <summary>Raises AfterDropDown.</summary>
+		/// <summary>
+		/// Raises AfterDropDown.
+		/// </summary>
 		protected void OnAfterDropDown()
 		{
 			if (this.AfterDropDown != null)
 				this.AfterDropDown(this, EventArgs.Empty);
 		}
 
-		/// <summary>Raises AfterCloseUp.</summary>
+		/// <summary>
+		/// Raises AfterCloseUp.
+		/// </summary>
 		protected void OnAfterCloseUp()
 		{
 			if (this.AfterCloseUp != null)
 				this.AfterCloseUp(this, EventArgs.Empty);
 		}
 
-		/// <summary>Raises SelectionChanged.</summary>
+		/// <summary>
+		/// Raises SelectionChanged.
+		/// </summary>
 		protected void OnSelectionChanged()
 		{
 			if (this.SelectionChanged != null)
 				this.SelectionChanged(this, EventArgs.Empty);
 		}
 
-		/// <summary>Sets the edit control's text without raising ValueChanged.</summary>
+		/// <summary>
+		/// Sets the edit control's text without raising ValueChanged.
+		/// </summary>
 		protected void SetTextSilently(string text)
 		{
 			this.initializing = true;
@@ -635,7 +739,9 @@ namespace Infragistics.Win
 			this.CheckTextChanged();
 		}
 
-		/// <summary>Raises ValueChanged when the edit text differs from the text last reported.</summary>
+		/// <summary>
+		/// Raises ValueChanged when the edit text differs from the text last reported.
+		/// </summary>
 		protected void CheckTextChanged()
 		{
 			if (!this.isInEditMode || this.initializing || this.editControl.Text == this.lastText)

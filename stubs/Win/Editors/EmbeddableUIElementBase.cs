@@ -5,39 +5,51 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-	/// <summary>An element that draws an owner context's value with its editor and enters edit mode when clicked.</summary>
+	/// <summary>
+	/// An element that draws an owner context's value with its editor and enters edit mode when clicked.
+	/// </summary>
 	public class EmbeddableUIElementBase : UIElement
 	{
 		private EmbeddableEditorOwnerBase owner;
 		private EmbeddableEditorBase editor;
 		private object ownerContext;
 
-		/// <summary>Creates the element for the owner context, drawn and edited by the editor.</summary>
+		/// <summary>
+		/// Creates the element for the owner context, drawn and edited by the editor.
+		/// </summary>
 		public EmbeddableUIElementBase(UIElement parent, EmbeddableEditorOwnerBase owner, EmbeddableEditorBase editor, object ownerContext) : base(parent)
 		{
 			this.editor = editor;
 			this.Initialize(owner, ownerContext);
 		}
 
-		/// <summary>The owner that supplies the value and settings.</summary>
+		/// <summary>
+		/// The owner that supplies the value and settings.
+		/// </summary>
 		public EmbeddableEditorOwnerBase Owner
 		{
 			get { return this.owner; }
 		}
 
-		/// <summary>The editor that draws and edits the value.</summary>
+		/// <summary>
+		/// The editor that draws and edits the value.
+		/// </summary>
 		public EmbeddableEditorBase Editor
 		{
 			get { return this.editor; }
 		}
 
-		/// <summary>The owner's object whose value is shown (e.g. a tool).</summary>
+		/// <summary>
+		/// The owner's object whose value is shown (e.g. a tool).
+		/// </summary>
 		public object OwnerContext
 		{
 			get { return this.ownerContext; }
 		}
 
-		/// <summary>The element's rectangle; the edit control follows it while editing.</summary>
+		/// <summary>
+		/// The element's rectangle; the edit control follows it while editing.
+		/// </summary>
 		public override Rectangle Rect
 		{
 			get { return base.Rect; }
@@ -100,7 +112,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Takes the owner's appearance of the value area; back and fore colours default to the window colours.</summary>
+		/// <summary>
+		/// Takes the owner's appearance of the value area; back and fore colours default to the window colours.
+		/// </summary>
 		protected override void InitAppearance(ref AppearanceData appearance, ref AppearancePropFlags requestedProps)
 		{
 			bool hotTracking = this.IsMouseOver && this.owner.IsHotTrackingEnabled(this.ownerContext);
@@ -115,7 +129,9 @@ namespace Infragistics.Win
 				appearance.ForeColor = SystemColors.WindowText;
 		}
 
-		/// <summary>Draws the frame of the owner's display style.</summary>
+		/// <summary>
+		/// Draws the frame of the owner's display style.
+		/// </summary>
 		protected override void DrawBorders(ref UIElementDrawParams drawParams)
 		{
 			Graphics g = drawParams.Graphics;
@@ -138,7 +154,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Draws the value's text (masked by a password char) and the drop-down button.</summary>
+		/// <summary>
+		/// Draws the value's text (masked by a password char) and the drop-down button.
+		/// </summary>
 		protected override void DrawForeground(ref UIElementDrawParams drawParams)
 		{
 			Graphics g = drawParams.Graphics;
@@ -194,7 +212,9 @@ namespace Infragistics.Win
 				g.FillPolygon(brush, arrow);
 		}
 
-		/// <summary>A left press enters edit mode (and drops the list down when on the button); a press on a read-only text does nothing; other presses go to the parent.</summary>
+		/// <summary>
+		/// A left press enters edit mode (and drops the list down when on the button); a press on a read-only text does nothing; other presses go to the parent.
+		/// </summary>
 		protected override bool OnMouseDown(MouseEventArgs e, bool adjustableArea, ref UIElement captureMouseForElement)
 		{
 			if (e.Button != MouseButtons.Left || this.owner.DesignMode || !this.owner.IsEnabled(this.ownerContext))
@@ -213,13 +233,17 @@ namespace Infragistics.Win
 			return true;
 		}
 
-		/// <summary>Redraws for hot tracking.</summary>
+		/// <summary>
+		/// Redraws for hot tracking.
+		/// </summary>
 		protected override void OnMouseEnter()
 		{
 			this.Invalidate();
 		}
 
-		/// <summary>Redraws for hot tracking.</summary>
+		/// <summary>
+		/// Redraws for hot tracking.
+		/// </summary>
 		protected override void OnMouseLeave()
 		{
 			this.Invalidate();

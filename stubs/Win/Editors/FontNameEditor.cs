@@ -5,7 +5,9 @@ using System.Drawing;
 
 namespace Infragistics.Win
 {
-	/// <summary>A combo editor listing the installed font families, with the recently picked fonts on top.</summary>
+	/// <summary>
+	/// A combo editor listing the installed font families, with the recently picked fonts on top.
+	/// </summary>
 	public class FontNameEditor : EditorWithCombo
 	{
 		private const int MaxRecentFonts = 5;
@@ -14,25 +16,33 @@ namespace Infragistics.Win
 		private FontNameList fontNames;
 		private Hashtable fonts = new Hashtable();
 
-		/// <summary>Creates the editor.</summary>
+		/// <summary>
+		/// Creates the editor.
+		/// </summary>
 		public FontNameEditor()
 		{
 		}
 
-		/// <summary>Whether each name in the list is drawn in its own font.</summary>
+		/// <summary>
+		/// Whether each name in the list is drawn in its own font.
+		/// </summary>
 		public bool ShowFontNamesInFont
 		{
 			get { return this.showFontNamesInFont; }
 			set { this.showFontNamesInFont = value; }
 		}
 
-		/// <summary>Recently picked fonts are kept.</summary>
+		/// <summary>
+		/// Recently picked fonts are kept.
+		/// </summary>
 		protected override int MaxMRUItems
 		{
 			get { return MaxRecentFonts; }
 		}
 
-		/// <summary>The installed font family names.</summary>
+		/// <summary>
+		/// The installed font family names.
+		/// </summary>
 		protected override IValueList GetValueList(EmbeddableEditorOwnerBase owner, object ownerContext)
 		{
 			if (this.fontNames == null)
@@ -41,7 +51,9 @@ namespace Infragistics.Win
 			return this.fontNames;
 		}
 
-		/// <summary>The font of the family when ShowFontNamesInFont is on.</summary>
+		/// <summary>
+		/// The font of the family when ShowFontNamesInFont is on.
+		/// </summary>
 		protected override Font GetItemFont(string text, Font defaultFont)
 		{
 			if (!this.showFontNamesInFont)
@@ -69,7 +81,9 @@ namespace Infragistics.Win
 			return font != null ? font : defaultFont;
 		}
 
-		/// <summary>Frees the fonts used to draw the names.</summary>
+		/// <summary>
+		/// Frees the fonts used to draw the names.
+		/// </summary>
 		protected override void OnDispose()
 		{
 			foreach (Font font in this.fonts.Values)

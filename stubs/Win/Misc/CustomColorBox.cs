@@ -6,16 +6,24 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-	/// <summary>How a CustomColorBox draws its swatches.</summary>
+	/// <summary>
+	/// How a CustomColorBox draws its swatches.
+	/// </summary>
 	public enum CustomColorBoxDisplayStyle
 	{
-		/// <summary>Sunken 3D swatches; the selected one is framed.</summary>
+		/// <summary>
+		/// Sunken 3D swatches; the selected one is framed.
+		/// </summary>
 		Normal,
-		/// <summary>Flat swatches; the selected and hot ones are outlined with the highlight colour.</summary>
+		/// <summary>
+		/// Flat swatches; the selected and hot ones are outlined with the highlight colour.
+		/// </summary>
 		Underlined
 	}
 
-	/// <summary>A control that shows a grid of colours, picks one on click and offers a "More Colors..." dialog.</summary>
+	/// <summary>
+	/// A control that shows a grid of colours, picks one on click and offers a "More Colors..." dialog.
+	/// </summary>
 	public class CustomColorBox : Control
 	{
 		private const int Columns = 8;
@@ -36,13 +44,19 @@ namespace Infragistics.Win
 		private CustomColorBoxDisplayStyle displayStyle = CustomColorBoxDisplayStyle.Normal;
 		private int hotIndex = -1;
 
-		/// <summary>Raised when the user picks a colour (from the grid or the More Colors dialog).</summary>
+		/// <summary>
+		/// Raised when the user picks a colour (from the grid or the More Colors dialog).
+		/// </summary>
 		public event EventHandler ColorChanged;
 
-		/// <summary>Raised before the More Colors dialog is shown; cancelling it skips the dialog.</summary>
+		/// <summary>
+		/// Raised before the More Colors dialog is shown; cancelling it skips the dialog.
+		/// </summary>
 		public event CancelEventHandler BeforeShowMoreColorsDialog;
 
-		/// <summary>Creates the palette.</summary>
+		/// <summary>
+		/// Creates the palette.
+		/// </summary>
 		public CustomColorBox()
 		{
 			this.SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
@@ -51,7 +65,9 @@ namespace Infragistics.Win
 			this.Size = new Size(Gap + Columns * (CellSize + Gap) + 2, Gap + rows * (CellSize + Gap) + ButtonHeight + Gap + 2);
 		}
 
-		/// <summary>The current colour.</summary>
+		/// <summary>
+		/// The current colour.
+		/// </summary>
 		public Color Color
 		{
 			get { return this.color; }
@@ -65,7 +81,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>How the swatches are drawn.</summary>
+		/// <summary>
+		/// How the swatches are drawn.
+		/// </summary>
 		public CustomColorBoxDisplayStyle DisplayStyle
 		{
 			get { return this.displayStyle; }
@@ -104,7 +122,9 @@ namespace Infragistics.Win
 			return this.ButtonRect.Contains(point) ? Palette.Length : -1;
 		}
 
-		/// <summary>Draws the swatches and the More Colors button.</summary>
+		/// <summary>
+		/// Draws the swatches and the More Colors button.
+		/// </summary>
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			Graphics g = e.Graphics;
@@ -161,21 +181,27 @@ namespace Infragistics.Win
 			TextRenderer.DrawText(g, "More Colors...", this.Font, button, SystemColors.MenuText, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
 		}
 
-		/// <summary>Tracks the swatch under the mouse.</summary>
+		/// <summary>
+		/// Tracks the swatch under the mouse.
+		/// </summary>
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove(e);
 			this.SetHotIndex(this.HitTest(e.Location));
 		}
 
-		/// <summary>Clears the hot swatch.</summary>
+		/// <summary>
+		/// Clears the hot swatch.
+		/// </summary>
 		protected override void OnMouseLeave(EventArgs e)
 		{
 			base.OnMouseLeave(e);
 			this.SetHotIndex(-1);
 		}
 
-		/// <summary>Picks the clicked colour or opens the More Colors dialog.</summary>
+		/// <summary>
+		/// Picks the clicked colour or opens the More Colors dialog.
+		/// </summary>
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			base.OnMouseUp(e);

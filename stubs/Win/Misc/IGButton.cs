@@ -3,7 +3,9 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win.IGControls
 {
-	/// <summary>A push button used in the dialogs.</summary>
+	/// <summary>
+	/// A push button used in the dialogs.
+	/// </summary>
 	public class IGButton : Button
 	{
 	}

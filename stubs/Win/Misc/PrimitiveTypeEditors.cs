@@ -9,16 +9,22 @@ using System.Windows.Forms.Design;
 
 namespace Infragistics.Win
 {
-	/// <summary>Converts an object value of a primitive type to and from text; text keeps the type of the current value.</summary>
+	/// <summary>
+	/// Converts an object value of a primitive type to and from text; text keeps the type of the current value.
+	/// </summary>
 	public class PrimitiveTypeConverter : TypeConverter
 	{
-		/// <summary>Strings can be converted.</summary>
+		/// <summary>
+		/// Strings can be converted.
+		/// </summary>
 		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
 		{
 			return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
 		}
 
-		/// <summary>Converts text to the type of the property's current value (a string when there is none).</summary>
+		/// <summary>
+		/// Converts text to the type of the property's current value (a string when there is none).
+		/// </summary>
 		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
 		{
 			string text = value as string;
@@ -39,7 +45,9 @@ namespace Infragistics.Win
 			return TypeDescriptor.GetConverter(current.GetType()).ConvertFromString(context, culture, text);
 		}
 
-		/// <summary>Converts a value to its text.</summary>
+		/// <summary>
+		/// Converts a value to its text.
+		/// </summary>
 		public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
 		{
 			if (destinationType == typeof(string))
@@ -54,7 +62,9 @@ namespace Infragistics.Win
 		}
 	}
 
-	/// <summary>Edits an object value in a dialog that picks a primitive type and the text of the value.</summary>
+	/// <summary>
+	/// Edits an object value in a dialog that picks a primitive type and the text of the value.
+	/// </summary>
 	public class PrimitiveTypeUITypeEditor : UITypeEditor
 	{
 		private static readonly Type[] Types = new Type[]
@@ -63,13 +73,17 @@ namespace Infragistics.Win
 			typeof(decimal), typeof(bool), typeof(char), typeof(DateTime), typeof(TimeSpan)
 		};
 
-		/// <summary>The value is edited in a modal dialog.</summary>
+		/// <summary>
+		/// The value is edited in a modal dialog.
+		/// </summary>
 		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
 		{
 			return UITypeEditorEditStyle.Modal;
 		}
 
-		/// <summary>Shows the dialog and returns the new value (or the old one when cancelled).</summary>
+		/// <summary>
+		/// Shows the dialog and returns the new value (or the old one when cancelled).
+		/// </summary>
 		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
 		{
 			using (Form form = new Form())

@@ -5,16 +5,24 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-	/// <summary>Border styles of a ToolTip.</summary>
+	/// <summary>
+	/// Border styles of a ToolTip.
+	/// </summary>
 	public enum ToolTipBorderStyle
 	{
-		/// <summary>No border.</summary>
+		/// <summary>
+		/// No border.
+		/// </summary>
 		None,
-		/// <summary>A single line border.</summary>
+		/// <summary>
+		/// A single line border.
+		/// </summary>
 		FixedSingle
 	}
 
-	/// <summary>A tooltip: a small borderless top-level window that shows text at a screen point.</summary>
+	/// <summary>
+	/// A tooltip: a small borderless top-level window that shows text at a screen point.
+	/// </summary>
 	public class ToolTip : IDisposable
 	{
 		private Control control;
@@ -31,34 +39,44 @@ namespace Infragistics.Win
 		private int initialDelay = 500;
 		private int autoPopDelay = 5000;
 
-		/// <summary>Creates a tooltip for the given control; it is shown only while the control's form (or Owner) is visible.</summary>
+		/// <summary>
+		/// Creates a tooltip for the given control; it is shown only while the control's form (or Owner) is visible.
+		/// </summary>
 		public ToolTip(Control control)
 		{
 			this.control = control;
 		}
 
-		/// <summary>Text shown by the tooltip.</summary>
+		/// <summary>
+		/// Text shown by the tooltip.
+		/// </summary>
 		public string ToolTipText
 		{
 			get { return this.toolTipText; }
 			set { this.toolTipText = value == null ? string.Empty : value; }
 		}
 
-		/// <summary>Background colour.</summary>
+		/// <summary>
+		/// Background colour.
+		/// </summary>
 		public Color BackColor
 		{
 			get { return this.backColor; }
 			set { this.backColor = value; }
 		}
 
-		/// <summary>Text colour.</summary>
+		/// <summary>
+		/// Text colour.
+		/// </summary>
 		public Color ForeColor
 		{
 			get { return this.foreColor; }
 			set { this.foreColor = value; }
 		}
 
-		/// <summary>Font of the text; the tooltip keeps its own copy.</summary>
+		/// <summary>
+		/// Font of the text; the tooltip keeps its own copy.
+		/// </summary>
 		public Font Font
 		{
 			get { return this.font; }
@@ -71,42 +89,54 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Form that owns the tooltip window; the tooltip is not shown while it is hidden.</summary>
+		/// <summary>
+		/// Form that owns the tooltip window; the tooltip is not shown while it is hidden.
+		/// </summary>
 		public Form Owner
 		{
 			get { return this.owner; }
 			set { this.owner = value; }
 		}
 
-		/// <summary>Border style of the window.</summary>
+		/// <summary>
+		/// Border style of the window.
+		/// </summary>
 		public ToolTipBorderStyle BorderStyle
 		{
 			get { return this.borderStyle; }
 			set { this.borderStyle = value; }
 		}
 
-		/// <summary>Extra space in pixels right of the text.</summary>
+		/// <summary>
+		/// Extra space in pixels right of the text.
+		/// </summary>
 		public int RightMargin
 		{
 			get { return this.rightMargin; }
 			set { this.rightMargin = value; }
 		}
 
-		/// <summary>Milliseconds before the tooltip appears after Show; 0 shows it at once.</summary>
+		/// <summary>
+		/// Milliseconds before the tooltip appears after Show; 0 shows it at once.
+		/// </summary>
 		public int InitialDelay
 		{
 			get { return this.initialDelay; }
 			set { this.initialDelay = value; }
 		}
 
-		/// <summary>Milliseconds the tooltip stays visible; 0 keeps it until hidden.</summary>
+		/// <summary>
+		/// Milliseconds the tooltip stays visible; 0 keeps it until hidden.
+		/// </summary>
 		public int AutoPopDelay
 		{
 			get { return this.autoPopDelay; }
 			set { this.autoPopDelay = value; }
 		}
 
-		/// <summary>Shows the tooltip with its top-left corner at the given screen point.</summary>
+		/// <summary>
+		/// Shows the tooltip with its top-left corner at the given screen point.
+		/// </summary>
 		public void Show(Point location)
 		{
 			this.Hide();
@@ -122,7 +152,9 @@ namespace Infragistics.Win
 				this.ShowWindow();
 		}
 
-		/// <summary>Hides the tooltip.</summary>
+		/// <summary>
+		/// Hides the tooltip.
+		/// </summary>
 		public void Hide()
 		{
 			if (this.timer != null)
@@ -132,7 +164,9 @@ namespace Infragistics.Win
 				this.window.Hide();
 		}
 
-		/// <summary>Closes the window and frees the resources.</summary>
+		/// <summary>
+		/// Closes the window and frees the resources.
+		/// </summary>
 		public void Dispose()
 		{
 			if (this.timer != null)

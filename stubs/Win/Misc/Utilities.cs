@@ -4,16 +4,22 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-	/// <summary>General helper methods.</summary>
+	/// <summary>
+	/// General helper methods.
+	/// </summary>
 	public static class Utilities
 	{
-		/// <summary>Creates a new WinForms timer.</summary>
+		/// <summary>
+		/// Creates a new WinForms timer.
+		/// </summary>
 		public static Timer CreateTimer()
 		{
 			return new Timer();
 		}
 
-		/// <summary>Returns the display text of a shortcut (e.g. "Ctrl+S") in the current culture.</summary>
+		/// <summary>
+		/// Returns the display text of a shortcut (e.g. "Ctrl+S") in the current culture.
+		/// </summary>
 		public static string GetLocalizedShortcutString(Shortcut shortcut)
 		{
 			if (shortcut == Shortcut.None)

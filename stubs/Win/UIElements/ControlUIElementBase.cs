@@ -6,7 +6,9 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-	/// <summary>The top element of a control: covers its client area, is drawn by the control's OnPaint (via Draw) and routes the control's mouse events to the elements.</summary>
+	/// <summary>
+	/// The top element of a control: covers its client area, is drawn by the control's OnPaint (via Draw) and routes the control's mouse events to the elements.
+	/// </summary>
 	public class ControlUIElementBase : UIElement
 	{
 		private Control control;
@@ -17,7 +19,9 @@ namespace Infragistics.Win
 		private UIElement hoverElement;
 		private Timer hoverTimer;
 
-		/// <summary>Creates the element of the control and hooks the control's mouse, resize and dispose events.</summary>
+		/// <summary>
+		/// Creates the element of the control and hooks the control's mouse, resize and dispose events.
+		/// </summary>
 		public ControlUIElementBase( Control control ) : base( null )
 		{
 			this.control = control;
@@ -31,13 +35,17 @@ namespace Infragistics.Win
 			control.Disposed += new EventHandler( this.OnControlDisposed );
 		}
 
-		/// <summary>The control the element tree is drawn on.</summary>
+		/// <summary>
+		/// The control the element tree is drawn on.
+		/// </summary>
 		public override Control Control
 		{
 			get { return this.control; }
 		}
 
-		/// <summary>Draws the element tree; the control calls this from OnPaint with e.Graphics and e.ClipRectangle.</summary>
+		/// <summary>
+		/// Draws the element tree; the control calls this from OnPaint with e.Graphics and e.ClipRectangle.
+		/// </summary>
 		public void Draw( Graphics graphics, Rectangle invalidRect )
 		{
 			this.DrawElement( graphics, invalidRect );

@@ -5,12 +5,16 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-	/// <summary>Static drawing helpers.</summary>
+	/// <summary>
+	/// Static drawing helpers.
+	/// </summary>
 	public static class DrawUtility
 	{
 		private static Bitmap referenceBitmap;
 
-		/// <summary>Returns the widths of the borders of the style on the given sides.</summary>
+		/// <summary>
+		/// Returns the widths of the borders of the style on the given sides.
+		/// </summary>
 		public static UIElementBorderWidths CalculateBorderWidths( UIElementBorderStyle borderStyle, Border3DSide sides )
 		{
 			int width;
@@ -34,7 +38,9 @@ namespace Infragistics.Win
 				( sides & Border3DSide.Bottom ) != 0 ? width : 0 );
 		}
 
-		/// <summary>Returns a graphics to measure with: the control's when it has a handle, else one on a small bitmap. The caller disposes it.</summary>
+		/// <summary>
+		/// Returns a graphics to measure with: the control's when it has a handle, else one on a small bitmap. The caller disposes it.
+		/// </summary>
 		public static Graphics CreateReferenceGraphics( Control control )
 		{
 			if ( control != null && control.IsHandleCreated && !control.IsDisposed )

@@ -5,18 +5,24 @@ using System.Drawing.Imaging;
 
 namespace Infragistics.Win
 {
-	/// <summary>Draws a text inside its rectangle with the (parent-inherited) fore colour, font and alignment.</summary>
+	/// <summary>
+	/// Draws a text inside its rectangle with the (parent-inherited) fore colour, font and alignment.
+	/// </summary>
 	public class TextUIElement : UIElement
 	{
 		private string text;
 
-		/// <summary>Creates the element with its text.</summary>
+		/// <summary>
+		/// Creates the element with its text.
+		/// </summary>
 		public TextUIElement( UIElement parent, string text ) : base( parent )
 		{
 			this.text = text;
 		}
 
-		/// <summary>The text drawn.</summary>
+		/// <summary>
+		/// The text drawn.
+		/// </summary>
 		public string Text
 		{
 			get { return this.text; }
@@ -30,27 +36,35 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Draws the text.</summary>
+		/// <summary>
+		/// Draws the text.
+		/// </summary>
 		protected override void DrawForeground( ref UIElementDrawParams drawParams )
 		{
 			drawParams.DrawString( this.RectInsideBorders, this.text, false );
 		}
 	}
 
-	/// <summary>Draws an image centred in its rectangle (scaled to it when Scaled), with optional colour remapping.</summary>
+	/// <summary>
+	/// Draws an image centred in its rectangle (scaled to it when Scaled), with optional colour remapping.
+	/// </summary>
 	public class ImageUIElement : UIElement
 	{
 		private Image image;
 		private bool scaled;
 		private ColorMap[] colorMaps;
 
-		/// <summary>Creates the element with its image.</summary>
+		/// <summary>
+		/// Creates the element with its image.
+		/// </summary>
 		public ImageUIElement( UIElement parent, Image image ) : base( parent )
 		{
 			this.image = image;
 		}
 
-		/// <summary>The image drawn.</summary>
+		/// <summary>
+		/// The image drawn.
+		/// </summary>
 		public Image Image
 		{
 			get { return this.image; }
@@ -64,21 +78,27 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Whether the image is scaled to the element.</summary>
+		/// <summary>
+		/// Whether the image is scaled to the element.
+		/// </summary>
 		public bool Scaled
 		{
 			get { return this.scaled; }
 			set { this.scaled = value; }
 		}
 
-		/// <summary>Colour remapping applied when drawing (null for none).</summary>
+		/// <summary>
+		/// Colour remapping applied when drawing (null for none).
+		/// </summary>
 		public ColorMap[] ColorMaps
 		{
 			get { return this.colorMaps; }
 			set { this.colorMaps = value; }
 		}
 
-		/// <summary>Draws the image.</summary>
+		/// <summary>
+		/// Draws the image.
+		/// </summary>
 		protected override void DrawImage( ref UIElementDrawParams drawParams )
 		{
 			if ( this.image == null )

@@ -5,7 +5,9 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-	/// <summary>A rectangular part of a control that lays out its child elements, draws itself and receives the mouse.</summary>
+	/// <summary>
+	/// A rectangular part of a control that lays out its child elements, draws itself and receives the mouse.
+	/// </summary>
 	public abstract class UIElement
 	{
 		private const AppearancePropFlags InheritedProps = AppearancePropFlags.ForeColor | AppearancePropFlags.ForeColorDisabled |
@@ -19,7 +21,9 @@ namespace Infragistics.Win
 		private bool disposed;
 		internal bool isMouseOver;
 
-		/// <summary>Creates an element owned by the parent element (null for the element of a control).</summary>
+		/// <summary>
+		/// Creates an element owned by the parent element (null for the element of a control).
+		/// </summary>
 		protected UIElement( UIElement parent )
 		{
 			this.parent = parent;
@@ -27,13 +31,17 @@ namespace Infragistics.Win
 
 		#region Properties
 
-		/// <summary>The parent element (null for the element of a control).</summary>
+		/// <summary>
+		/// The parent element (null for the element of a control).
+		/// </summary>
 		public UIElement Parent
 		{
 			get { return this.parent; }
 		}
 
-		/// <summary>The element's rectangle in the client coordinates of its control.</summary>
+		/// <summary>
+		/// The element's rectangle in the client coordinates of its control.
+		/// </summary>
 		public virtual Rectangle Rect
 		{
 			get { return this.rect; }
@@ -47,7 +55,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>The element's rectangle less its borders.</summary>
+		/// <summary>
+		/// The element's rectangle less its borders.
+		/// </summary>
 		public virtual Rectangle RectInsideBorders
 		{
 			get
@@ -59,7 +69,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>The child elements, positioned by PositionChildElements.</summary>
+		/// <summary>
+		/// The child elements, positioned by PositionChildElements.
+		/// </summary>
 		public UIElementsCollection ChildElements
 		{
 			get
@@ -70,14 +82,18 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>The object this element represents (e.g. a tool).</summary>
+		/// <summary>
+		/// The object this element represents (e.g. a tool).
+		/// </summary>
 		public object PrimaryContext
 		{
 			get { return this.primaryContext; }
 			set { this.primaryContext = value; }
 		}
 
-		/// <summary>The control the element tree is drawn on.</summary>
+		/// <summary>
+		/// The control the element tree is drawn on.
+		/// </summary>
 		public virtual Control Control
 		{
 			get
@@ -98,19 +114,25 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>The border style; None by default.</summary>
+		/// <summary>
+		/// The border style; None by default.
+		/// </summary>
 		public virtual UIElementBorderStyle BorderStyle
 		{
 			get { return UIElementBorderStyle.None; }
 		}
 
-		/// <summary>The sides on which borders are drawn; all by default.</summary>
+		/// <summary>
+		/// The sides on which borders are drawn; all by default.
+		/// </summary>
 		public virtual Border3DSide BorderSides
 		{
 			get { return Border3DSide.All; }
 		}
 
-		/// <summary>Whether the element reacts to the mouse; follows the parent (the control at the top) by default.</summary>
+		/// <summary>
+		/// Whether the element reacts to the mouse; follows the parent (the control at the top) by default.
+		/// </summary>
 		public virtual bool Enabled
 		{
 			get
@@ -122,13 +144,17 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Whether the mouse is over the element.</summary>
+		/// <summary>
+		/// Whether the mouse is over the element.
+		/// </summary>
 		public bool IsMouseOver
 		{
 			get { return this.isMouseOver; }
 		}
 
-		/// <summary>The cursor to show over the element; the parent's (the control's at the top) by default.</summary>
+		/// <summary>
+		/// The cursor to show over the element; the parent's (the control's at the top) by default.
+		/// </summary>
 		public virtual Cursor Cursor
 		{
 			get
@@ -140,7 +166,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Whether the element was dropped from the tree (or its control was disposed).</summary>
+		/// <summary>
+		/// Whether the element was dropped from the tree (or its control was disposed).
+		/// </summary>
 		public bool Disposed
 		{
 			get { return this.disposed; }
@@ -150,7 +178,9 @@ namespace Infragistics.Win
 
 		#region Context and tree
 
-		/// <summary>Returns the primary context of this element or, if it has none, of the nearest ancestor that has one.</summary>
+		/// <summary>
+		/// Returns the primary context of this element or, if it has none, of the nearest ancestor that has one.
+		/// </summary>
 		public object GetContext()
 		{
 			for ( UIElement element = this; element != null; element = element.parent )
@@ -161,13 +191,17 @@ namespace Infragistics.Win
 			return null;
 		}
 
-		/// <summary>Returns the context of the given type of this element or of its ancestors.</summary>
+		/// <summary>
+		/// Returns the context of the given type of this element or of its ancestors.
+		/// </summary>
 		public object GetContext( Type type )
 		{
 			return this.GetContext( type, true );
 		}
 
-		/// <summary>Returns the context of the given type of this element, and of its ancestors when checkParentElementContexts is true.</summary>
+		/// <summary>
+		/// Returns the context of the given type of this element, and of its ancestors when checkParentElementContexts is true.
+		/// </summary>
 		public virtual object GetContext( Type type, bool checkParentElementContexts )
 		{
 			for ( UIElement element = this; element != null; element = element.parent )
@@ -180,7 +214,9 @@ namespace Infragistics.Win
 			return null;
 		}
 
-		/// <summary>Returns the nearest ancestor of the given type.</summary>
+		/// <summary>
+		/// Returns the nearest ancestor of the given type.
+		/// </summary>
 		public UIElement GetAncestor( Type type )
 		{
 			for ( UIElement element = this.parent; element != null; element = element.parent )
@@ -191,13 +227,17 @@ namespace Infragistics.Win
 			return null;
 		}
 
-		/// <summary>Returns the first descendant of the given type.</summary>
+		/// <summary>
+		/// Returns the first descendant of the given type.
+		/// </summary>
 		public UIElement GetDescendant( Type type )
 		{
 			return this.GetDescendant( type, null );
 		}
 
-		/// <summary>Returns the first descendant of the given type whose primary context is the given context (any context when null).</summary>
+		/// <summary>
+		/// Returns the first descendant of the given type whose primary context is the given context (any context when null).
+		/// </summary>
 		public UIElement GetDescendant( Type type, object context )
 		{
 			this.VerifyChildElements( false );
@@ -215,7 +255,9 @@ namespace Infragistics.Win
 			return null;
 		}
 
-		/// <summary>Returns the deepest element at the point (client coordinates), an element whose adjustable area holds it, or null when the point is outside this element.</summary>
+		/// <summary>
+		/// Returns the deepest element at the point (client coordinates), an element whose adjustable area holds it, or null when the point is outside this element.
+		/// </summary>
 		public UIElement ElementFromPoint( Point point )
 		{
 			this.VerifyChildElements( false );
@@ -235,7 +277,9 @@ namespace Infragistics.Win
 			return this;
 		}
 
-		/// <summary>Whether the point lies in an area that resizes the element; false by default.</summary>
+		/// <summary>
+		/// Whether the point lies in an area that resizes the element; false by default.
+		/// </summary>
 		public virtual bool PointInAdjustableArea( Point point )
 		{
 			return false;
@@ -245,13 +289,17 @@ namespace Infragistics.Win
 
 		#region Layout and invalidation
 
-		/// <summary>Marks this element and its descendants for re-layout and invalidates it.</summary>
+		/// <summary>
+		/// Marks this element and its descendants for re-layout and invalidates it.
+		/// </summary>
 		public void DirtyChildElements()
 		{
 			this.DirtyChildElements( true );
 		}
 
-		/// <summary>Marks this element and its descendants for re-layout, invalidating it when invalidate is true.</summary>
+		/// <summary>
+		/// Marks this element and its descendants for re-layout, invalidating it when invalidate is true.
+		/// </summary>
 		public void DirtyChildElements( bool invalidate )
 		{
 			this.childElementsDirty = true;
@@ -264,7 +312,9 @@ namespace Infragistics.Win
 				this.Invalidate( false );
 		}
 
-		/// <summary>Positions the child elements if they are dirty, and the descendants' too when recursive.</summary>
+		/// <summary>
+		/// Positions the child elements if they are dirty, and the descendants' too when recursive.
+		/// </summary>
 		public void VerifyChildElements( bool recursive )
 		{
 			if ( this.childElementsDirty )
@@ -288,18 +338,24 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Creates or re-uses and positions the child elements; nothing by default.</summary>
+		/// <summary>
+		/// Creates or re-uses and positions the child elements; nothing by default.
+		/// </summary>
 		protected virtual void PositionChildElements()
 		{
 		}
 
-		/// <summary>Redraws the element.</summary>
+		/// <summary>
+		/// Redraws the element.
+		/// </summary>
 		public void Invalidate()
 		{
 			this.Invalidate( false );
 		}
 
-		/// <summary>Redraws the element, first marking it for re-layout when recalcRects is true.</summary>
+		/// <summary>
+		/// Redraws the element, first marking it for re-layout when recalcRects is true.
+		/// </summary>
 		public void Invalidate( bool recalcRects )
 		{
 			if ( recalcRects )
@@ -361,7 +417,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Fills the requested appearance properties; by default the text-related ones come from the parent.</summary>
+		/// <summary>
+		/// Fills the requested appearance properties; by default the text-related ones come from the parent.
+		/// </summary>
 		protected virtual void InitAppearance( ref AppearanceData appearance, ref AppearancePropFlags requestedProps )
 		{
 			if ( this.parent == null )
@@ -373,30 +431,40 @@ namespace Infragistics.Win
 			requestedProps = ( requestedProps & ~InheritedProps ) | inherited;
 		}
 
-		/// <summary>Fills the element with the appearance's back colour (gradient or hatch).</summary>
+		/// <summary>
+		/// Fills the element with the appearance's back colour (gradient or hatch).
+		/// </summary>
 		protected virtual void DrawBackColor( ref UIElementDrawParams drawParams )
 		{
 			drawParams.DrawBackColor( this.Rect );
 		}
 
-		/// <summary>Draws the appearance's background image stretched over the element.</summary>
+		/// <summary>
+		/// Draws the appearance's background image stretched over the element.
+		/// </summary>
 		protected virtual void DrawImageBackground( ref UIElementDrawParams drawParams )
 		{
 			drawParams.DrawImageBackground( this.Rect );
 		}
 
-		/// <summary>Draws the borders for BorderStyle and BorderSides.</summary>
+		/// <summary>
+		/// Draws the borders for BorderStyle and BorderSides.
+		/// </summary>
 		protected virtual void DrawBorders( ref UIElementDrawParams drawParams )
 		{
 			drawParams.DrawBorders( this.BorderStyle, this.BorderSides, this.Rect );
 		}
 
-		/// <summary>Draws the element's image; nothing by default.</summary>
+		/// <summary>
+		/// Draws the element's image; nothing by default.
+		/// </summary>
 		protected virtual void DrawImage( ref UIElementDrawParams drawParams )
 		{
 		}
 
-		/// <summary>Draws the element's foreground (text, glyphs); nothing by default.</summary>
+		/// <summary>
+		/// Draws the element's foreground (text, glyphs); nothing by default.
+		/// </summary>
 		protected virtual void DrawForeground( ref UIElementDrawParams drawParams )
 		{
 		}
@@ -405,7 +473,9 @@ namespace Infragistics.Win
 
 		#region Mouse
 
-		/// <summary>Called on a mouse press over the element; passes it to the parent by default. Returns true when handled (no capture, no click).</summary>
+		/// <summary>
+		/// Called on a mouse press over the element; passes it to the parent by default. Returns true when handled (no capture, no click).
+		/// </summary>
 		protected virtual bool OnMouseDown( MouseEventArgs e, bool adjustableArea, ref UIElement captureMouseForElement )
 		{
 			if ( this.parent == null )
@@ -413,7 +483,9 @@ namespace Infragistics.Win
 			return this.parent.OnMouseDown( e, this.parent.PointInAdjustableArea( new Point( e.X, e.Y ) ), ref captureMouseForElement );
 		}
 
-		/// <summary>Called on a mouse release over (or captured by) the element; passes it to the parent by default. Returns true when handled.</summary>
+		/// <summary>
+		/// Called on a mouse release over (or captured by) the element; passes it to the parent by default. Returns true when handled.
+		/// </summary>
 		protected virtual bool OnMouseUp( MouseEventArgs e )
 		{
 			if ( this.parent == null )
@@ -421,38 +493,50 @@ namespace Infragistics.Win
 			return this.parent.OnMouseUp( e );
 		}
 
-		/// <summary>Called when the mouse moves over (or is captured by) the element; passes it to the parent by default.</summary>
+		/// <summary>
+		/// Called when the mouse moves over (or is captured by) the element; passes it to the parent by default.
+		/// </summary>
 		protected virtual void OnMouseMove( MouseEventArgs e )
 		{
 			if ( this.parent != null )
 				this.parent.OnMouseMove( e );
 		}
 
-		/// <summary>Called when the mouse enters the element.</summary>
+		/// <summary>
+		/// Called when the mouse enters the element.
+		/// </summary>
 		protected virtual void OnMouseEnter()
 		{
 		}
 
-		/// <summary>Called when the mouse leaves the element.</summary>
+		/// <summary>
+		/// Called when the mouse leaves the element.
+		/// </summary>
 		protected virtual void OnMouseLeave()
 		{
 		}
 
-		/// <summary>Called when the mouse rests over the element; passes it to the parent by default.</summary>
+		/// <summary>
+		/// Called when the mouse rests over the element; passes it to the parent by default.
+		/// </summary>
 		protected virtual void OnMouseHover()
 		{
 			if ( this.parent != null )
 				this.parent.OnMouseHover();
 		}
 
-		/// <summary>Called when the element is clicked (pressed and released over it with the left button); passes it to the parent by default.</summary>
+		/// <summary>
+		/// Called when the element is clicked (pressed and released over it with the left button); passes it to the parent by default.
+		/// </summary>
 		protected virtual void OnClick()
 		{
 			if ( this.parent != null )
 				this.parent.OnClick();
 		}
 
-		/// <summary>Called when the element is double-clicked; passes it to the parent by default.</summary>
+		/// <summary>
+		/// Called when the element is double-clicked; passes it to the parent by default.
+		/// </summary>
 		protected virtual void OnDoubleClick( bool adjustableArea )
 		{
 			if ( this.parent != null )

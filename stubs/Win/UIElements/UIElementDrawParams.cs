@@ -7,7 +7,9 @@ using System.Windows.Forms;
 
 namespace Infragistics.Win
 {
-	/// <summary>The graphics, resolved appearance and rectangles an element draws with.</summary>
+	/// <summary>
+	/// The graphics, resolved appearance and rectangles an element draws with.
+	/// </summary>
 	public struct UIElementDrawParams
 	{
 		private UIElement element;
@@ -23,31 +25,41 @@ namespace Infragistics.Win
 			this.invalidRect = invalidRect;
 		}
 
-		/// <summary>The graphics to draw on (control client coordinates).</summary>
+		/// <summary>
+		/// The graphics to draw on (control client coordinates).
+		/// </summary>
 		public Graphics Graphics
 		{
 			get { return this.graphics; }
 		}
 
-		/// <summary>The element being drawn.</summary>
+		/// <summary>
+		/// The element being drawn.
+		/// </summary>
 		public UIElement Element
 		{
 			get { return this.element; }
 		}
 
-		/// <summary>The element's resolved appearance.</summary>
+		/// <summary>
+		/// The element's resolved appearance.
+		/// </summary>
 		public AppearanceData AppearanceData
 		{
 			get { return this.appearance; }
 		}
 
-		/// <summary>The area being repainted.</summary>
+		/// <summary>
+		/// The area being repainted.
+		/// </summary>
 		public Rectangle InvalidRect
 		{
 			get { return this.invalidRect; }
 		}
 
-		/// <summary>Fills the rectangle with the back colour, gradient and hatch of the appearance.</summary>
+		/// <summary>
+		/// Fills the rectangle with the back colour, gradient and hatch of the appearance.
+		/// </summary>
 		public void DrawBackColor( Rectangle rect )
 		{
 			AppearanceData a = this.appearance;
@@ -79,7 +91,9 @@ namespace Infragistics.Win
 			}
 		}
 
-		/// <summary>Draws the appearance's background image stretched over the rectangle.</summary>
+		/// <summary>
+		/// Draws the appearance's background image stretched over the rectangle.
+		/// </summary>
 		public void DrawImageBackground( Rectangle rect )
 		{
 			Image image = this.appearance.ImageBackground;
@@ -87,7 +101,9 @@ namespace Infragistics.Win
 				this.graphics.DrawImage( image, rect );
 		}
 
-		/// <summary>Draws borders of the style on the given sides of the rectangle, in the appearance's border colours.</summary>
+		/// <summary>
+		/// Draws borders of the style on the given sides of the rectangle, in the appearance's border colours.
+		/// </summary>
 		public void DrawBorders( UIElementBorderStyle borderStyle, Border3DSide sides, Rectangle rect )
 		{
 			if ( borderStyle == UIElementBorderStyle.None || rect.Width <= 0 || rect.Height <= 0 )
@@ -118,7 +134,9 @@ namespace Infragistics.Win
 				this.DrawFrame( inner, sides, ControlPaint.Light( baseColor ), ControlPaint.Dark( baseColor ) );
 		}
 
-		/// <summary>Draws the image in the rectangle (scaled to it when scale is true, else centred), greyed when the element is disabled.</summary>
+		/// <summary>
+		/// Draws the image in the rectangle (scaled to it when scale is true, else centred), greyed when the element is disabled.
+		/// </summary>
 		public void DrawImage( Image image, Rectangle rect, bool scale, ImageAttributes attributes )
 		{
 			if ( image == null || rect.Width <= 0 || rect.Height <= 0 )
@@ -141,7 +159,9 @@ namespace Infragistics.Win
 				this.graphics.DrawImage( image, target );
 		}
 
-		/// <summary>Draws the text in the rectangle with the appearance's font, colour and alignment (mnemonics underlined).</summary>
+		/// <summary>
+		/// Draws the text in the rectangle with the appearance's font, colour and alignment (mnemonics underlined).
+		/// </summary>
 		public void DrawString( Rectangle rect, string text, bool wrap )
 		{
 			if ( string.IsNullOrEmpty( text ) || rect.Width <= 0 || rect.Height <= 0 )

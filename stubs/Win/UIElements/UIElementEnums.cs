@@ -3,36 +3,58 @@ using System;
 
 namespace Infragistics.Win
 {
-	/// <summary>Border styles of an element.</summary>
+	/// <summary>
+	/// Border styles of an element.
+	/// </summary>
 	public enum UIElementBorderStyle
 	{
-		/// <summary>No border.</summary>
+		/// <summary>
+		/// No border.
+		/// </summary>
 		None,
-		/// <summary>A one-pixel line in the border colour.</summary>
+		/// <summary>
+		/// A one-pixel line in the border colour.
+		/// </summary>
 		Solid,
-		/// <summary>A two-pixel raised 3D border.</summary>
+		/// <summary>
+		/// A two-pixel raised 3D border.
+		/// </summary>
 		Raised,
-		/// <summary>A one-pixel raised 3D border.</summary>
+		/// <summary>
+		/// A one-pixel raised 3D border.
+		/// </summary>
 		RaisedSoft
 	}
 
-	/// <summary>Kinds of button element.</summary>
+	/// <summary>
+	/// Kinds of button element.
+	/// </summary>
 	public enum UIElementButtonType
 	{
-		/// <summary>A push button.</summary>
+		/// <summary>
+		/// A push button.
+		/// </summary>
 		Standard
 	}
 
-	/// <summary>Whether an image element scales its image to the element.</summary>
+	/// <summary>
+	/// Whether an image element scales its image to the element.
+	/// </summary>
 	public enum ScaleImage
 	{
-		/// <summary>Draw the image at its own size.</summary>
+		/// <summary>
+		/// Draw the image at its own size.
+		/// </summary>
 		No,
-		/// <summary>Scale the image to the element.</summary>
+		/// <summary>
+		/// Scale the image to the element.
+		/// </summary>
 		Yes
 	}
 
-	/// <summary>The widths of an element's four borders.</summary>
+	/// <summary>
+	/// The widths of an element's four borders.
+	/// </summary>
 	public struct UIElementBorderWidths
 	{
 		private int left;
@@ -40,7 +62,9 @@ namespace Infragistics.Win
 		private int right;
 		private int bottom;
 
-		/// <summary>Creates the widths.</summary>
+		/// <summary>
+		/// Creates the widths.
+		/// </summary>
 		public UIElementBorderWidths( int left, int top, int right, int bottom )
 		{
 			this.left = left;
@@ -49,43 +73,57 @@ namespace Infragistics.Win
 			this.bottom = bottom;
 		}
 
-		/// <summary>The left border width.</summary>
+		/// <summary>
+		/// The left border width.
+		/// </summary>
 		public int Left
 		{
 			get { return this.left; }
 		}
 
-		/// <summary>The top border width.</summary>
+		/// <summary>
+		/// The top border width.
+		/// </summary>
 		public int Top
 		{
 			get { return this.top; }
 		}
 
-		/// <summary>The right border width.</summary>
+		/// <summary>
+		/// The right border width.
+		/// </summary>
 		public int Right
 		{
 			get { return this.right; }
 		}
 
-		/// <summary>The bottom border width.</summary>
+		/// <summary>
+		/// The bottom border width.
+		/// </summary>
 		public int Bottom
 		{
 			get { return this.bottom; }
 		}
 	}
 
-	/// <summary>Event data naming a UI element.</summary>
+	/// <summary>
+	/// Event data naming a UI element.
+	/// </summary>
 	public class UIElementEventArgs : EventArgs
 	{
 		private UIElement element;
 
-		/// <summary>Creates the event data for the element.</summary>
+		/// <summary>
+		/// Creates the event data for the element.
+		/// </summary>
 		public UIElementEventArgs( UIElement element )
 		{
 			this.element = element;
 		}
 
-		/// <summary>The element.</summary>
+		/// <summary>
+		/// The element.
+		/// </summary>
 		public UIElement Element
 		{
 			get { return this.element; }

@@ -5,7 +5,9 @@ using System.Collections.Generic;
 
 namespace Infragistics.Win
 {
-	/// <summary>The child elements of an element, in drawing order (the last one is on top).</summary>
+	/// <summary>
+	/// The child elements of an element, in drawing order (the last one is on top).
+	/// </summary>
 	public class UIElementsCollection : IEnumerable
 	{
 		private UIElement owner;
@@ -16,19 +18,25 @@ namespace Infragistics.Win
 			this.owner = owner;
 		}
 
-		/// <summary>The element at the index.</summary>
+		/// <summary>
+		/// The element at the index.
+		/// </summary>
 		public UIElement this[int index]
 		{
 			get { return this.list[index]; }
 		}
 
-		/// <summary>The number of child elements.</summary>
+		/// <summary>
+		/// The number of child elements.
+		/// </summary>
 		public int Count
 		{
 			get { return this.list.Count; }
 		}
 
-		/// <summary>Appends the element and makes the owner its parent (an element dropped earlier is live again).</summary>
+		/// <summary>
+		/// Appends the element and makes the owner its parent (an element dropped earlier is live again).
+		/// </summary>
 		public void Add( UIElement element )
 		{
 			element.SetParent( this.owner );
@@ -37,25 +45,33 @@ namespace Infragistics.Win
 			this.list.Add( element );
 		}
 
-		/// <summary>Removes every element.</summary>
+		/// <summary>
+		/// Removes every element.
+		/// </summary>
 		public void Clear()
 		{
 			this.list.Clear();
 		}
 
-		/// <summary>The index of the element, or -1.</summary>
+		/// <summary>
+		/// The index of the element, or -1.
+		/// </summary>
 		public int IndexOf( UIElement element )
 		{
 			return this.list.IndexOf( element );
 		}
 
-		/// <summary>Whether the element is in the collection.</summary>
+		/// <summary>
+		/// Whether the element is in the collection.
+		/// </summary>
 		public bool Contains( UIElement element )
 		{
 			return this.list.Contains( element );
 		}
 
-		/// <summary>Enumerates the elements.</summary>
+		/// <summary>
+		/// Enumerates the elements.
+		/// </summary>
 		public IEnumerator GetEnumerator()
 		{
 			return this.list.GetEnumerator();
