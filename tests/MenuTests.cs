@@ -121,5 +121,31 @@ namespace Toolbars.Tests
 				Assert.Equal("Create a new document (Ctrl+N)", toolTip.ToolTipText);
 			}
 		}
+
+		[Fact]
+		public void MovingTheMouseFromAnOpenMenuOntoAnotherMenuOnTheMenuBarOpensItsMenu()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				UltraToolbar menuBar = form.toolbarsManager.Toolbars["MainMenu"];
+				menuBar.Tools.AddTool("Paste");
+				UiHelper.Pump();
+				PopupMenuTool file = (PopupMenuTool)menuBar.Tools["File"];
+				PopupMenuTool edit = (PopupMenuTool)menuBar.Tools["Edit"];
+				UiHelper.ClickTool(file);
+
+				UiHelper.MoveOnto(edit.UIElement);
+				Assert.True(edit.IsOpen);
+				Assert.False(file.IsOpen);
+				UiHelper.MoveOnto(file.UIElement);
+				Assert.True(file.IsOpen);
+				Assert.False(edit.IsOpen);
+				UiHelper.MoveOnto(menuBar.Tools["Paste"].UIElement);
+				Assert.True(file.IsOpen);
+				UiHelper.MoveOnto(edit.UIElement);
+				Assert.True(edit.IsOpen);
+				Assert.False(file.IsOpen);
+			}
+		}
 	}
 }

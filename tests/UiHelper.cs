@@ -131,6 +131,15 @@ namespace Toolbars.Tests
 		}
 
 		/// <summary>
+		/// Moves the mouse over the element and lets the form handle it.
+		/// </summary>
+		internal static void MoveOnto(UIElement element)
+		{
+			Raise(element.Control, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, element.Rect.X + element.Rect.Width / 2, element.Rect.Y + element.Rect.Height / 2, 0));
+			Pump();
+		}
+
+		/// <summary>
 		/// Passes a mouse move over a point of the control to the component's mouse hook, as the message loop does.
 		/// </summary>
 		internal static void HookMouseMove(Control control, Point point)

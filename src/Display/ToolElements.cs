@@ -456,6 +456,34 @@ namespace Infragistics.Win.UltraWinToolbars
 		}
 
 		/// <summary>
+		/// When the mouse makes the tool active on the toolbar with capture in auto drop-down mode, closes that toolbar's open menu and drops the tool's own, as the arrow keys do.
+		/// </summary>
+		protected override void OnMouseEnter()
+		{
+			base.OnMouseEnter();
+
+			UltraToolbarsManager manager = this.ToolbarsManager;
+			PopupToolBase popup = this.Tool.PopupTool;
+			UltraToolbar toolbar = manager.ToolbarWithCapture;
+			if ( null == popup || popup.IsOpen || !this.Tool.IsActiveTool || null == toolbar || toolbar != this.Tool.OwningToolbar || !toolbar.AutoDropDownMode )
+				return;
+
+			manager.AllowToolbarCaptureRelease = false;
+			manager.MenuAnimationEnabled = false;
+
+			try
+			{
+				toolbar.CloseOpenSubmenuTools( this.Tool );
+				popup.DropDown();
+			}
+			finally
+			{
+				manager.AllowToolbarCaptureRelease = true;
+				manager.MenuAnimationEnabled = true;
+			}
+		}
+
+		/// <summary>
 		/// Positions the image and text and, when the tool shows one, the drop-down arrow.
 		/// </summary>
 		protected override void PositionChildElements()
