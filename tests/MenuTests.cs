@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win;
@@ -145,6 +146,24 @@ namespace Toolbars.Tests
 				UiHelper.MoveOnto(edit.UIElement);
 				Assert.True(edit.IsOpen);
 				Assert.False(file.IsOpen);
+			}
+		}
+			[Fact]
+		public void ClosedMenusLeaveNoDisposedHandlerOnTheirOwnerForm()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				EventHandlerList events = (EventHandlerList)typeof(Component).GetProperty("Events", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form, null);
+				object disposedKey = typeof(Component).GetField("EventDisposed", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+				int handlers = events[disposedKey] == null ? 0 : events[disposedKey].GetInvocationList().Length;
+				ToolBase file = form.toolbarsManager.Toolbars["MainMenu"].Tools["File"];
+
+				for (int i = 0; i < 5; i++)
+				{
+					UiHelper.ClickTool(file);
+					UiHelper.ClickTool(file);
+				}
+				Assert.Equal(handlers, events[disposedKey] == null ? 0 : events[disposedKey].GetInvocationList().Length);
 			}
 		}
 	}

@@ -389,7 +389,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		}
 
 		/// <summary>
-		/// Gives the hosted control back, and disposes the hosted dock area and the host window.
+		/// Gives the hosted control back, stops watching the owner form, and disposes the hosted dock area and the host window.
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
@@ -410,6 +410,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 				if ( form != null && !form.IsDisposed )
 				{
+					if ( form.Owner != null )
+						form.Owner.Disposed -= new EventHandler( this.OnOwnerFormDisposed );
+
 					form.Controls.Remove( this );
 					form.Dispose();
 				}
