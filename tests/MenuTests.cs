@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win;
@@ -164,6 +165,26 @@ namespace Toolbars.Tests
 					UiHelper.ClickTool(file);
 				}
 				Assert.Equal(handlers, events[disposedKey] == null ? 0 : events[disposedKey].GetInvocationList().Length);
+			}
+		}
+			[Fact]
+		public void AnInactiveMenuItemShowsItsOwnBackColor()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				PopupMenuTool file = (PopupMenuTool)form.toolbarsManager.Toolbars["MainMenu"].Tools["File"];
+				file.Tools["Open"].InstanceProps.AppearancesSmall.Appearance.BackColor = Color.Red;
+				UiHelper.ClickTool(file);
+
+				Control popup = file.Tools["Open"].UIElement.Control;
+				using (Bitmap bitmap = new Bitmap(popup.Width, popup.Height))
+				{
+					popup.DrawToBitmap(bitmap, new Rectangle(Point.Empty, popup.Size));
+					Rectangle open = file.Tools["Open"].UIElement.Rect;
+					Rectangle exit = file.Tools["Exit"].UIElement.Rect;
+					Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(open.Right - 8, open.Y + open.Height / 2).ToArgb());
+					Assert.NotEqual(Color.Red.ToArgb(), bitmap.GetPixel(exit.Right - 8, exit.Y + exit.Height / 2).ToArgb());
+				}
 			}
 		}
 	}

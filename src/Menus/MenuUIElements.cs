@@ -649,7 +649,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		}
 
 		/// <summary>
-		/// Draws the separator and, when the item is active, its highlight.
+		/// Draws the separator, the item's back colour where it differs from the menu's and, when the item is active, its highlight.
 		/// </summary>
 		protected override void DrawBackColor( ref UIElementDrawParams drawParams )
 		{
@@ -680,11 +680,21 @@ namespace Infragistics.Win.UltraWinToolbars
 				}
 			}
 
-			if ( !this.menuItem.DrawAsActive && !this.menuItem.IsBeingCustomized )
-				return;
-
 			int padding = agent.Metrics.PaddingAroundMenuitem;
 			Rectangle highlight = new Rectangle( content.X + padding, content.Y, Math.Max( 0, content.Width - 2 * padding ), content.Height );
+
+			if ( !this.menuItem.DrawAsActive )
+			{
+				AppearanceData menuAppearance = new AppearanceData();
+				AppearancePropFlags flags = AppearancePropFlags.BackColor;
+				agent.ResolveMenuAppearance( ref menuAppearance, ref flags );
+
+				if ( drawParams.AppearanceData.BackColor != menuAppearance.BackColor )
+					drawParams.DrawBackColor( highlight );
+			}
+
+			if ( !this.menuItem.DrawAsActive && !this.menuItem.IsBeingCustomized )
+				return;
 
 			if ( this.menuItem.DrawAsActive && ( this.Enabled || xp ) )
 			{
