@@ -187,5 +187,20 @@ namespace Toolbars.Tests
 				}
 			}
 		}
+			[Fact]
+		public void AfterAMenuClosesItsFormHasTheKeyboardFocusAgain()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				PopupMenuTool file = (PopupMenuTool)form.toolbarsManager.Toolbars["MainMenu"].Tools["File"];
+				UiHelper.ClickTool(file);
+				UiHelper.ClickTool(file.Tools["Open"]);
+				Assert.True(form.ContainsFocus);
+
+				UiHelper.ClickTool(file);
+				UiHelper.ClickTool(file);
+				Assert.True(form.ContainsFocus);
+			}
+		}
 	}
 }

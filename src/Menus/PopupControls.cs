@@ -234,7 +234,14 @@ namespace Infragistics.Win.UltraWinToolbars
 		internal void HidePopup()
 		{
 			if ( this.hostForm != null && !this.hostForm.IsDisposed && this.hostForm.Visible )
+			{
+				// Mono gives a shown popup window the keyboard focus; it goes back to the owner form.
+				bool hadFocus = this.hostForm.ContainsFocus;
 				this.hostForm.Hide();
+
+				if ( hadFocus && this.hostForm.Owner != null )
+					this.hostForm.Owner.Focus();
+			}
 		}
 
 		internal void SetScreenBounds( Rectangle screenBounds )
