@@ -395,7 +395,11 @@ namespace Infragistics.Win.UltraWinToolbars
 
         internal void AddToolbarsToDockAreas()
         {
-            foreach( UltraToolbar toolbar in this )
+            // Added in dock position, row and column order, as EndInit adds them, so that a
+            // toolbar added first does not take the row of one that comes later in the collection.
+            ArrayList toolbars = new ArrayList( this );
+            toolbars.Sort( new UltraToolbar.ToolbarDockPositionComparer() );
+            foreach( UltraToolbar toolbar in toolbars )
             {
                 if ( toolbar.VisibleResolved == true )
                     this.toolbarsManager.AddToolbarToDockArea( toolbar );      

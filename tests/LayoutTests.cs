@@ -181,6 +181,41 @@ namespace Toolbars.Tests
 		}
 
 		[Fact]
+		public void LoadedLayoutPutsEachToolbarOnTheRowItWasSavedOn()
+		{
+			using ( Example.MainForm form = UiHelper.ShowExample() )
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				manager.Toolbars[ "MainMenu" ].DockedRow = 2;
+				UiHelper.Pump();
+				Assert.Equal( 1, manager.Toolbars[ "MainMenu" ].DockedRow );
+				Assert.Equal( 0, manager.Toolbars[ "Standard" ].DockedRow );
+
+				MemoryStream binary = new MemoryStream();
+				manager.SaveAsBinary( binary, true );
+				MemoryStream xml = new MemoryStream();
+				manager.SaveAsXml( xml, true );
+
+				binary.Position = 0;
+				manager.LoadFromBinary( binary );
+				UiHelper.Pump();
+				Assert.Equal( 1, manager.Toolbars[ "MainMenu" ].DockedRow );
+				Assert.Equal( 0, manager.Toolbars[ "Standard" ].DockedRow );
+
+				UltraToolbarsManager other;
+				using ( Form otherForm = BuildEmptyForm( out other ) )
+				{
+					otherForm.Show();
+					xml.Position = 0;
+					other.LoadFromXml( xml );
+					UiHelper.Pump();
+					Assert.Equal( 1, other.Toolbars[ "MainMenu" ].DockedRow );
+					Assert.Equal( 0, other.Toolbars[ "Standard" ].DockedRow );
+				}
+			}
+		}
+
+		[Fact]
 		public void SavedToolIsReadBackByAPlainBinaryFormatter()
 		{
 			MemoryStream stream = new MemoryStream();
