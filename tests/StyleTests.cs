@@ -93,6 +93,19 @@ namespace Toolbars.Tests
 			}
 		}
 
+		[Fact]
+		public void CaptionIsDrawnOnAVerticalToolbar()
+		{
+			using ( Example.MainForm form = UiHelper.ShowExample() )
+			{
+				UltraToolbar standard = form.toolbarsManager.Toolbars["Standard"];
+				standard.DockedPosition = DockedPosition.Left;
+				UiHelper.Pump();
+
+				Assert.True( ShowsColor( standard.Tools["AlignLeft"].UIElement, SystemColors.ControlText ) );
+			}
+		}
+
 		private static Color ResolveBackColor( ToolBase tool )
 		{
 			AppearanceData data = new AppearanceData();

@@ -387,10 +387,20 @@ namespace Infragistics.Win.UltraWinToolbars
 				format.LineAlignment = StringAlignment.Center;
 				format.Alignment = null == this.imageElement || !this.ChildElements.Contains( this.imageElement ) ? StringAlignment.Center : StringAlignment.Near;
 
-				if ( this.verticalText )
-					format.FormatFlags |= StringFormatFlags.DirectionVertical;
+				Graphics g = drawParams.Graphics;
+				Rectangle textRect = this.textRect;
+				System.Drawing.Drawing2D.GraphicsState state = g.Save();
 
-				drawParams.Graphics.DrawString( this.text, null != font ? font : baseFont, brush, this.textRect, format );
+				// A vertical caption is drawn horizontally on the Graphics turned a quarter clockwise about the text rectangle.
+				if ( this.verticalText )
+				{
+					g.TranslateTransform( textRect.Right, textRect.Top );
+					g.RotateTransform( 90 );
+					textRect = new Rectangle( 0, 0, textRect.Height, textRect.Width );
+				}
+
+				g.DrawString( this.text, null != font ? font : baseFont, brush, textRect, format );
+				g.Restore( state );
 			}
 
 			if ( null != font )
