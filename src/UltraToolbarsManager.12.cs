@@ -704,7 +704,10 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				Point point = ((UIElement)controlElement).Control.PointToClient( e.Point );
 
-				this.ProcessToolbarMouseDownWhileCustomizing( controlElement, new MouseEventArgs( GetMouseButtonFromMouseMessage( e.MessageId ), 1, point.X, point.Y, 0 ) );
+				// A press taken here is eaten, so that the window it is handed to (under Mono the floating window, with
+				// the point of its disabled dock area) does not take it again as a press on its caption.
+				if ( this.ProcessToolbarMouseDownWhileCustomizing( controlElement, new MouseEventArgs( GetMouseButtonFromMouseMessage( e.MessageId ), 1, point.X, point.Y, 0 ) ) )
+					e.EatMessage = true;
 			}
 
 			if ( null != controlElement && this.Customizing && null != this.CustomizeDialog )

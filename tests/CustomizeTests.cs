@@ -209,8 +209,11 @@ namespace Toolbars.Tests
 						dialog.Location = dockArea.PointToScreen(new Point(0, dockArea.Height + 20));
 						((TabControl)Get(dialog, "tabMain")).SelectedIndex = 1;
 						UiHelper.Pump();
-						UiHelper.HookMouseMove(dockArea, new Point(grabHandle.Rect.X + grabHandle.Rect.Width / 2, grabHandle.Rect.Y + grabHandle.Rect.Height / 2));
+						Point handlePoint = new Point(grabHandle.Rect.X + grabHandle.Rect.Width / 2, grabHandle.Rect.Y + grabHandle.Rect.Height / 2);
+						Cursor.Position = dockArea.PointToScreen(handlePoint);
+						UiHelper.HookMouseMove(dockArea, handlePoint);
 						overHandle = dialog.Capture;
+						Cursor.Position = ((Control)Get(dialog, "lstTools")).PointToScreen(new Point(20, 10));
 						UiHelper.HookMouseMove((Control)Get(dialog, "lstTools"), new Point(20, 10));
 						overList = dialog.Capture;
 						dialog.Capture = false;
@@ -223,6 +226,54 @@ namespace Toolbars.Tests
 				Assert.True(overHandle);
 				Assert.False(overList);
 			}
+		}
+
+		[Fact]
+		public void PressOnAToolOfALeftDockedOrFloatingToolbarTakesThatTool()
+		{
+			using (Example.MainForm form = UiHelper.ShowExample())
+			{
+				UltraToolbarsManager manager = form.toolbarsManager;
+				UltraToolbar standard = manager.Toolbars["Standard"];
+				List<object> dragged = new List<object>();
+				form.Location = Point.Empty;
+				manager.BeforeDisplayCustomizeDialog += delegate(object sender, BeforeDisplayCustomizeDialogEventArgs e)
+				{
+					CustomizeDialog dialog = e.Dialog;
+					WhenOpen(f => f == dialog, delegate
+					{
+						dialog.Location = new Point(form.Right + 50, 0);
+						foreach (DockedPosition position in new[] { DockedPosition.Left, DockedPosition.Floating })
+						{
+							standard.DockedPosition = position;
+							UiHelper.Pump();
+							UIElement element = standard.Tools["New"].UIElement;
+							Point point = new Point(element.Rect.X + element.Rect.Width / 2, element.Rect.Y + element.Rect.Height / 2);
+							PressOnDisabledDockArea(element.Control, point);
+							dragged.Add(Get(manager, "ToolBeingDragged"));
+							dragged.Add(Get(manager, "FloatingWindowBeingDragged"));
+							UiHelper.Raise(element.Control, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));
+						}
+						dialog.Close();
+					});
+				};
+
+				manager.Customize();
+
+				Assert.Equal(new object[] { standard.Tools["New"], null, standard.Tools["New"], null }, dragged);
+			}
+		}
+
+		// presses the left button at a point of the dock area as Mono hands a press on a disabled window's child to its parent:
+		// the mouse hook sees the message first, then the parent gets the press unless the hook eats it, both with the point relative to the dock area
+		private static void PressOnDisabledDockArea(Control dockArea, Point point)
+		{
+			Cursor.Position = dockArea.PointToScreen(point);
+			System.Type methods = typeof(UltraToolbarsManager).Assembly.GetType("Infragistics.Win.UltraWinToolbars.NativeWindowMethods");
+			IMessageFilter filter = (IMessageFilter)methods.GetField("mouseHookFilter", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			Message message = Message.Create(dockArea.Parent.Handle, 0x0201, (System.IntPtr)1, (System.IntPtr)((point.Y << 16) | point.X));
+			if (!filter.PreFilterMessage(ref message))
+				UiHelper.Raise(dockArea.Parent, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));
 		}
 
 		// runs the action from the message loop once a visible form matches

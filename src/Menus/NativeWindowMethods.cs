@@ -323,15 +323,10 @@ namespace Infragistics.Win.UltraWinToolbars
 				if ( entries.Length == 0 )
 					return false;
 
+				// The pointer's screen position: while a modal form is open, Mono hands a press on a disabled
+				// child to its parent window with the point still relative to the child.
 				MOUSEHOOKSTRUCT data = new MOUSEHOOKSTRUCT();
 				Point screenPoint = Control.MousePosition;
-				Control control = FromHandle( m.HWnd );
-
-				if ( client && control != null )
-				{
-					long lParam = m.LParam.ToInt64();
-					screenPoint = control.PointToScreen( new Point( (short)( lParam & 0xFFFF ), (short)( ( lParam >> 16 ) & 0xFFFF ) ) );
-				}
 
 				data.pt = new POINT( screenPoint.X, screenPoint.Y );
 				data.hwnd = m.HWnd;
