@@ -103,6 +103,7 @@ namespace Toolbars.Tests
 				UiHelper.Pump();
 
 				Assert.True( ShowsColor( standard.Tools["AlignLeft"].UIElement, SystemColors.ControlText ) );
+				Assert.True( ShowsColor( standard.Tools["Color"].UIElement.ChildElements.OfType<ToolImageAndTextUIElement>().Single(), SystemColors.ControlText ) );
 			}
 		}
 

@@ -287,7 +287,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			UltraToolbarsManager manager = tool.ToolbarsManager;
 			Rectangle rect = this.Rect;
-			bool vertical = tool.IsVertical;
+			bool vertical = PopupToolUIElement.IsLaidOutVertically( tool );
 
 			Image image = button.Image;
 			Size imageSize = button.ScaledImageSize;
@@ -423,6 +423,14 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 		}
 
+		// A popup tool sized as a button (segmented, or showing its image only) has its size turned on a vertical
+		// toolbar, so it keeps the horizontal layout there: its arrow at its right and its caption across.
+		internal static bool IsLaidOutVertically( ToolBase tool )
+		{
+			PopupToolBase popup = tool.PopupTool;
+			return tool.IsVertical && !( null != popup && ( popup.DisplayDropDownArrowSegmented || ( popup.InstanceDisplaysImage && !popup.InstanceDisplaysText ) ) );
+		}
+
 		internal override bool DrawPressed
 		{
 			get
@@ -514,7 +522,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			int arrowWidth = ( null != arrow ? arrow.Width : 7 ) + 2 * ToolBase.DEFAULT_IMAGE_PADDING;
 
 			Rectangle arrowRect;
-			if ( this.Tool.IsVertical )
+			if ( IsLaidOutVertically( this.Tool ) )
 			{
 				arrowWidth = Math.Min( arrowWidth, rect.Height );
 				arrowRect = new Rectangle( this.Rect.Left, rect.Bottom - arrowWidth, this.Rect.Width, this.Rect.Bottom - ( rect.Bottom - arrowWidth ) );
