@@ -211,10 +211,10 @@ namespace Toolbars.Tests
 						UiHelper.Pump();
 						Point handlePoint = new Point(grabHandle.Rect.X + grabHandle.Rect.Width / 2, grabHandle.Rect.Y + grabHandle.Rect.Height / 2);
 						Cursor.Position = dockArea.PointToScreen(handlePoint);
-						UiHelper.HookMouseMove(dockArea, handlePoint);
+						UiHelper.HookMouseMessage(dockArea, 0x0200, handlePoint);
 						overHandle = dialog.Capture;
 						Cursor.Position = ((Control)Get(dialog, "lstTools")).PointToScreen(new Point(20, 10));
-						UiHelper.HookMouseMove((Control)Get(dialog, "lstTools"), new Point(20, 10));
+						UiHelper.HookMouseMessage((Control)Get(dialog, "lstTools"), 0x0200, new Point(20, 10));
 						overList = dialog.Capture;
 						dialog.Capture = false;
 						dialog.Close();
@@ -269,10 +269,7 @@ namespace Toolbars.Tests
 		private static void PressOnDisabledDockArea(Control dockArea, Point point)
 		{
 			Cursor.Position = dockArea.PointToScreen(point);
-			System.Type methods = typeof(UltraToolbarsManager).Assembly.GetType("Infragistics.Win.UltraWinToolbars.NativeWindowMethods");
-			IMessageFilter filter = (IMessageFilter)methods.GetField("mouseHookFilter", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-			Message message = Message.Create(dockArea.Parent.Handle, 0x0201, (System.IntPtr)1, (System.IntPtr)((point.Y << 16) | point.X));
-			if (!filter.PreFilterMessage(ref message))
+			if (!UiHelper.HookMouseMessage(dockArea.Parent, 0x0201, point))
 				UiHelper.Raise(dockArea.Parent, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0));
 		}
 

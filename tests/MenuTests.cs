@@ -149,7 +149,8 @@ namespace Toolbars.Tests
 				Assert.False(file.IsOpen);
 			}
 		}
-			[Fact]
+
+		[Fact]
 		public void ClosedMenusLeaveNoDisposedHandlerOnTheirOwnerForm()
 		{
 			using (Example.MainForm form = UiHelper.ShowExample())
@@ -167,7 +168,8 @@ namespace Toolbars.Tests
 				Assert.Equal(handlers, events[disposedKey] == null ? 0 : events[disposedKey].GetInvocationList().Length);
 			}
 		}
-			[Fact]
+
+		[Fact]
 		public void AnInactiveMenuItemShowsItsOwnBackColor()
 		{
 			using (Example.MainForm form = UiHelper.ShowExample())
@@ -187,7 +189,8 @@ namespace Toolbars.Tests
 				}
 			}
 		}
-			[Fact]
+
+		[Fact]
 		public void AfterAMenuClosesItsFormHasTheKeyboardFocusAgain()
 		{
 			using (Example.MainForm form = UiHelper.ShowExample())

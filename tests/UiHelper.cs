@@ -140,14 +140,14 @@ namespace Toolbars.Tests
 		}
 
 		/// <summary>
-		/// Passes a mouse move over a point of the control to the component's mouse hook, as the message loop does.
+		/// Passes a mouse message at a point of the control to the component's mouse hook, as the message loop does; true when the hook eats it.
 		/// </summary>
-		internal static void HookMouseMove(Control control, Point point)
+		internal static bool HookMouseMessage(Control control, int messageId, Point point)
 		{
 			Type methods = typeof(UltraToolbarsManager).Assembly.GetType("Infragistics.Win.UltraWinToolbars.NativeWindowMethods");
 			IMessageFilter filter = (IMessageFilter)methods.GetField("mouseHookFilter", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-			Message message = Message.Create(control.Handle, 0x0200, IntPtr.Zero, (IntPtr)((point.Y << 16) | point.X));
-			filter.PreFilterMessage(ref message);
+			Message message = Message.Create(control.Handle, messageId, IntPtr.Zero, (IntPtr)((point.Y << 16) | point.X));
+			return filter.PreFilterMessage(ref message);
 		}
 	}
 }
