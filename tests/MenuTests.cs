@@ -19,6 +19,11 @@ namespace Toolbars.Tests
 				UiHelper.ClickTool(file);
 				Assert.True(file.IsOpen);
 
+				UIElement exit = file.Tools["Exit"].UIElement;
+				UiHelper.Click(exit.Control, new Point(exit.Rect.X + exit.Rect.Width / 2, exit.Rect.Y + 1));
+				Assert.True(file.IsOpen);
+				Assert.NotEqual("Exit", form.lastToolLabel.Text);
+
 				UiHelper.ClickTool(file.Tools["Open"]);
 				Assert.Equal("Open", form.lastToolLabel.Text);
 				Assert.False(file.IsOpen);

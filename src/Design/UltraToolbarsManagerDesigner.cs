@@ -47,9 +47,7 @@ namespace Infragistics.Win.UltraWinToolbars.Design
 		#endregion // Private Members
 
 		#region Base Class Overrides
-		/// <summary>
-		/// Returns the design-time verbs supported by the component that is associated with the designer.
-		/// </summary>
+		/// <summary>Returns the design-time verbs supported by the component that is associated with the designer.</summary>
 		public override DesignerVerbCollection Verbs
 		{
 			get

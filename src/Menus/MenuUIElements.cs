@@ -40,6 +40,14 @@ namespace Infragistics.Win.UltraWinToolbars
 		}
 
 		/// <summary>
+		/// The menu's toolbars manager, which raises the mouse element events.
+		/// </summary>
+		protected override UltraComponentControlManagerBase Component
+		{
+			get { return this.MenuAgent.ToolbarsManager; }
+		}
+
+		/// <summary>
 		/// A single line border in the XP and Office 2003 styles, a raised one otherwise.
 		/// </summary>
 		public override UIElementBorderStyle BorderStyle
@@ -522,6 +530,7 @@ namespace Infragistics.Win.UltraWinToolbars
 	public class PopupMenuItemUIElement : UIElement, IPopupElement
 	{
 		private MenuItemBase menuItem;
+		private bool mouseInContent;
 
 		internal PopupMenuItemUIElement( UIElement parent, MenuItemBase menuItem ) : base( parent )
 		{
@@ -877,12 +886,42 @@ namespace Infragistics.Win.UltraWinToolbars
 		#region Mouse
 
 		/// <summary>
-		/// Activates the item and schedules its submenu to open.
+		/// Activates the item when the mouse moves in below its separator band, deactivates it when the mouse moves onto the band.
 		/// </summary>
-		protected override void OnMouseEnter()
+		protected override void OnMouseMove( MouseEventArgs e )
 		{
-			base.OnMouseEnter();
+			base.OnMouseMove( e );
 
+			bool inContent = this.ContentRect.Contains( e.Location );
+
+			if ( inContent == this.mouseInContent )
+				return;
+
+			this.mouseInContent = inContent;
+
+			if ( inContent )
+				this.OnMouseEnterContent();
+			else
+				this.OnMouseLeaveContent();
+		}
+
+		/// <summary>
+		/// Deactivates the item when the mouse leaves it from below its separator band.
+		/// </summary>
+		protected override void OnMouseLeave()
+		{
+			base.OnMouseLeave();
+
+			if ( this.mouseInContent )
+			{
+				this.mouseInContent = false;
+				this.OnMouseLeaveContent();
+			}
+		}
+
+		// Activates the item and schedules its submenu to open.
+		private void OnMouseEnterContent()
+		{
 			if ( this.MenuAgent == null || !this.MenuAgent.IsOpen || this.ToolbarsManager == null || this.ToolbarsManager.Customizing || !this.menuItem.CanActivate )
 				return;
 
@@ -892,13 +931,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				this.menuItem.DropDown( true, false, true );
 		}
 
-		/// <summary>
-		/// Deactivates the item unless its submenu is open or a tool is being edited.
-		/// </summary>
-		protected override void OnMouseLeave()
+		// Deactivates the item unless its submenu is open or a tool is being edited.
+		private void OnMouseLeaveContent()
 		{
-			base.OnMouseLeave();
-
 			MenuAgentBase agent = this.MenuAgent;
 
 			if ( agent == null || !agent.IsOpen || this.ToolbarsManager == null || this.ToolbarsManager.Customizing || this.ToolbarsManager.ToolBeingEdited != null )
@@ -915,6 +950,10 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 			if ( this.ToolbarsManager == null || this.ToolbarsManager.Customizing )
 				return base.OnMouseDown( e, adjustableArea, ref captureMouseForElement );
+
+			// the separator band takes no press
+			if ( !this.ContentRect.Contains( e.Location ) )
+				return true;
 
 			if ( this.menuItem.IsPopup )
 			{
@@ -938,7 +977,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			if ( this.MenuAgent == null || !this.MenuAgent.IsOpen || this.ToolbarsManager == null || this.ToolbarsManager.Customizing )
 				return;
 
-			if ( !this.menuItem.Enabled || this.menuItem.IsPopup )
+			if ( !this.menuItem.Enabled || this.menuItem.IsPopup || !this.mouseInContent )
 				return;
 
 			// a click on an editor tool edits it

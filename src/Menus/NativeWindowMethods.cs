@@ -145,14 +145,19 @@ namespace Infragistics.Win.UltraWinToolbars
 		}
 
 		/// <summary>
-		/// The active form; with none, the owner of the popup under the pointer (a window manager that focuses the window under the pointer leaves no active form over a popup).
+		/// The active form; with none (no window manager, or one that focuses the window under the pointer), the form under the pointer, a popup counting as its root owner.
 		/// </summary>
 		internal static Form GetActiveFormApi()
 		{
 			Form active = Form.ActiveForm;
-			PopupControlBase.PopupHostForm popup = active == null ? FormFromPoint( Control.MousePosition ) as PopupControlBase.PopupHostForm : null;
 
-			return popup != null ? popup.RootOwner : active;
+			if ( active != null )
+				return active;
+
+			Form form = FormFromPoint( Control.MousePosition );
+			PopupControlBase.PopupHostForm popup = form as PopupControlBase.PopupHostForm;
+
+			return popup != null ? popup.RootOwner : form;
 		}
 
 		private static Control FromHandle( IntPtr hWnd )

@@ -227,6 +227,16 @@ namespace Infragistics.Win
 				handler( this, e );
 		}
 
+		internal void FireMouseEnterElement( UIElement element )
+		{
+			this.OnMouseEnterElement( new UIElementEventArgs( element ) );
+		}
+
+		internal void FireMouseLeaveElement( UIElement element )
+		{
+			this.OnMouseLeaveElement( new UIElementEventArgs( element ) );
+		}
+
 		/// <summary>
 		/// Tells the designer (if any) that the component has changed, so the change is persisted.
 		/// </summary>

@@ -44,6 +44,14 @@ namespace Infragistics.Win
 		}
 
 		/// <summary>
+		/// The component whose MouseEnterElement and MouseLeaveElement the mouse raises over the tree; none by default.
+		/// </summary>
+		protected virtual UltraComponentControlManagerBase Component
+		{
+			get { return null; }
+		}
+
+		/// <summary>
 		/// Draws the element tree; the control calls this from OnPaint with e.Graphics and e.ClipRectangle.
 		/// </summary>
 		public void Draw( Graphics graphics, Rectangle invalidRect )
@@ -158,16 +166,25 @@ namespace Infragistics.Win
 
 			List<UIElement> oldChain = this.mouseOverChain;
 			this.mouseOverChain = newChain;
+			UltraComponentControlManagerBase component = this.Component;
 
 			for ( int i = 0; i < oldChain.Count; i++ )
 			{
 				if ( !newChain.Contains( oldChain[i] ) )
+				{
 					oldChain[i].FireMouseLeave();
+					if ( component != null )
+						component.FireMouseLeaveElement( oldChain[i] );
+				}
 			}
 			for ( int i = newChain.Count - 1; i >= 0; i-- )
 			{
 				if ( !oldChain.Contains( newChain[i] ) )
+				{
 					newChain[i].FireMouseEnter();
+					if ( component != null )
+						component.FireMouseEnterElement( newChain[i] );
+				}
 			}
 		}
 
