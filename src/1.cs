@@ -118,6 +118,9 @@ namespace Infragistics.Win.UltraWinToolbars
 						case "MergeType":  
 							this.mergeType = (MenuMergeType)Utils.DeserializeProperty( Current, typeof(MenuMergeType), this.mergeType );
 							continue; 
+						case "Priority":  
+							this.priority = (int)Utils.DeserializeProperty( Current, typeof(int), this.priority );
+							continue; 
 						case "Shortcut":  
 							this.shortcut = (Shortcut)Utils.DeserializeProperty( Current, typeof(Shortcut), this.shortcut );
 							continue; 
@@ -164,6 +167,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			if (this.ShouldSerializeMergeType())
 				Utils.SerializeProperty( info, "MergeType", this.mergeType );
+
+			if (this.ShouldSerializePriority())
+				Utils.SerializeProperty( info, "Priority", this.priority );
 
 			if (this.ShouldSerializeShortcut())
 				Utils.SerializeProperty( info, "Shortcut", this.shortcut );
@@ -263,8 +269,8 @@ namespace Infragistics.Win.UltraWinToolbars
             // 
             if ( null != this.rootTool )
 				this.AllowMultipleInstances = this.rootTool.DefaultAllowMultipleInstances;
-
-            this.allowMultipleInstances = true;
+            else
+                this.allowMultipleInstances = true;
         }
         #endregion //AllowMultipleInstances
 

@@ -86,6 +86,7 @@ namespace Toolbars.Tests
 				manager.Toolbars[ "Insert" ].Visible = false;
 				UiHelper.ClickTool( manager.Toolbars[ "Format" ].Tools[ "Right" ] );
 				( (ComboBoxTool)manager.Tools[ "Size" ] ).Value = 12;
+				manager.Tools[ "Size" ].SharedProps.Priority = 3;
 
 				// A toolbar the end user makes in the customize dialog.
 				UltraToolbar mine = (UltraToolbar)typeof( UltraToolbar ).GetConstructor( BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { typeof( string ), typeof( bool ) }, null ).Invoke( new object[] { "Mine", false } );
@@ -108,6 +109,7 @@ namespace Toolbars.Tests
 					UiHelper.Pump();
 					AssertSameLayout( manager, other );
 					Assert.True( other.Toolbars.Exists( "Mine" ) );
+					Assert.Equal( 3, other.Tools[ "Size" ].SharedProps.Priority );
 
 					xml.Position = 0;
 					other.LoadFromXml( xml );
