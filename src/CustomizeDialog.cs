@@ -141,7 +141,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 					// restore position
 					if( this.pnlBasicProps.AutoScrollPosition.X != p.X || this.pnlBasicProps.AutoScrollPosition.Y != p.Y )
-						this.pnlBasicProps.AutoScrollPosition = new Point(p.X, p.Y);
+						this.pnlBasicProps.AutoScrollPosition = new Point(-p.X, -p.Y);
 
 					// if the tool is an inherited tool, disable editing
 					if( SelectedTool.InheritedResolved == true )
@@ -443,6 +443,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.currentOpenSubForm = d;
 			d.ShowDialog(this);
 			this.currentOpenSubForm = null;
+			d.Dispose();
 		}
 
 		/// <summary>
@@ -488,6 +489,8 @@ namespace Infragistics.Win.UltraWinToolbars
 						//
 						k.SetValue( "SortCommands", this.mnuSortCommands.Checked );
 					}
+
+					k.Close();
 				}
 			}
 			catch
