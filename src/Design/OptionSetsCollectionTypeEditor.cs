@@ -62,6 +62,7 @@ namespace Infragistics.Win.UltraWinToolbars.Design
 					// Create and show the form
 					editorForm = new OptionSetsCollectionTypeEditorForm(optionSetsCollection);
 					edSvc.ShowDialog(editorForm);
+					editorForm.Dispose();
 				}
 			}
 			return value;
