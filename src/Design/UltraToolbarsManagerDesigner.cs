@@ -153,6 +153,8 @@ namespace Infragistics.Win.UltraWinToolbars.Design
 					this.previousToolbarsManager = null;
 				}
 			}
+
+			base.Dispose(disposing);
 		}
 
 		private void ImportMainMenu(object sender, System.EventArgs e)
@@ -236,6 +238,7 @@ namespace Infragistics.Win.UltraWinToolbars.Design
             	else
             		customizeDialog.ShowDialog();
 
+				customizeDialog.Dispose();
 			}
 			catch (Exception )
 			{
@@ -253,6 +256,7 @@ namespace Infragistics.Win.UltraWinToolbars.Design
             		customizeDialog.ShowDialog(manager.DockWithinContainer);
             	else
             		customizeDialog.ShowDialog();
+				customizeDialog.Dispose();
 			}
 			catch (Exception )
 			{
