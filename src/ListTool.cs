@@ -396,6 +396,7 @@ namespace Infragistics.Win.UltraWinToolbars
             this.ResetListToolItems();
 			this.ResetMaxItemsToDisplay();
 			this.ResetMoreItemsText();
+			this.ResetDisplayCheckmark();
 		}
 		#endregion Reset
 
@@ -833,7 +834,7 @@ namespace Infragistics.Win.UltraWinToolbars
 						this.owningTool.VerifyCanBeModified();
 
 						if ( value < 0 )
-							this.selectedItemIndex = -1;
+							value = -1;
 
 						if ( value > this.ListToolItems.Count - 1 )
 							throw new ArgumentOutOfRangeException( SR.GetString( "LE_V2_Exception_11" ) );
