@@ -494,6 +494,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			if ( null != this.appearanceHolder )
 				newItem.appearanceHolder = this.appearanceHolder.Clone();
 
+			newItem.itemValue = this.itemValue;
+
 			return newItem;
 		}
 
@@ -502,7 +504,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			if ( null != this.appearanceHolder )
 			{
 				this.appearanceHolder.SubObjectPropChanged += this.SubObjectPropChangeHandler;
-				this.appearanceHolder.Collection = this.ParentCollection.ToolbarsManager.Appearances;
+				if ( null != parentCollection && null != parentCollection.ToolbarsManager )
+					this.appearanceHolder.Collection = parentCollection.ToolbarsManager.Appearances;
 			}
 		}
 		#endregion Internal Methods
