@@ -423,6 +423,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			try
 			{
 				base.InternalInsert( index, newItem );
+				newItem.SubObjectPropChanged += this.SubObjectPropChangeHandler;
+				this.NotifyPropChange( PropertyIds.ListToolItems );
 			}
 			catch
 			{
@@ -451,6 +453,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			try
 			{
 				base.InternalInsert( index, newItem );
+				newItem.SubObjectPropChanged += this.SubObjectPropChangeHandler;
+				this.NotifyPropChange( PropertyIds.ListToolItems );
 			}
 			catch
 			{
@@ -482,6 +486,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			try
 			{
 				base.InternalInsert( index, newItem );
+				newItem.SubObjectPropChanged += this.SubObjectPropChangeHandler;
+				this.NotifyPropChange( PropertyIds.ListToolItems );
 			}
 			catch
 			{
@@ -521,7 +527,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		/// <param name="index">The index in the collection where the ListToolItem to remove resides</param>
 		public void RemoveAt( int index )
 		{
-			if ( index > this.Count || index < 0 ) 
+			if ( index >= this.Count || index < 0 ) 
 				throw new System.ArgumentException( SR.GetString("LE_V2_Exception_8") );
 
 			ListToolItem listToolItem = this[index];
@@ -661,6 +667,8 @@ namespace Infragistics.Win.UltraWinToolbars
 				throw new System.ArgumentException( SR.GetString("LER_Exception_4", value.GetType().Name ) );
 
 			base.InternalInsert( index, (IKeyedSubObject)listToolItem );
+			listToolItem.SubObjectPropChanged += this.SubObjectPropChangeHandler;
+			this.NotifyPropChange( PropertyIds.ListToolItems );
 		}
 
 		bool IList.IsFixedSize
