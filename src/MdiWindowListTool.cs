@@ -587,7 +587,7 @@ namespace Infragistics.Win.UltraWinToolbars
 					}
 				}
 
-				this.mdiContainerFormChecked = true;
+				this.mdiContainerFormChecked = this.mdiContainerForm != null;
 				return this.mdiContainerForm;
 			}
 		}
