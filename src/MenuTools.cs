@@ -274,6 +274,8 @@ namespace Infragistics.Win.UltraWinToolbars
 						
 						if (dlg.IndexToActivate != -1)
 							this.MdiWindowListTool.SelectedItemIndex = dlg.IndexToActivate;
+
+						dlg.Dispose();
 					}
 					else
 					{
@@ -283,6 +285,8 @@ namespace Infragistics.Win.UltraWinToolbars
 						dlg.StartPosition = FormStartPosition.CenterParent;
 
 						dlg.ShowDialog( this.ToolbarsManager.FindContainer() );
+
+						dlg.Dispose();
 					}
 				}
 			}
@@ -366,7 +370,10 @@ namespace Infragistics.Win.UltraWinToolbars
 										AppearancePropFlags.TextHAlign;
 
 			if ( this.IsSpecialEntry )
-				this.ListTool.ListToolItems[0].Appearance.MergeData( ref appData, ref flags );
+			{
+				if ( this.ListTool.ListToolItems.Count > 0 )
+					this.ListTool.ListToolItems[0].Appearance.MergeData( ref appData, ref flags );
+			}
 			else
 				this.ListToolItem.Appearance.MergeData( ref  appData, ref flags );
 
