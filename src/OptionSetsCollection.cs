@@ -281,9 +281,9 @@ namespace Infragistics.Win.UltraWinToolbars
 		/// </summary>
 		public void Clear()
 		{
-			foreach (OptionSet optionSet in this)
+			for (int i = this.Count - 1; i >= 0; i--)
 			{
-				this.InternalRemove(optionSet, false);
+				this.InternalRemove(this[i], false);
 			}
 
 			this.NotifyPropChange(PropertyIds.OptionSets);
@@ -335,7 +335,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		/// </exception>
 		public void RemoveAt(int index)
 		{	
-			if (index > this.Count || index < 0)
+			if (index >= this.Count || index < 0)
 			{
 				throw new ArgumentException( SR.GetString("LE_V2_Exception_8") ); 
 			}
