@@ -131,6 +131,11 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				if (components != null) 
 					components.Dispose();
+
+				if ( this.currentOptionSet != null )
+					this.currentOptionSet.SubObjectPropChanged -= new SubObjectPropChangeEventHandler(this.OnOptionSetPropChanged);
+
+				this.currentOptionSet = null;
 			}
 			base.Dispose( disposing );
 		}
@@ -308,6 +313,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				this.LoadOptionSets( this.optionSetsCollection[ this.optionSetsCollection.Count - 1 ] );
 			}
+
+			dialog.Dispose();
 		}
 
 		private void liOptionSets_SelectedIndexChanged(object sender, System.EventArgs e)
