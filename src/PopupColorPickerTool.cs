@@ -223,6 +223,7 @@ namespace Infragistics.Win.UltraWinToolbars
         {
             base.Reset();
 
+            this.ResetReplaceableColor();
             this.ResetSelectedColor();
         }
 
