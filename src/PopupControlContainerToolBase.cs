@@ -502,7 +502,7 @@ namespace Infragistics.Win.UltraWinToolbars
 					if ( this.popupAppearanceHolder == null )
 					{
 						this.popupAppearanceHolder = new AppearanceHolder();
-						this.popupAppearanceHolder.SubObjectPropChanged += this.SubObjectPropChangeHandler;
+						this.popupAppearanceHolder.SubObjectPropChanged += this.owningTool.SubObjectPropChangeHandler;
 					}
 
 					if ( this.owningTool.ToolbarsManager != null )
@@ -519,7 +519,7 @@ namespace Infragistics.Win.UltraWinToolbars
 						if ( this.popupAppearanceHolder == null )
 						{
 							this.popupAppearanceHolder = new AppearanceHolder();
-							this.popupAppearanceHolder.SubObjectPropChanged += this.SubObjectPropChangeHandler;
+							this.popupAppearanceHolder.SubObjectPropChanged += this.owningTool.SubObjectPropChangeHandler;
 						}
 
 						if ( this.owningTool.ToolbarsManager != null )
