@@ -703,6 +703,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			if ( this.IsRootTool )
 			{
 				this.ResetEditAppearance( );
+				this.ResetCharacterCasing( );
 				this.ResetText( );
 				this.ResetLocked( );
 				this.ResetMaxLength( );
