@@ -1241,7 +1241,7 @@ public abstract class ToolBase : KeyedSubObjectBase, IComparable
 
 				if ( null != this.instanceProps && this.instanceProps.ShouldSerializeSpring() ) 
 				{
-					if ( DefaultableBoolean.False == this.instanceProps.Visible )
+					if ( ! this.instanceProps.Spring )
 						return false;
 					else 
 						return true;
@@ -1296,6 +1296,9 @@ public abstract class ToolBase : KeyedSubObjectBase, IComparable
 
                 if (manager == null)
                     manager = this.ToolbarsManager;
+
+                if (manager == null)
+                    return null;
 
 				if( manager.MdiParentManager != null && manager.IsMdiMerged )
 					return manager.MdiParentManager;
@@ -3863,6 +3866,9 @@ public abstract class ToolBase : KeyedSubObjectBase, IComparable
 
 		if ( ToolTypeID.GetToolTypeIDFromType( targetTool.GetType( ) ) != this.underlyingToolTypeID )
 			return false;
+
+		if ( null != this.underlyingTool )
+			this.underlyingTool.SubObjectPropChanged -= new SubObjectPropChangeEventHandler( this.SubObjectPropChangeHandler );
 
 		this.underlyingTool = targetTool;
 		this.HookUnderlyingTool( );
