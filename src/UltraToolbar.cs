@@ -1220,7 +1220,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 			get
 			{
-				return this.ToolbarsManager.ToolbarWithCapture.Equals( this );
+				return object.Equals( this.ToolbarsManager.ToolbarWithCapture, this );
 			}
 		}
 
@@ -1518,7 +1518,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				// If it is a main menu bar, only show the quick customize button in 2003 and Xp styles.
 				// 
 				return this.ToolbarsManager.IsXpOr2003Style 
-					&& DockedPosition.Floating == this.DockedPosition;
+					&& DockedPosition.Floating != this.DockedPosition;
 			}
 		}
 
@@ -1649,7 +1649,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			this.Tools.ResetCustomizations();
 
-			if( this.UIElement != null )
+			if( null != this.ToolbarsManager && this.UIElement != null )
 				this.UIElement.Parent.DirtyChildElements();
 
 			if(null != this.ToolbarsManager)

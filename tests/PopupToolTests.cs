@@ -42,8 +42,7 @@ namespace Toolbars.Tests
 				UltraToolbarsManager manager = form.toolbarsManager;
 				form.ClientSize = new Size(180, 300);
 				UiHelper.Pump();
-				UltraToolbarsDockArea dockArea = (UltraToolbarsDockArea)manager.Toolbars["Standard"].Tools["New"].UIElement.Control;
-				UiHelper.ClickElement(dockArea.ControlElement.GetDescendant(typeof(QuickCustomizeToolUIElement)));
+				UiHelper.ClickElement(manager.Toolbars["Standard"].UIElement.GetDescendant(typeof(QuickCustomizeToolUIElement)));
 
 				PopupColorPickerTool copy = (PopupColorPickerTool)manager.Tools["Color"].SharedProps.ToolInstances.Cast<ToolBase>().Last();
 				ClickArrow(copy);
@@ -54,7 +53,7 @@ namespace Toolbars.Tests
 				Assert.Equal("Color: Red", form.lastToolLabel.Text);
 				Assert.False(copy.IsOpen);
 
-				ToolUIElement chevron = (ToolUIElement)dockArea.ControlElement.GetDescendant(typeof(QuickCustomizeToolUIElement));
+				ToolUIElement chevron = (ToolUIElement)manager.Toolbars["Standard"].UIElement.GetDescendant(typeof(QuickCustomizeToolUIElement));
 				UiHelper.ClickElement(chevron);
 				Assert.True(((PopupToolBase)chevron.Tool).IsOpen);
 			}
