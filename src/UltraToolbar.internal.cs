@@ -81,7 +81,11 @@ namespace Infragistics.Win.UltraWinToolbars
 						{
 							ToolBase tool = this.Tools[i];
 							if ( tool.VisibleResolved && tool.SpringResolved )
-								tool.SpringWidth = toolWidths[i] + Math.Min( extraWidthPerTool, extraWidth );
+							{
+								int extraForTool = Math.Min( extraWidthPerTool, extraWidth );
+								tool.SpringWidth = toolWidths[i] + extraForTool;
+								extraWidth -= extraForTool;
+							}
 						}
 					}
 
