@@ -221,7 +221,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				for ( int j = 0; j < count; j++ )
 				{
-					if ( ultraToolbarsManagers[i].DockWithinContainer == containers[j] )
+					if ( containers[j] != null && ultraToolbarsManagers[i].DockWithinContainer == containers[j] )
 					{
 						containers[j] = null;
 						unavailCount++;
