@@ -1320,7 +1320,7 @@ namespace Infragistics.Win.UltraWinToolbars
 							Form form = ourForm;
 							bool childOfActiveForm = false;
 							bool mouseWithinForm = false;
-							while (form.Owner != null)
+							while (form != null)
 							{
 								if (form == activeForm)
 									childOfActiveForm = true;
