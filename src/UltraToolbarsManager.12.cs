@@ -547,7 +547,16 @@ namespace Infragistics.Win.UltraWinToolbars
 						RegistryKey tempKey = Registry.CurrentUser.CreateSubKey(REG_KEY);
 						
 						if (tempKey != null)
-							suppressResolution = Convert.ToBoolean(tempKey.GetValue("SuppressDockWithinContainerResolutionDialog", false));
+						{
+							try
+							{
+								suppressResolution = Convert.ToBoolean(tempKey.GetValue("SuppressDockWithinContainerResolutionDialog", false));
+							}
+							finally
+							{
+								tempKey.Close();
+							}
+						}
 					}
 					catch 
 					{
@@ -564,10 +573,12 @@ namespace Infragistics.Win.UltraWinToolbars
 					{
 						parent = dialog.SelectedDockWithinContainer;
 						dialog.Close();
+						dialog.Dispose();
 					} 
 					else 
 					{
 						dialog.Close();
+						dialog.Dispose();
 
 						return;
 					}
