@@ -803,6 +803,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			// Second check menuSettings
 			if ( menuSettings != null && menuSettings.HasPressedAppearance )
 				menuSettings.PressedAppearance.MergeData( ref appearance, ref requestedProps );
+			if ( this.MenuSettings.HasPressedAppearance )
+				this.MenuSettings.PressedAppearance.MergeData( ref appearance, ref requestedProps );
 
 			// The tool's PressedAppearance is merged in every state, after any hot track layers.
 			// In the XP and Office2003 styles the check mark then gets a state-dependent back
