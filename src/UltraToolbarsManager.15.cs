@@ -1104,6 +1104,11 @@ namespace Infragistics.Win.UltraWinToolbars
 									return true;
 								}
 
+								// Keep track of whether this is a shift-f10
+								// keypress for context menu handling.
+								if (modifierKeys == Keys.Shift && (int)(IntPtr)msg.WParam == 121)
+									this.contextMenuShiftF10KeyPending = true;
+
 								// Pressing the F10 key alone toggles the active status of
 								// the first top level menu item.
 								if (!previousAltKeyPending && 
