@@ -713,6 +713,8 @@ namespace Infragistics.Win.UltraWinToolbars
 					this.menuExpandButton2003 = null;
 				}
 			}
+
+			base.Dispose( disposing );
 		}
 
 		#endregion Dispose
