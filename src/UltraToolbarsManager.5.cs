@@ -945,7 +945,10 @@ namespace Infragistics.Win.UltraWinToolbars
 						// convert the point to the popup's client coords
 						ptClient = ctl.PointToClient(point);
 
-						return popupElement.ElementFromPoint(ptClient);
+						UIElement hitElement = popupElement.ElementFromPoint(ptClient);
+
+						if (hitElement != null)
+							return hitElement;
 					}
 				}
 			}

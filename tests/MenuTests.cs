@@ -40,6 +40,9 @@ namespace Toolbars.Tests
 				PopupMenuTool align = (PopupMenuTool)edit.Tools["AlignMenu"];
 				UiHelper.Hover(align.UIElement);
 				Assert.True(align.IsOpen);
+				UIElement alignLeft = align.Tools["AlignLeft"].UIElement;
+				Point point = alignLeft.Control.PointToScreen(new Point(alignLeft.Rect.X + 10, alignLeft.Rect.Y + alignLeft.Rect.Height / 2));
+				Assert.Same(alignLeft.Control, form.toolbarsManager.UIElementFromPoint(point).Control);
 
 				UiHelper.Hover(edit.Tools["Cut"].UIElement);
 				Assert.False(align.IsOpen);
