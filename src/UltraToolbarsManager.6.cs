@@ -640,7 +640,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 					if (container != null && !container.IsDisposed && !container.Disposing)
 					{
-						point = container.PointToScreen(container.Location);
+						point = container.PointToScreen(Point.Empty);
 
 						// put it in the middle of the form and cascade each
 						// floating window
@@ -888,8 +888,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		internal void ImportMainMenu()
 		{
-			ImportMainMenuDialog form = new ImportMainMenuDialog(this);
-			form.ShowDialog(this.FindContainer());
+			using (ImportMainMenuDialog form = new ImportMainMenuDialog(this))
+				form.ShowDialog(this.FindContainer());
 		}
 
 		#endregion // ImportMainMenu
@@ -898,8 +898,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		internal void ImportToolbarControls()
 		{
-			ImportToolbarControlsDialog form = new ImportToolbarControlsDialog(this);
-			form.ShowDialog(this.FindContainer());
+			using (ImportToolbarControlsDialog form = new ImportToolbarControlsDialog(this))
+				form.ShowDialog(this.FindContainer());
 		}
 
 		#endregion // ImportToolbarControls

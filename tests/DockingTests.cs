@@ -131,11 +131,15 @@ namespace Toolbars.Tests
 		{
 			using ( Example.MainForm form = UiHelper.ShowExample() )
 			{
+				form.Location = new Point( 200, 150 );
 				UltraToolbar standard = form.toolbarsManager.Toolbars[ "Standard" ];
 				standard.DockedPosition = DockedPosition.Floating;
 				UiHelper.Pump();
 				FloatingToolbarWindowBase window = (FloatingToolbarWindowBase)standard.Tools[ "New" ].UIElement.Control.FindForm();
 				Rectangle before = window.Bounds;
+				Point origin = form.PointToScreen( Point.Empty );
+				Assert.InRange( window.Left - origin.X, 0, form.ClientSize.Width / 2 );
+				Assert.InRange( window.Top - origin.Y, 0, form.ClientSize.Height / 2 );
 
 				Drag( window, new Point( 1, 30 ), window.PointToScreen( new Point( 151, 30 ) ) );
 
