@@ -174,6 +174,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			sf.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Show;
 
 			measuredSize = Size.Ceiling(gr.MeasureString(stringToMeasure, measureFont, 10000, sf));				
+			sf.Dispose();
 
 		
 			measuredSize.Width += 3;
@@ -514,7 +515,7 @@ namespace Infragistics.Win.UltraWinToolbars
 							if (move)
 								sourceCollection.ChangeIndexOf(this.toolBeingDragged, adjustedTargetPos);
 							else
-								targetCollection.InternalInsertAt(toolBeingDragged, targetPos, false);
+								adjustedTargetPos = targetCollection.InternalInsertAt(toolBeingDragged, targetPos, false);
 
 							// If the tool is dropped to the left of the insertion point, set the 
 							// firstingroup indicator
