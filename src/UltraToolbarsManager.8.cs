@@ -183,8 +183,10 @@ namespace Infragistics.Win.UltraWinToolbars
 			// The reversible frame is drawn slightly inside the tool's rect since the
 			// tool's ui element gets shrinked by one pixel.
 			//
-			if ( ToolResizeEdges.Left == this.toolResizeInitialEdge || ToolResizeEdges.Right == this.toolResizeInitialEdge )
-                rr = new Rectangle(toolResizeInitialRect.X + 1, toolResizeInitialRect.Y + 1, toolResizeInitialRect.Width - 1, toolResizeInitialRect.Height - 1 );
+			if ( ToolResizeEdges.Right == this.toolResizeInitialEdge )
+                rr = new Rectangle(toolResizeInitialRect.X, toolResizeInitialRect.Y + 1, toolResizeInitialRect.Width, toolResizeInitialRect.Height - 1 );
+			else if ( ToolResizeEdges.Bottom == this.toolResizeInitialEdge )
+                rr = new Rectangle(toolResizeInitialRect.X + 1, toolResizeInitialRect.Y, toolResizeInitialRect.Width - 1, toolResizeInitialRect.Height );
 			else
                 rr = new Rectangle(toolResizeInitialRect.X + 1, toolResizeInitialRect.Y + 1, toolResizeInitialRect.Width - 1, toolResizeInitialRect.Height - 1 );
 			
@@ -351,7 +353,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 }
                 else
                 {
-                    rect = new Rectangle(newRect.X + 1, newRect.Y + 1, newRect.Width - 1, newRect.Height - 1);
+                    rect = new Rectangle(newRect.X + 1, newRect.Y, newRect.Width - 1, newRect.Height);
                 }
 				ControlPaint.DrawReversibleFrame( rect, SystemColors.Control, FrameStyle.Dashed );
 
