@@ -139,7 +139,6 @@ namespace Infragistics.Win.UltraWinToolbars
 		#region SetNonManagedActiveMdiChildForm
 
 		/// <summary>
-		/// MD 5/9/07 - BR22511
 		/// When the UltraToolbarManager is used for an MDI child form, the reference needs to be kept after the form is closed because we need
 		/// to reset the redraw after the form is closed, so we cannot depend on the ActiveMdiChildManager property. Calling the access method
 		/// after the form is closed will cause a NullReferenceException.
@@ -147,7 +146,6 @@ namespace Infragistics.Win.UltraWinToolbars
 		/// <param name="childForm"></param>
 		private void SetNonManagedActiveMdiChildForm(Form childForm)
 		{
-			// MD 5/9/07 - BR22511
 			// Just return if nothing changes.
 			if (childForm == this.nonManagedActiveMdiChildForm)
 				return;
@@ -299,7 +297,6 @@ namespace Infragistics.Win.UltraWinToolbars
 				}
 			}
 
-			// MBS 1/6/04 - UWT960
 			// Preserve the value of showingFloatingWindows for
 			// the call to ShowNoActivate as it can re-call this
 			// method when display floating windows while
@@ -307,7 +304,6 @@ namespace Infragistics.Win.UltraWinToolbars
 			//
 			this.showingFloatingWindows = show;
 
-			// MBS 1/6/04 - UWT960
 			// Use the try-finally to ensure that the showingFloatingWindows
 			// property is reset correctly.
 			//
@@ -923,7 +919,6 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				tool = uiElement.GetContext( ) as ToolBase;
 			}
-			// SSP 6/9/05 - BR04168
 			// Find the MenuItemBase if present instead of ToolBase deriving class.
 			// 
 			if ( uiElement.GetContext( ).GetType( ).IsSubclassOf( typeof( MenuItemBase ) ) )
@@ -974,8 +969,6 @@ namespace Infragistics.Win.UltraWinToolbars
 					return;
 				}
 
-				// SSP 12/20/05 BR08342
-				// 
 				if ( ! vtoolUnderPoint.OwningToolbar.SettingsResolved.AllowCustomizeResolved )
 				{
 					UpdateToolDragPointInfo( 
@@ -1282,7 +1275,6 @@ namespace Infragistics.Win.UltraWinToolbars
 		public void ResolveDockAreaAppearance( DockedPosition dockedPosition, ref AppearanceData appearance, 
 			ref AppearancePropFlags requestedProps )
 		{
-			// SSP 10/12/01 UWT188
 			// Resolve toolbar's appearance instead in case the floating position is
 			// requested.
 			//

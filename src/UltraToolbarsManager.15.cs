@@ -164,7 +164,6 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			public override bool GetAutoEdit(object ownerContext)
 			{
-				// AS 9/9/05 BR06122
 				// We should not be autoediting when we're customizing.
 				//
 				if (this.toolbarsManager.Customizing)
@@ -172,7 +171,6 @@ namespace Infragistics.Win.UltraWinToolbars
 
 				ToolBase tool = ownerContext as ToolBase;
 
-				// AS 7/25/06 BR14259 / BR14260
 				// We should support the ComboBoxTool's typeahead property.
 				//
 				if (tool != null)
@@ -198,7 +196,6 @@ namespace Infragistics.Win.UltraWinToolbars
 			}
 
 
-			// AS 1/5/05 BR17869
 			public override Control GetControl(object ownerContext)
 			{
 				ToolBase tool = ownerContext as ToolBase;
@@ -340,7 +337,6 @@ namespace Infragistics.Win.UltraWinToolbars
 
 				if (tool != null)
 				{
-					// AS 3/30/06 BR09803
 					// Each category is cached in a separate list. Otherwise, the editor
 					// may render at the wrong size.
 					//
@@ -407,7 +403,6 @@ namespace Infragistics.Win.UltraWinToolbars
 
 				ToolBase tool = ownerContext as ToolBase;
 
-				// AS 10/4/05 BR07000
 				// We should not be hottracking an item that is not in the toolbar
 				// that has capture.
 				//
@@ -418,7 +413,6 @@ namespace Infragistics.Win.UltraWinToolbars
 						return false;
 				}
 
-				// AS 11/8/05 BR07475
 				// Extended to support editors which back tools.
 				//
 				if (null != this.toolbarsManager.ToolBeingEdited &&
@@ -512,7 +506,6 @@ namespace Infragistics.Win.UltraWinToolbars
 				return false;
 			}
 
-			// AS 6/1/05 BR04091
 			public override void OnLeaveEditor(EmbeddableEditorBase editor)
 			{
 				this.toolbarsManager.ForceExitEditMode();
@@ -828,7 +821,6 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				this.designModeBeginInitCalled = true;
 
-				// AS 12/21/05 SF45600
 				// We may not have the toolbar that has been pulled off the 
 				// dock area toolbar yet since we defer loading the toolbars.
 				if (null != this.toolbars && this.toolbars.Count > 0)
@@ -864,7 +856,6 @@ namespace Infragistics.Win.UltraWinToolbars
 					}
 				}
 
-				// SSP 11/30/06 BR13940 Toolbars Manager
 				// When the DockWithinContainer is set at design-time before this control
 				// is added to the container, then we need to remember that in a flag so
 				// we can call OnParentChanged in EndInit.
@@ -878,7 +869,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		void ISupportInitialize.EndInit()
 		{
-			// AS 12/19/05 PS06983 / NullReferenceException at design-time
+			// NullReferenceException at design-time
 			// We are hooking everything up after the dock areas are created.
 			// We are adding child controls to the dockwithincontainer in the 
 			// onparentchanged so we cannot do it in the UltraDockAreaToolbars
@@ -899,14 +890,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				if (null != this.dockWithinContainer)
 				{
-					// AS 1/13/06 BR09159
 					this.HookComponentChangeService();
 
 					RegisterDockWithinContainer();
 				}
 			}
 
-			// AS 12/23/05 BR09050
 			// Moved from below since we want to know whether we
 			// are in designmode within the desktoptoolbarsvisible
 			// property called by the dockareatoolbars.
@@ -977,8 +966,6 @@ namespace Infragistics.Win.UltraWinToolbars
 				}
 			}
 
-			// SSP 5/23/07 BR22948
-			// 
 			if ( ! this.designerHostTransactionCloseHooked )
 			{
 				IDesignerHost designerHost = this.DesignerHost;
@@ -992,7 +979,6 @@ namespace Infragistics.Win.UltraWinToolbars
 			SyncAssociatedObjectsVisibleState();
 			SyncAssociatedObjectsEnabledState();
 
-			// SSP 5/1/07 BR22332
 			// Raise OnEndInit so if any tools do any initialization after DesignerHost is
 			// set.
 			// 
@@ -1039,7 +1025,6 @@ namespace Infragistics.Win.UltraWinToolbars
 							if ( ! this.IsFormActive )
 								break;
 
-							// AS 3/31/06 BR05794
 							//  Ignore this if a shortcut modifier is pressed.
 							//
 							Keys shiftKeyState = Control.ModifierKeys;
@@ -1087,7 +1072,6 @@ namespace Infragistics.Win.UltraWinToolbars
 
 								ToolBase tool = this.Tools.GetToolWithShortcut((int)(IntPtr)msg.WParam, modifierKeys);
 
-								// AS 8/2/05 BR05495
 								if (null == tool && null != this.mergedTools)
 									tool = this.mergedTools.GetToolWithShortcut((int)(IntPtr)msg.WParam, modifierKeys);
 
