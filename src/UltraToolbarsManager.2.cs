@@ -1062,7 +1062,7 @@ namespace Infragistics.Win.UltraWinToolbars
 						if ( value.ToolbarsManager != this )
 							throw new ArgumentException( SR.GetString("LE_V2_Exception_96") );
 
-						// Only root tools can be set as the active tools.
+						// Only tool instances, not root tools, can be set as the active tool.
 						//
 						if ( value.IsRootTool || null == value.InstanceProps )
 							throw new ArgumentException( SR.GetString( "LE_V2_Exception_114" ) );
