@@ -516,7 +516,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			if ( null == listToolItem )
 				throw new System.ArgumentException( SR.GetString("LE_V2_Exception_13") );
 
-			this.InternalRemove( (ListToolItem) listToolItem );
+			this.InternalRemove( listToolItem );
 		}
     
             #region RemoveAt
@@ -586,7 +586,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		internal int InternalAdd( ListToolItem listToolItem )
 		{
 			listToolItem.SubObjectPropChanged += this.SubObjectPropChangeHandler;
-			int index = base.InternalAdd( (IKeyedSubObject)listToolItem );
+			int index = base.InternalAdd( listToolItem );
 			this.NotifyPropChange( PropertyIds.ListToolItems ); 
 			return index;
 		}
@@ -600,7 +600,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				return;
 
 			// call our base to remove the item
-			base.InternalRemove( (IKeyedSubObject)listToolItem );
+			base.InternalRemove( listToolItem );
 
 			// unhook the property change notifications
 			listToolItem.SubObjectPropChanged -= this.SubObjectPropChangeHandler;
@@ -653,7 +653,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			if ( null == listToolItem )
 				throw new System.ArgumentException( SR.GetString("LER_Exception_4", value.GetType().Name ) );
 
-			return this.Add( (object)listToolItem );
+			return this.Add( listToolItem );
 		}
 
 		void IList.Insert( int index, object value )
@@ -666,7 +666,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			if ( null == listToolItem )
 				throw new System.ArgumentException( SR.GetString("LER_Exception_4", value.GetType().Name ) );
 
-			base.InternalInsert( index, (IKeyedSubObject)listToolItem );
+			base.InternalInsert( index, listToolItem );
 			listToolItem.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 			this.NotifyPropChange( PropertyIds.ListToolItems );
 		}

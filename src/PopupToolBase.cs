@@ -126,8 +126,8 @@ namespace Infragistics.Win.UltraWinToolbars
 				// horizontal and vertical image padding (so the image fits nicely) and
 				// twice the border width.
 
-				int logicalWidth = Math.Max(DefaultSize.Width, imageSize.Width + textSize.Width) + 2 * DEFAULT_IMAGE_PADDING + 2 * (int)DEFAULT_BORDER_WIDTH;
-				int logicalHeight = Math.Max(DefaultSize.Height, textSize.Height) + 2 * DEFAULT_IMAGE_PADDING + 2 * (int)DEFAULT_BORDER_WIDTH;
+				int logicalWidth = Math.Max(DefaultSize.Width, imageSize.Width + textSize.Width) + 2 * DEFAULT_IMAGE_PADDING + 2 * DEFAULT_BORDER_WIDTH;
+				int logicalHeight = Math.Max(DefaultSize.Height, textSize.Height) + 2 * DEFAULT_IMAGE_PADDING + 2 * DEFAULT_BORDER_WIDTH;
 
 				// Added code to compensate for the additional space needed to display the drop
 				// down arrow.

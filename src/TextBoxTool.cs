@@ -665,7 +665,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		/// <returns>Returns true if the property should be serialized.</returns>
 		protected internal bool ShouldSerializeVerticalDisplayStyle( )
 		{
-			if ( this.IsRootTool && VerticalDisplayStyle.ShowAsButton != (VerticalDisplayStyle)this.ExtraSharedProps.VerticalDisplayStyle )
+			if ( this.IsRootTool && VerticalDisplayStyle.ShowAsButton != this.ExtraSharedProps.VerticalDisplayStyle )
 				return true;
 
 			return false;

@@ -364,7 +364,7 @@ namespace Infragistics.Win.UltraWinToolbars
         /// <param name="index"></param>
         public void RemoveAt( int index )
         {
-            if ( index >= (int)Count || index < 0 )
+            if ( index >= Count || index < 0 )
                 throw new ArgumentException( SR.GetString("LE_V2_Exception_8") );
 
 			UltraToolbar toolbar = this[ index ];

@@ -787,7 +787,7 @@ namespace Infragistics.Win.UltraWinToolbars
 					toolToFocus.PopupTool.DropDown();
 
 					if ( toolToFocus.PopupTool.IsOpen )
-						((Control)toolToFocus.PopupTool.MenuAgent.PopupControl).Update();
+						toolToFocus.PopupTool.MenuAgent.PopupControl.Update();
 				}
 			}
 			finally
@@ -821,7 +821,7 @@ namespace Infragistics.Win.UltraWinToolbars
 						permission.Assert();
 					}
 
-					((Control)popupTool.MenuAgent.PopupControl).FindForm().Activate();
+					popupTool.MenuAgent.PopupControl.FindForm().Activate();
 
 					if ( popupTool.IsControlContainer && null != popupTool.Control )
 						popupTool.Control.Focus();

@@ -821,8 +821,8 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.OptionSets.Initialize( this );
 			// The collections are initialized before HookupAllSubObjects walks them. The MDI merge
 			// and docking come afterwards, once tools and toolbars are linked.
-			this.Tools.Initialize( (IToolsCollectionOwner)this );
-			this.MergedTools.Initialize( (IToolsCollectionOwner)this );
+			this.Tools.Initialize( this );
+			this.MergedTools.Initialize( this );
 			this.Toolbars.Initialize( this );
 
 			this.HookupAllSubObjects();
@@ -924,7 +924,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				// we have to initialize since the appearance collection 
 				// does not get serialized.
 				//
-				this.appearances.Initialize((IImageListProvider)this);
+				this.appearances.Initialize(this);
 				this.appearances.SubObjectPropChanged	+= this.SubObjectPropChangeHandler;
 			}
 

@@ -358,7 +358,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 					if ( parentMDIForm != null )
 					{
-						UltraToolbarsManager mdiParentToolbarsManager = UltraToolbarsManager.FromForm( parentMDIForm ) as UltraToolbarsManager;
+						UltraToolbarsManager mdiParentToolbarsManager = UltraToolbarsManager.FromForm( parentMDIForm );
 
 						if ( mdiParentToolbarsManager != null && mdiParentToolbarsManager.MdiMergeable )
 						{
@@ -444,19 +444,19 @@ namespace Infragistics.Win.UltraWinToolbars
 						form.MdiParent.Deactivate += new EventHandler(OnMdiParentFormActivationChanged);					
 					}					
 					
-					if ( form.Parent is MdiClient && ((Control)form.Parent).IsHandleCreated )
+					if ( form.Parent is MdiClient && form.Parent.IsHandleCreated )
 					{
 						Form parentMDIForm = form.MdiParent;
 
 						if ( parentMDIForm != null )
 						{
-							UltraToolbarsManager mdiParentToolbarsManager = UltraToolbarsManager.FromForm( parentMDIForm ) as UltraToolbarsManager;
+							UltraToolbarsManager mdiParentToolbarsManager = UltraToolbarsManager.FromForm( parentMDIForm );
 
 							if ( mdiParentToolbarsManager != null )
 							{
 								this.mdiParentManager = mdiParentToolbarsManager;
 
-								mdiParentToolbarsManager.OnNewMdiChildInitializing( this, ((Control)form.Parent).Handle );
+								mdiParentToolbarsManager.OnNewMdiChildInitializing( this, form.Parent.Handle );
 							}
 
 						}
@@ -666,13 +666,13 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			if ( isMouseMove && this.ToolBeingDragged == null && this.ToolBeingResized == null && controlElement != null )
 			{
-				Control controlUnderMouse = ((UIElement)controlElement).Control;
+				Control controlUnderMouse = controlElement.Control;
 
 				if ( controlUnderMouse == null || controlUnderMouse.IsDisposed || controlUnderMouse.Disposing )
 					return;
 
 
-				UIElement elementUnderMouse = ((UIElement)controlElement).ElementFromPoint( controlUnderMouse.PointToClient( e.Point ) );
+				UIElement elementUnderMouse = controlElement.ElementFromPoint( controlUnderMouse.PointToClient( e.Point ) );
 				Point localPoint = controlUnderMouse.PointToClient( e.Point );
 
 				if ( elementUnderMouse is GrabHandleUIElement )
@@ -713,7 +713,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			if ( isClick && null != controlElement )
 			{
-				Point point = ((UIElement)controlElement).Control.PointToClient( e.Point );
+				Point point = controlElement.Control.PointToClient( e.Point );
 
 				// A press taken here is eaten, so that the window it is handed to (under Mono the floating window, with
 				// the point of its disabled dock area) does not take it again as a press on its caption.
@@ -723,11 +723,11 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			if ( null != controlElement && this.Customizing && null != this.CustomizeDialog )
 			{
-				Control control = ((UIElement)controlElement).Control;
+				Control control = controlElement.Control;
 
 				if ( null != control && false == control.IsDisposed && false == control.Disposing )
 				{
-					UIElement elementUnderMouse = ((UIElement)controlElement).ElementFromPoint( control.PointToClient( e.Point ));
+					UIElement elementUnderMouse = controlElement.ElementFromPoint( control.PointToClient( e.Point ));
 
 					while ( elementUnderMouse != null )
 					{
@@ -971,7 +971,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 				while ( enumerator.MoveNext( ) )
 				{
-					UltraToolbar toolbar = (UltraToolbar)enumerator.Current;					
+					UltraToolbar toolbar = enumerator.Current;					
 					toolbar.GetToolsThatMatchMnemonic( charCode, tools );
 				}									
 			}
@@ -1212,7 +1212,7 @@ namespace Infragistics.Win.UltraWinToolbars
 					// the toolbar was being dragged the element was temporaily
 					// removed from the control tree structure
 					if ( takeOwnership )
-						((UIElement)this.dockAreas[i].ControlElement).VerifyChildElements(true);
+						this.dockAreas[i].ControlElement.VerifyChildElements(true);
 
 					this.dockAreas[i].ReparentContainedControls( takeOwnership );
 				}
@@ -1226,7 +1226,7 @@ namespace Infragistics.Win.UltraWinToolbars
 					// the toolbar was being dragged the element was temporaily
 					// removed from the control tree structure
 					if ( takeOwnership )
-						((UIElement)tbw.DockArea.ControlElement).VerifyChildElements(true);
+						tbw.DockArea.ControlElement.VerifyChildElements(true);
 
 					tbw.DockArea.ReparentContainedControls( takeOwnership );
 				}

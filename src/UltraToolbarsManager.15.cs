@@ -1006,7 +1006,7 @@ namespace Infragistics.Win.UltraWinToolbars
 					bool previousAltKeyPending = this.altKeyPending;
 					this.altKeyPending = false;
 
-					switch ((int)(IntPtr) msg.WParam) 
+					switch ((int)msg.WParam) 
 					{
 						case 16:		// Keys.ShiftKey
 							return false;
@@ -1055,7 +1055,7 @@ namespace Infragistics.Win.UltraWinToolbars
 						case 39:
 							//Keys.Down
 						case 40:
-							return this.ProcessNavigationKey((Keys)(int)(IntPtr)msg.WParam);
+							return this.ProcessNavigationKey((Keys)(int)msg.WParam);
 
 							//Keys.Back
 						case 8:
@@ -1070,16 +1070,16 @@ namespace Infragistics.Win.UltraWinToolbars
 							{
 								Keys modifierKeys = Control.ModifierKeys;
 
-								ToolBase tool = this.Tools.GetToolWithShortcut((int)(IntPtr)msg.WParam, modifierKeys);
+								ToolBase tool = this.Tools.GetToolWithShortcut((int)msg.WParam, modifierKeys);
 
 								if (null == tool && null != this.mergedTools)
-									tool = this.mergedTools.GetToolWithShortcut((int)(IntPtr)msg.WParam, modifierKeys);
+									tool = this.mergedTools.GetToolWithShortcut((int)msg.WParam, modifierKeys);
 
 								if (null == tool)
 								{
 									SystemMenuTool systemMenu = this.SystemMenu;
 									if (null != systemMenu)
-										tool = systemMenu.Tools.GetToolWithShortcut((int)(IntPtr)msg.WParam, modifierKeys);
+										tool = systemMenu.Tools.GetToolWithShortcut((int)msg.WParam, modifierKeys);
 								}
 
 								if (null != tool)
@@ -1090,14 +1090,14 @@ namespace Infragistics.Win.UltraWinToolbars
 
 								// Keep track of whether this is a shift-f10
 								// keypress for context menu handling.
-								if (modifierKeys == Keys.Shift && (int)(IntPtr)msg.WParam == 121)
+								if (modifierKeys == Keys.Shift && (int)msg.WParam == (int)Keys.F10)
 									this.contextMenuShiftF10KeyPending = true;
 
 								// Pressing the F10 key alone toggles the active status of
 								// the first top level menu item.
 								if (!previousAltKeyPending && 
 									modifierKeys == Keys.None && 
-									(int)(IntPtr)msg.WParam == 121)
+									(int)msg.WParam == (int)Keys.F10)
 									return this.ToggleFirstMenuItemFocus();
 							}
 							return false;
@@ -1108,7 +1108,7 @@ namespace Infragistics.Win.UltraWinToolbars
 							if (this.IsFormActive)
 							{
 								if ( this.ToolbarWithCapture != null && 
-									this.ProcessMnemonic((char)(int)(IntPtr)msg.WParam) )
+									this.ProcessMnemonic((char)(int)msg.WParam) )
 								{
 									return true;
 								}
@@ -1122,13 +1122,13 @@ namespace Infragistics.Win.UltraWinToolbars
 
 								SystemMenuTool systemMenu = this.SystemMenu;
 								if (null != systemMenu)
-									tool = systemMenu.Tools.GetToolWithShortcut((int)(IntPtr)msg.WParam, shiftKeyState);
+									tool = systemMenu.Tools.GetToolWithShortcut((int)msg.WParam, shiftKeyState);
 
 								if (null == tool)
-									tool = this.Tools.GetToolWithShortcut((int)(IntPtr)msg.WParam, shiftKeyState);
+									tool = this.Tools.GetToolWithShortcut((int)msg.WParam, shiftKeyState);
 
 								if (null == tool && this.mergedTools != null)
-									tool = mergedTools.GetToolWithShortcut((int)(IntPtr)msg.WParam, shiftKeyState);
+									tool = mergedTools.GetToolWithShortcut((int)msg.WParam, shiftKeyState);
 
 								if (null != tool)
 								{
@@ -1138,7 +1138,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 								// Keep track of whether this is a shift-f10
 								// keypress for context menu handling.
-								if (shiftKeyState == Keys.Shift && (int)(IntPtr)msg.WParam == 121)
+								if (shiftKeyState == Keys.Shift && (int)msg.WParam == (int)Keys.F10)
 									this.contextMenuShiftF10KeyPending = true;
 							}
 							break;
@@ -1151,7 +1151,7 @@ namespace Infragistics.Win.UltraWinToolbars
 				case NativeWindowMethods.WM_KEYUP:
 				case NativeWindowMethods.WM_SYSKEYUP:
 				{
-					if (this.contextMenuShiftF10KeyPending && (int)(IntPtr)msg.WParam == 121 ) //"F10" Key
+					if (this.contextMenuShiftF10KeyPending && (int)msg.WParam == (int)Keys.F10 )
 					{
 						contextMenuShiftF10KeyPending = false;
 						return true;
@@ -1161,13 +1161,13 @@ namespace Infragistics.Win.UltraWinToolbars
 					{
 						this.altKeyPending = false;
 
-						if ((int)(IntPtr)msg.WParam == 18) // Keys.Menu
+						if ((int)msg.WParam == (int)Keys.Menu)
 							return this.ToggleFirstMenuItemFocus();
 					}
 
 					// if we are dragging a floating toolbar then we need to 
 					// dirty the positions which the control key will toggle
-					if ((int)(IntPtr)msg.WParam == 17 && // Keys.ControlKey
+					if ((int)msg.WParam == (int)Keys.ControlKey &&
 						null != this.toolbarBeingDragged && 
 						this.toolbarBeingDragged.DockedPosition == DockedPosition.Floating)
 						this.OnDragToolbarMove();

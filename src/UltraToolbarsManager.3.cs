@@ -721,7 +721,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			{
 				if ( null == this.mergedTools )
 				{
-					this.mergedTools = new MergedToolsCollection( (IToolsCollectionOwner)this );
+					this.mergedTools = new MergedToolsCollection( this );
 					this.mergedTools.SubObjectPropChanged += this.SubObjectPropChangeHandler;
 				}
 

@@ -1074,7 +1074,7 @@ namespace Infragistics.Win.UltraWinToolbars
 							//
 							floatingWindow.Closed += new EventHandler( this.OnFloatingWindowClosed );
 
-							((Component)floatingWindow).Disposed += new EventHandler( this.OnFloatingWindowDisposed );
+							floatingWindow.Disposed += new EventHandler( this.OnFloatingWindowDisposed );
 
 							// Add the window to this manager's FloatingWindows collection
 							//
@@ -1303,7 +1303,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			//
 			try
 			{
-				this.ToolTip.Owner = ((Control)this.DockWithinContainer).FindForm();
+				this.ToolTip.Owner = this.DockWithinContainer.FindForm();
 			}
 			catch { }
 

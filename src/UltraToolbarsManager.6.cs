@@ -272,7 +272,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 						while (iter.MoveNext())
 						{
-							ToolBase tool = (ToolBase)iter.Current;
+							ToolBase tool = iter.Current;
 
 							if ( tool.Editor != null && tool.Editor.IsInEditMode )
 								tool.Editor.ExitEditMode( true, false );

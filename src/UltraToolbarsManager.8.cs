@@ -438,7 +438,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 				if ( null != fontListTool && null != fontNameEditor )
 				{
-					fontListTool.MruItems.All = ((EditorWithCombo)fontNameEditor).MRUList;
+					fontListTool.MruItems.All = fontNameEditor.MRUList;
 				}
 			}
 		}

@@ -505,7 +505,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		internal void InitializeElement( UltraToolbar toolbar )
 		{
-			this.InitializeElement( (ToolBase)toolbar.QuickCustomizeTool );
+			this.InitializeElement( toolbar.QuickCustomizeTool );
 		}
 
 		/// <summary>

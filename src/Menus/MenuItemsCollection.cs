@@ -45,7 +45,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		internal int IndexOf( MenuItemBase menuItem )
 		{
-			return base.IndexOf( (object)menuItem );
+			return base.IndexOf( menuItem );
 		}
 
 		// Returns the visible item after (or before, when previous is true) the start item; null as start means from the edge.

@@ -245,7 +245,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		/// </summary>
 		public int IndexOf( ToolBase tool )
 		{
-			return base.IndexOf( (object)tool );
+			return base.IndexOf( tool );
 		}
 
 		/// <summary>
