@@ -380,6 +380,14 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.Locked = false;
 		}
 
+		/// <summary>
+		/// Returns true when the Locked property should be serialized.
+		/// </summary>
+		protected internal bool ShouldSerializeLocked()
+		{
+			return this.IsRootTool && this.Locked;
+		}
+
 		#endregion // Locked
 
 		#region MaxLength

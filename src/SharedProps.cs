@@ -873,6 +873,14 @@ namespace Infragistics.Win.UltraWinToolbars
             }
         }
 
+        /// <summary>
+        /// Returns true if Spring is set.
+        /// </summary>
+        [EditorBrowsable( EditorBrowsableState.Never )]
+        public bool ShouldSerializeSpring()
+        {
+            return this.Spring;
+        }
 
         /// <summary>
         /// Resets the <see cref="Spring"/> to its default value.
