@@ -3681,10 +3681,7 @@ public abstract class ToolBase : KeyedSubObjectBase, IComparable
 				if ( this.UnderlyingTool is ComboBoxTool )
 				{
 					ComboBoxTool cmbTool = this.UnderlyingTool as ComboBoxTool;
-					TextBoxTool textTool = cmbTool;
-
-					if (textTool != null)
-						textTool.InternalSetText( this.Editor.CurrentEditText );
+					cmbTool.InternalSetText( this.Editor.CurrentEditText );
 
 					cmbTool.Value = this.Editor.Value;
 				}
