@@ -330,7 +330,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		/// </summary>
 		/// <param name="index">The index of the item to remove.</param>
 		/// <exception cref="ArgumentException">
-		/// Thrown if <paramref name="index"/> is greater than the number of items in the collection,
+		/// Thrown if <paramref name="index"/> is not less than the number of items in the collection,
 		/// or less than zero.
 		/// </exception>
 		public void RemoveAt(int index)
