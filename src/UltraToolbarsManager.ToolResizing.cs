@@ -178,22 +178,30 @@ namespace Infragistics.Win.UltraWinToolbars
 			//
 			this.toolBeingResized.UIElement.Invalidate( true );
 
-			Rectangle rr = Rectangle.Empty;
-			
-			// The reversible frame is drawn slightly inside the tool's rect since the
-			// tool's ui element gets shrinked by one pixel.
-			//
-			if ( ToolResizeEdges.Right == this.toolResizeInitialEdge )
-                rr = new Rectangle(toolResizeInitialRect.X, toolResizeInitialRect.Y + 1, toolResizeInitialRect.Width, toolResizeInitialRect.Height - 1 );
-			else if ( ToolResizeEdges.Bottom == this.toolResizeInitialEdge )
-                rr = new Rectangle(toolResizeInitialRect.X + 1, toolResizeInitialRect.Y, toolResizeInitialRect.Width - 1, toolResizeInitialRect.Height );
-			else
-                rr = new Rectangle(toolResizeInitialRect.X + 1, toolResizeInitialRect.Y + 1, toolResizeInitialRect.Width - 1, toolResizeInitialRect.Height - 1 );
-			
-			ControlPaint.DrawReversibleFrame( rr, SystemColors.Control, FrameStyle.Dashed );
+			ControlPaint.DrawReversibleFrame( this.GetToolResizeFrame( toolResizeInitialRect ), SystemColors.Control, FrameStyle.Dashed );
 		}
 
 		#endregion // OnResizeToolBegin
+
+		#region GetToolResizeFrame
+
+		/// <summary>
+		/// Returns the reversible frame drawn for the rect of the tool being resized, by the edge being dragged.
+		/// </summary>
+		private Rectangle GetToolResizeFrame( Rectangle rect )
+		{
+			// The reversible frame is drawn slightly inside the tool's rect since the
+			// tool's ui element gets shrinked by one pixel.
+			//
+			if ( ToolResizeEdges.Left == toolResizeInitialEdge || ToolResizeEdges.Top == toolResizeInitialEdge )
+				return new Rectangle( rect.X + 1, rect.Y + 1, rect.Width - 1, rect.Height - 1 );
+			else if ( ToolResizeEdges.Right == toolResizeInitialEdge )
+				return new Rectangle( rect.X, rect.Y + 1, rect.Width, rect.Height - 1 );
+			else
+				return new Rectangle( rect.X + 1, rect.Y, rect.Width - 1, rect.Height );
+		}
+
+		#endregion // GetToolResizeFrame
 
 		#region OnResizeToolMove
 
@@ -319,43 +327,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			if ( !newRect.Equals( oldRect ) )
 			{
-                Rectangle rect;
-
-                if (ToolResizeEdges.Left == toolResizeInitialEdge)
-                {
-                    rect = new Rectangle(oldRect.X + 1, oldRect.Y + 1, oldRect.Width - 1, oldRect.Height - 1);
-                }
-                else if (ToolResizeEdges.Right == toolResizeInitialEdge)
-                {
-                    rect = new Rectangle(oldRect.X, oldRect.Y + 1, oldRect.Width, oldRect.Height - 1);
-                }
-                else if (ToolResizeEdges.Top == toolResizeInitialEdge)
-                {
-                    rect = new Rectangle(oldRect.X + 1, oldRect.Y + 1, oldRect.Width - 1, oldRect.Height - 1);
-                }
-                else
-                {
-                    rect = new Rectangle(oldRect.X + 1, oldRect.Y, oldRect.Width - 1, oldRect.Height);
-                }
-				ControlPaint.DrawReversibleFrame( rect, SystemColors.Control, FrameStyle.Dashed );
-
-                if (ToolResizeEdges.Left == toolResizeInitialEdge)
-                {
-                    rect = new Rectangle(newRect.X + 1, newRect.Y + 1, newRect.Width - 1, newRect.Height - 1);
-                }
-                else if (ToolResizeEdges.Right == toolResizeInitialEdge)
-                {
-                    rect = new Rectangle(newRect.X, newRect.Y + 1, newRect.Width, newRect.Height - 1);
-                }
-                else if (ToolResizeEdges.Top == toolResizeInitialEdge)
-                {
-                    rect = new Rectangle(newRect.X + 1, newRect.Y + 1, newRect.Width - 1, newRect.Height - 1);
-                }
-                else
-                {
-                    rect = new Rectangle(newRect.X + 1, newRect.Y, newRect.Width - 1, newRect.Height);
-                }
-				ControlPaint.DrawReversibleFrame( rect, SystemColors.Control, FrameStyle.Dashed );
+				ControlPaint.DrawReversibleFrame( this.GetToolResizeFrame( oldRect ), SystemColors.Control, FrameStyle.Dashed );
+				ControlPaint.DrawReversibleFrame( this.GetToolResizeFrame( newRect ), SystemColors.Control, FrameStyle.Dashed );
 
 				this.toolResizeLastRect = newRect;
 			}			
@@ -369,18 +342,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 			Cursor.Current = Cursors.Default;
 
-			Rectangle rr;
-
-			if ( ToolResizeEdges.Left == toolResizeInitialEdge )
-				rr = new Rectangle( toolResizeLastRect.X + 1, toolResizeLastRect.Y + 1, toolResizeLastRect.Width - 1, toolResizeLastRect.Height - 1 );
-			else if ( ToolResizeEdges.Right == toolResizeInitialEdge )
-				rr = new Rectangle( toolResizeLastRect.X, toolResizeLastRect.Y + 1, toolResizeLastRect.Width, toolResizeLastRect.Height - 1 );
-			else if ( ToolResizeEdges.Top == toolResizeInitialEdge )
-				rr = new Rectangle( toolResizeLastRect.X + 1, toolResizeLastRect.Y + 1, toolResizeLastRect.Width - 1, toolResizeLastRect.Height - 1 );
-			else
-				rr = new Rectangle( toolResizeLastRect.X + 1, toolResizeLastRect.Y, toolResizeLastRect.Width - 1, toolResizeLastRect.Height );
-
-			ControlPaint.DrawReversibleFrame( rr, SystemColors.Control, FrameStyle.Dashed );
+			ControlPaint.DrawReversibleFrame( this.GetToolResizeFrame( toolResizeLastRect ), SystemColors.Control, FrameStyle.Dashed );
 
 			if ( ToolResizeEdges.Left == toolResizeInitialEdge || ToolResizeEdges.Right == toolResizeInitialEdge )
 			{
