@@ -422,9 +422,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			try
 			{
-				base.InternalInsert( index, newItem );
-				newItem.SubObjectPropChanged += this.SubObjectPropChangeHandler;
-				this.NotifyPropChange( PropertyIds.ListToolItems );
+				this.InternalInsert( index, newItem );
 			}
 			catch
 			{
@@ -452,9 +450,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			try
 			{
-				base.InternalInsert( index, newItem );
-				newItem.SubObjectPropChanged += this.SubObjectPropChangeHandler;
-				this.NotifyPropChange( PropertyIds.ListToolItems );
+				this.InternalInsert( index, newItem );
 			}
 			catch
 			{
@@ -485,9 +481,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			try
 			{
-				base.InternalInsert( index, newItem );
-				newItem.SubObjectPropChanged += this.SubObjectPropChangeHandler;
-				this.NotifyPropChange( PropertyIds.ListToolItems );
+				this.InternalInsert( index, newItem );
 			}
 			catch
 			{
@@ -592,6 +586,16 @@ namespace Infragistics.Win.UltraWinToolbars
 		}
 		#endregion InternalAdd
 
+		#region InternalInsert
+		
+		internal void InternalInsert( int index, ListToolItem listToolItem )
+		{
+			base.InternalInsert( index, listToolItem );
+			listToolItem.SubObjectPropChanged += this.SubObjectPropChangeHandler;
+			this.NotifyPropChange( PropertyIds.ListToolItems );
+		}
+		#endregion InternalInsert
+
 		#region InternalRemove
 		
 		internal void InternalRemove(ListToolItem listToolItem)
@@ -666,9 +670,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			if ( null == listToolItem )
 				throw new System.ArgumentException( SR.GetString("LER_Exception_4", value.GetType().Name ) );
 
-			base.InternalInsert( index, listToolItem );
-			listToolItem.SubObjectPropChanged += this.SubObjectPropChangeHandler;
-			this.NotifyPropChange( PropertyIds.ListToolItems );
+			this.InternalInsert( index, listToolItem );
 		}
 
 		bool IList.IsFixedSize
